@@ -1,0 +1,30 @@
+<%@ Page Language="C#" Inherits="Welririx.UI.Web.Controls.Page" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx" %>
+<html>
+<head><title>Schedule Re-Inspection</title></head>
+<body>
+<form id="form1" runat="server">
+<h1>Schedule Re-Inspection</h1>
+<wx:GroupBox ID="gbReInspection" runat="server" Caption="Re-Inspection">
+<table>
+<tr><td><wx:EditBox ID="ebScheduledDateTime" runat="server" Caption="Scheduled On" Bind="ReInspection.ScheduledDateTime" DataType="DateTime" /></td>
+    <td><wx:EditBox ID="ebTimePreference" runat="server" Caption="Time Preference" Bind="ReInspection.TimePreference" /></td></tr>
+<tr><td><wx:EditBox ID="EBAssignedTo" runat="server" Caption="Assigned To" Bind="ReInspection.AssignedTo.EmployeeID" /></td>
+    <td><wx:EditBox ID="ebLocation" runat="server" Caption="Location" Bind="ReInspection.Location" /></td></tr>
+</table>
+<wx:HTMLComments ID="hcComments" runat="server" Caption="Comments" Bind="ReInspection.Comments" />
+</wx:GroupBox>
+<wx:GroupBox ID="gbComplianceInfo" runat="server" Caption="Compliance Information">
+<wx:TextTemplate ID="ttComplianceInfo" runat="server" Text="The inspection has open code violations. Enter the status to give them." />
+<table>
+<tr><td><wx:EditBox ID="EBViolationStatus" runat="server" Caption="Violation Status" Bind="InspectionCodeViolation.ViolationStatus.Code" /></td>
+    <td><wx:EditBox ID="EBStatusDateTime" runat="server" Caption="Status Date" Bind="InspectionCodeViolation.StatusDateTime" DataType="DateTime" /></td></tr>
+</table>
+</wx:GroupBox>
+<wx:NavigationBar ID="nbReInspection" runat="server">
+<wx:Button ID="btnOk" runat="server" Text="OK" Method="OnReInspectionOkay" />
+<wx:Button ID="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" />
+</wx:NavigationBar>
+</form>
+</body>
+</html>
