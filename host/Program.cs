@@ -23,6 +23,9 @@ namespace Host
                 Console.Error.WriteLine("no Web.config in " + Path.GetFullPath(root));
                 return 2;
             }
+            // Mono's polling file watcher: no inotify instances needed; a rebuild of bin/ restarts the app.
+            if (Environment.GetEnvironmentVariable("MONO_MANAGED_WATCHER") == null)
+                Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", "poll");
             AppHost app = AppHost.Create(root);
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -31,7 +34,7 @@ namespace Host
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
-                try { Serve(app, ctx); }
+                try { Serve(ref app, root, ctx); }
                 catch (Exception e) { Console.Error.WriteLine(e); }
                 finally { try { ctx.Response.Close(); } catch (Exception) { } }
             }
@@ -46,7 +49,7 @@ namespace Host
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "src");
         }
 
-        static void Serve(AppHost app, HttpListenerContext ctx)
+        static void Serve(ref AppHost app, string root, HttpListenerContext ctx)
         {
             HttpListenerRequest r = ctx.Request;
             var req = new WebRequestData
@@ -62,7 +65,15 @@ namespace Host
             if (r.HasEntityBody)
                 using (var ms = new MemoryStream()) { r.InputStream.CopyTo(ms); req.Body = ms.ToArray(); }
 
-            WebResponseData res = app.Process(req);
+            WebResponseData res;
+            try { res = app.Process(req); }
+            catch (AppDomainUnloadedException)
+            {
+                // The web app unloaded itself (bin/ or Web.config changed): host it again.
+                Console.WriteLine("Application restarted.");
+                app = AppHost.Create(root);
+                res = app.Process(req);
+            }
             HttpListenerResponse o = ctx.Response;
             o.StatusCode = res.Status;
             o.StatusDescription = res.StatusText ?? "";

@@ -4,7 +4,6 @@
 <head><title>Compliance Information</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Compliance Information</h1>
 <wx:TextTemplate ID="ttComplianceInfo" runat="server" Text="The inspection has open code violations. Enter the status to give them." />
 <table>
 <tr><td><wx:EditBox ID="EBViolationStatus" runat="server" Caption="Violation Status" Bind="InspectionCodeViolation.ViolationStatus.Code" Required="true" /></td></tr>

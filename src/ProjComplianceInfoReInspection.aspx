@@ -4,7 +4,6 @@
 <head><title>Schedule Re-Inspection</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Schedule Re-Inspection</h1>
 <wx:GroupBox ID="gbReInspection" runat="server" Caption="Re-Inspection">
 <table>
 <tr><td><wx:EditBox ID="ebScheduledDateTime" runat="server" Caption="Scheduled On" Bind="ReInspection.ScheduledDateTime" DataType="DateTime" /></td>

@@ -4,7 +4,6 @@
 <head><title>Code Violation</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Code Violation</h1>
 <wx:GroupBox ID="GroupBox5" runat="server" Caption="Code Violation">
 <table>
 <tr><td><wx:EditBox ID="ebCodeViolation" runat="server" Caption="Code Violation" Bind="InspectionCodeViolation.CodeViolation.Code" Required="true" /></td>

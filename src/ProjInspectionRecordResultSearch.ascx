@@ -31,4 +31,4 @@
 <wx:Button ID="button4" runat="server" Visible="false" />
 <wx:Button ID="button5" runat="server" Visible="false" />
 </wx:NavigationBar>
-<wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" Method="OnRecordResultFromGIS" GridId="gProjInspections" DisplayColumns="InspectionKey,InspectionType.Code,Location" Text="Record results for the picked inspections" />
+<wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" Method="OnRecordResultFromGIS" GridId="gProjInspections" DisplayColumns="APNO,INSPTYPE,LOC" Text="Record results for the picked inspections" />

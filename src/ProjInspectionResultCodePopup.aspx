@@ -4,11 +4,10 @@
 <head><title>Result Code Popup</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Inspection Result Codes</h1>
 <table>
 <tr><td><wx:EditBox ID="ebResultCode" runat="server" Caption="Result Code" Bind="InspectionResult.Code" /></td>
     <td><wx:EditBox ID="ebCodeDesc" runat="server" Caption="Description" Bind="InspectionResult.Description" /></td>
-    <td><wx:CheckBox ID="ckEffectiveOnly" runat="server" Caption="Effective codes only" /></td></tr>
+    <td><wx:CheckBox ID="ckEffectiveOnly" runat="server" Caption="Effective codes only" Checked="true" /></td></tr>
 </table>
 <wx:Grid ID="gInspResult" runat="server" Bind="InspectionResults" KeyColumn="Code" SortColumn="Code" AllowDelete="true">
 <wx:GridColumn ID="gcCode" runat="server" Header="Result Code" Bind="Code" />

@@ -4,7 +4,6 @@
 <head><title>Schedule Project Inspections</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Schedule Project Inspections</h1>
 <p>Tick a box to give that field to every selected inspection.</p>
 <wx:GroupBox ID="Groupbox1" runat="server" Caption="Call">
 <table>

@@ -40,4 +40,4 @@
 <wx:NavigationBar ID="nbSearchProjAppl" runat="server">
 <wx:Button ID="button1" runat="server" Text="Schedule Inspections" Method="OnScheduleInspection" />
 </wx:NavigationBar>
-<wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" Method="OnScheduleInspectionFromMapDrawer" GridId="gProjInspections" DisplayColumns="InspectionKey,InspectionType.Code,Location" Text="Schedule the picked inspections" />
+<wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" Method="OnScheduleInspectionFromMapDrawer" GridId="gProjInspections" DisplayColumns="APNO,INSPTYPE,LOC" Text="Schedule the picked inspections" />

@@ -29,13 +29,14 @@ namespace Welririx.CDR.Project.Tests
 
         public WebApp() : this(FindWebRoot()) { }
 
-        public WebApp(string webRoot)
+        protected WebApp(string webRoot)
         {
             WebRoot = Path.GetFullPath(webRoot);
             DbPath = Path.Combine(Path.GetTempPath(), "cdr-test-" + Guid.NewGuid().ToString("N") + ".db");
             // Read by the platform's Db in the web app's AppDomain (and in this one): a fresh copy from the SQL files.
             Environment.SetEnvironmentVariable("CDR_DB", DbPath);
             Environment.SetEnvironmentVariable("CDR_APPDATA", Path.Combine(WebRoot, "App_Data"));
+            Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", "disabled");   // no restarts, no inotify
             host = AppHost.Create(WebRoot);
         }
 

@@ -22,8 +22,9 @@ namespace Welririx.CDR.Project
 
         public Result InitView(IProjectApplication application)
         {
+            // Read again, so details the opener just added show their type.
             Result result = CompList.Add(application, m_ProjApp);
-            if (result.IsSuccess && !application.Details.IsLoaded)
+            if (result.IsSuccess)
             {
                 result += application.Details.Load();
             }

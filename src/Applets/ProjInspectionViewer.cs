@@ -1,4 +1,3 @@
-using System;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Project

@@ -24,7 +24,6 @@ namespace Welririx.Core.AccessControl
     public class UserInfo
     {
         public string UserID { get; set; }
-        public string UserName { get; set; }
         public Provider UsersDefaultProvider { get; set; }
         public IAccessUser User { get; set; }
     }
@@ -63,7 +62,7 @@ namespace Welririx.Core.AccessControl
             Result r = emp.LoadByKey();
             if (r.HasFailed || r.IsNoDataFound || !emp.IsLoaded) return null;
             user.Employee = emp;
-            user.UserInfo = new UserInfo { UserID = emp.EmployeeID, UserName = emp.Name, UsersDefaultProvider = user.provider, User = user };
+            user.UserInfo = new UserInfo { UserID = emp.EmployeeID, UsersDefaultProvider = user.provider, User = user };
             return user;
         }
 
@@ -87,7 +86,7 @@ namespace Welririx.Core.AccessControl
 
         public Provider GetProvider() { return provider; }
 
-        public static string JoinPath(params string[] segments)
+        static string JoinPath(params string[] segments)
         {
             if (segments == null) return "";
             return string.Join("/", segments.Select(s => (s ?? "").Trim()));

@@ -84,11 +84,6 @@ namespace Welririx.Core
         public static readonly string StringDefault = "";
         public static readonly DateTime DateTimeDefault = DateTime.MinValue;
         public static readonly int IntDefault = 0;
-        public static readonly long LongDefault = 0;
-        public static readonly short ShortDefault = 0;
-        public static readonly double DoubleDefault = 0;
-        public static readonly decimal DecimalDefault = 0;
-        public static readonly bool BoolDefault = false;
     }
 
     public static class Converter
@@ -126,9 +121,9 @@ namespace Welririx.Core
             catch (Exception) { return NullDefault.IntDefault; }
         }
 
-        public static long CastToLong(object value)
+        static long CastToLong(object value)
         {
-            if (IsNull(value)) return NullDefault.LongDefault;
+            if (IsNull(value)) return 0;
             string s = value as string;
             if (s != null)
             {
@@ -137,12 +132,12 @@ namespace Welririx.Core
             }
             if (value is bool) return (bool)value ? 1 : 0;
             try { return Convert.ToInt64(value, CultureInfo.InvariantCulture); }
-            catch (Exception) { return NullDefault.LongDefault; }
+            catch (Exception) { return 0; }
         }
 
         public static bool CastToBool(object value)
         {
-            if (IsNull(value)) return NullDefault.BoolDefault;
+            if (IsNull(value)) return false;
             if (value is bool) return (bool)value;
             string s = value as string;
             if (s != null)
@@ -154,7 +149,7 @@ namespace Welririx.Core
                 return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) && d != 0;
             }
             try { return Convert.ToDouble(value, CultureInfo.InvariantCulture) != 0; }
-            catch (Exception) { return NullDefault.BoolDefault; }
+            catch (Exception) { return false; }
         }
 
         public static DateTime CastToDateTime(object value)
@@ -178,30 +173,30 @@ namespace Welririx.Core
 
         public static double CastToDouble(object value)
         {
-            if (IsNull(value)) return NullDefault.DoubleDefault;
+            if (IsNull(value)) return 0;
             if (value is bool) return (bool)value ? 1 : 0;
             string s = value as string;
             if (s != null)
             {
                 double d;
-                return double.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : NullDefault.DoubleDefault;
+                return double.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
             }
             try { return Convert.ToDouble(value, CultureInfo.InvariantCulture); }
-            catch (Exception) { return NullDefault.DoubleDefault; }
+            catch (Exception) { return 0; }
         }
 
-        public static decimal CastToDecimal(object value)
+        static decimal CastToDecimal(object value)
         {
-            if (IsNull(value)) return NullDefault.DecimalDefault;
+            if (IsNull(value)) return 0;
             if (value is bool) return (bool)value ? 1 : 0;
             string s = value as string;
             if (s != null)
             {
                 decimal d;
-                return decimal.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : NullDefault.DecimalDefault;
+                return decimal.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
             }
             try { return Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
-            catch (Exception) { return NullDefault.DecimalDefault; }
+            catch (Exception) { return 0; }
         }
 
         // Converts a value to the given type (used for property setting from strings and database values).

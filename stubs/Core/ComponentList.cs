@@ -73,8 +73,6 @@ namespace Welririx.Core
             return Result.Success;
         }
 
-        public IEnumerable<string> IDs { get { foreach (var p in items) yield return p.Key; } }
-
         public IEnumerable<KeyValuePair<string, object>> Pairs { get { return items.ToArray(); } }
 
         public IDictionaryEnumerator GetEnumerator() { return new Enumerator(items.ToArray()); }

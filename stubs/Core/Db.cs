@@ -21,12 +21,12 @@ namespace Welririx.Core.Data
         static bool InWebApp { get { return HttpRuntime.AppDomainAppId != null; } }
 
         // The web application's root folder, or the program's folder outside a web app.
-        public static string AppRoot
+        static string AppRoot
         {
             get { return InWebApp ? HttpRuntime.AppDomainAppPath : AppDomain.CurrentDomain.BaseDirectory; }
         }
 
-        public static string MapPath(string p)
+        static string MapPath(string p)
         {
             if (p.StartsWith("~/") || p.StartsWith("~\\")) p = System.IO.Path.Combine(AppRoot, p.Substring(2));
             else if (!System.IO.Path.IsPathRooted(p)) p = System.IO.Path.Combine(AppRoot, p);
@@ -49,7 +49,7 @@ namespace Welririx.Core.Data
 
         // Folder of schema.sql, seed.sql and messages.txt: env CDR_APPDATA, else <app root>/App_Data,
         // else the database's folder.
-        public static string AppDataFolder
+        internal static string AppDataFolder
         {
             get
             {
@@ -63,13 +63,13 @@ namespace Welririx.Core.Data
             set { appDataFolder = value == null ? null : MapPath(value); }
         }
 
-        public static string ConnectionString
+        static string ConnectionString
         {
             get { return "Data Source=" + Path + ";Version=3;Pooling=False;Default Timeout=30"; }
         }
 
         // Creates the database from schema.sql then seed.sql when the file is missing.
-        public static void EnsureCreated()
+        static void EnsureCreated()
         {
             string p = Path;
             if (File.Exists(p)) return;
@@ -113,7 +113,7 @@ namespace Welririx.Core.Data
         }
 
         // An open connection to the database (caller disposes).
-        public static SqliteConnection Open()
+        static SqliteConnection Open()
         {
             EnsureCreated();
             var con = new SqliteConnection(ConnectionString);
@@ -132,7 +132,7 @@ namespace Welririx.Core.Data
             return v;
         }
 
-        public static SqliteCommand Command(SqliteConnection con, string sql, params object[] nameValuePairs)
+        static SqliteCommand Command(SqliteConnection con, string sql, params object[] nameValuePairs)
         {
             var cmd = con.CreateCommand();
             cmd.CommandText = sql;
@@ -177,7 +177,7 @@ namespace Welririx.Core.Data
         // Reads all rows into a DataTable without schema constraints. Column types follow the values:
         // integers that fit Int32 -> int, other integers -> long, REAL -> double, TEXT that all looks like
         // 'yyyy-MM-dd[ HH:mm[:ss]]' -> DateTime, other TEXT -> string, mixed -> object.
-        public static DataTable ReadTable(IDataReader reader)
+        static DataTable ReadTable(IDataReader reader)
         {
             int n = reader.FieldCount;
             var names = new string[n];
@@ -258,14 +258,6 @@ namespace Welririx.Core.Data
     // The data provider a user works through; converts database values.
     public class Provider
     {
-        public static readonly Provider Default = new Provider();
-
         public int GetInt(object v) { return Converter.CastToInt(v); }
-        public long GetLong(object v) { return Converter.CastToLong(v); }
-        public string GetString(object v) { return Converter.CastToString(v); }
-        public bool GetBool(object v) { return Converter.CastToBool(v); }
-        public DateTime GetDateTime(object v) { return Converter.CastToDateTime(v); }
-        public double GetDouble(object v) { return Converter.CastToDouble(v); }
-        public decimal GetDecimal(object v) { return Converter.CastToDecimal(v); }
     }
 }

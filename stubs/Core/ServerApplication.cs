@@ -47,7 +47,7 @@ namespace Welririx.Core
         }
 
         // Interface Ns.IFoo -> class Ns.Foo; abstract or interface types without such a class -> null.
-        public static Type ResolveClass(Type type)
+        static Type ResolveClass(Type type)
         {
             if (type == null) return null;
             if (type.IsInterface)
@@ -65,8 +65,6 @@ namespace Welririx.Core
             Type t = ResolveClass(FindType(moniker));
             return t == null ? null : Create(t, user);
         }
-
-        public static object NewComponent(string moniker, IAccessUser user) { return NewComponent(moniker, null, user); }
 
         public static T NewComponent<T>(IAccessUser user)
         {
@@ -194,7 +192,7 @@ namespace Welririx.Core
             }
         }
 
-        public bool Contains(string id) { return id != null && Texts.ContainsKey(id); }
+        bool Contains(string id) { return id != null && Texts.ContainsKey(id); }
 
         // The text for id, or id itself when there is none.
         public string Get(string id)

@@ -217,7 +217,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    // The attachments area: shows what the access ids allow (0 = granted, -1 = denied).
+    // The attachments area: its children (e.g. an attachments grid) when viewing is allowed (access id 0 = granted,
+    // -1 = denied; CanView / CanAdd / CanDelete set by CmdSetControlAttribute).
     public class AttachmentsCtl : WxControl
     {
         public int ViewAccessId { get; set; }
@@ -248,7 +249,9 @@ namespace Welririx.UI.Web.Controls
             w.Write("<div class=\"wx-attachments\" id=\"" + ClientID + "\" data-canview=\"" + view.ToString().ToLowerInvariant()
                 + "\" data-canadd=\"" + (CanAdd && AddAccessId >= 0).ToString().ToLowerInvariant()
                 + "\" data-candelete=\"" + (CanDelete && DeleteAccessId >= 0).ToString().ToLowerInvariant() + "\">"
-                + (view ? "No attachments." : "No access to attachments.") + "</div>");
+                + (view ? "" : "No access to attachments."));
+            if (view) RenderChildren(w);
+            w.Write("</div>");
         }
     }
 }

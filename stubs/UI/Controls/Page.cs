@@ -117,22 +117,31 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
+        // Applets on this page: the page's applet and the children shown in its AppletContainers.
+        readonly List<VisualApplet> attached = new List<VisualApplet>();
+        bool setupDone;
+
+        IEnumerable<VisualApplet> Applets { get { return new[] { applet }.Concat(attached).ToList(); } }
+
+        VisualApplet OwnerOf(Control c) { return WxRender.AppletOf(c) ?? applet; }
+
+        ViewEntry EntryOf(VisualApplet a) { return a == applet ? Entry : a.CurrentEntry; }
+
         void Process()
         {
-            RestoreContents(this);
-            foreach (var p in Entry.PendingContents.ToList())
+            SetUp(this);
+            foreach (var a in Applets)
             {
-                if (p[0] == "tab") applet.FillTab(p[1], p[2], p[3]);
-                else { CmdSwapView cmd; applet.SwapView(p[1], p[3], out cmd); }
+                var entry = EntryOf(a);
+                if (entry == null) continue;
+                foreach (var p in entry.PendingContents.ToList())
+                {
+                    if (p[0] == "tab") a.ShowResult(a.FillTab(p[1], p[2], p[3]));
+                    else { CmdSwapView cmd; a.ShowResult(a.SwapView(p[1], p[3], out cmd)); }
+                }
+                entry.PendingContents.Clear();
             }
-            Entry.PendingContents.Clear();
-            foreach (var c in WxControls(this))
-            {
-                Dictionary<string, object> m;
-                if (Entry.Memory.TryGetValue(Key(c), out m)) c.LoadMemory(m);
-                if (!c.IsValueControl && c.Value != null) Entry.ControlValues[Key(c)] = c.Value;
-            }
-            SeedValues();
+            setupDone = true;
             applet.ShowResult(applet.RunRetrieveStateSettings());
             bool post = string.Equals(Request.HttpMethod, "POST", StringComparison.OrdinalIgnoreCase);
             if (!Entry.Loaded)
@@ -147,7 +156,7 @@ namespace Welririx.UI.Web.Controls
                 foreach (var c in WxControls(this))
                 {
                     if (!c.IsEventSource(Request.Form)) continue;
-                    applet.VContext.SourceID = Key(c);
+                    OwnerOf((Control)c).VContext.SourceID = Key(c);
                     c.RaiseEvent(Request.Form);
                     break;
                 }
@@ -155,60 +164,100 @@ namespace Welririx.UI.Web.Controls
             AppletManager.RunDeferred();
         }
 
-        // Controls start with their kept value; those without one with the bound component's value, else their
-        // markup value.
-        void SeedValues()
+        // Called by a tab page / container that loaded new content while the request runs.
+        internal void ContentLoaded(Control content)
         {
-            foreach (var c in WxControls(this))
+            if (setupDone && applet != null) SetUp(content);
+        }
+
+        // Restores contents and embedded applets under root, then the kept control properties and values;
+        // embedded applets shown for the first time get their InitialLoad.
+        void SetUp(Control root)
+        {
+            int first = attached.Count;
+            Restore(root);
+            foreach (var c in WxControls(root))
             {
+                var owner = OwnerOf((Control)c);
+                var entry = EntryOf(owner);
+                if (entry == null) continue;
                 string key = Key(c);
-                if (!c.IsValueControl) continue;
-                if (Entry.ControlValues.Contains(key))
+                Dictionary<string, object> m;
+                if (entry.Memory.TryGetValue(key, out m)) c.LoadMemory(m);
+                if (!c.IsValueControl)
                 {
-                    c.Value = Entry.ControlValues[key];
+                    if (c.Value != null) entry.ControlValues[key] = c.Value;
+                    continue;
+                }
+                if (entry.ControlValues.Contains(key))
+                {
+                    c.Value = entry.ControlValues[key];
                     continue;
                 }
                 object v;
-                if (TryBound(c, out v))
+                if (TryBound(owner, c, out v))
                     v = c is CheckBox ? (object)Converter.CastToBool(v) : WxRender.Format(v, DataTypeOf(c));
                 else v = c.Value;
-                Entry.ControlValues[key] = v;
+                entry.ControlValues[key] = v;
+            }
+            foreach (var child in attached.Skip(first).ToList())
+            {
+                applet.ShowResult(child.RunRetrieveStateSettings());
+                if (child.CurrentEntry != null && !child.CurrentEntry.Loaded)
+                {
+                    child.CurrentEntry.Loaded = true;
+                    child.ShowResult(child.RunInitialLoad());
+                }
             }
         }
 
-        // Reloads the contents (tab pages, containers) the view had, so their controls get the posted values.
-        void RestoreContents(Control root)
+        // Reloads the contents (tab pages, containers) the view had and attaches the embedded applets, so their
+        // controls exist before the posted values are read.
+        void Restore(Control root)
         {
             foreach (Control c in root.Controls.Cast<Control>().ToList())
             {
+                var box = c as AppletContainer;
                 var host = c as ContentHost;
-                Dictionary<string, object> m;
-                object path;
-                if (host != null && Entry.Memory.TryGetValue(VisualApplet.Decorate(host), out m)
-                    && m.TryGetValue("ContentPath", out path) && (string)path != host.LoadedPath)
-                    host.Load((string)path, false);
-                if (c.HasControls()) RestoreContents(c);
+                if (box != null)
+                {
+                    box.Attach(OwnerOf(box));
+                    if (box.Child != null && !attached.Contains(box.Child)) attached.Add(box.Child);
+                }
+                else if (host != null)
+                {
+                    var entry = EntryOf(OwnerOf(host));
+                    Dictionary<string, object> m;
+                    object path;
+                    if (entry != null && entry.Memory.TryGetValue(VisualApplet.Decorate(host), out m)
+                        && m.TryGetValue("ContentPath", out path) && (string)path != host.LoadedPath)
+                        host.Load((string)path, false);
+                }
+                if (c.HasControls()) Restore(c);
             }
         }
 
         // Posted values into ControlValues and into the bound components.
         void CollectPosted()
         {
-            applet.ConversionFailed = false;
+            foreach (var a in Applets) a.ConversionFailed = false;
             failedBinds.Clear();
             var form = Request.Form;
             foreach (var c in WxControls(this))
             {
+                var owner = OwnerOf((Control)c);
+                var entry = EntryOf(owner);
+                if (entry == null) continue;
                 c.LoadPostData(form);
                 string key = Key(c);
                 if (!c.IsValueControl)
                 {
-                    if (c.Value != null) Entry.ControlValues[key] = c.Value;
+                    if (c.Value != null) entry.ControlValues[key] = c.Value;
                     continue;
                 }
                 if (!c.Posted) continue;
-                Entry.ControlValues[key] = c.Value;
-                PushBound(c, key);
+                entry.ControlValues[key] = c.Value;
+                PushBound(owner, c, key);
             }
         }
 
@@ -219,20 +268,20 @@ namespace Welririx.UI.Web.Controls
         }
 
         // The component and property path a Bind ("<CompList ID>.<path>") names, or null.
-        object BoundComponent(IWxControl c, out string path)
+        static object BoundComponent(VisualApplet owner, IWxControl c, out string path)
         {
             path = null;
             if (string.IsNullOrEmpty(c.Bind)) return null;
             int dot = c.Bind.IndexOf('.');
             if (dot <= 0 || dot == c.Bind.Length - 1) return null;
             path = c.Bind.Substring(dot + 1);
-            return applet.CompList.GetByID(c.Bind.Substring(0, dot));
+            return owner.CompList.GetByID(c.Bind.Substring(0, dot));
         }
 
-        void PushBound(IWxControl c, string key)
+        void PushBound(VisualApplet owner, IWxControl c, string key)
         {
             string path;
-            object comp = BoundComponent(c, out path);
+            object comp = BoundComponent(owner, c, out path);
             if (comp == null) return;
             object current = null;
             try { current = CommonId.GetValue(comp, path); } catch { }
@@ -245,7 +294,8 @@ namespace Welririx.UI.Web.Controls
             {
                 string text = WxRender.Format(value, DataTypeOf(c));
                 if (text == WxRender.Format(current, DataTypeOf(c))) return;
-                if (WxRender.CheckType(text, DataTypeOf(c)) != null) { Fail(c, key, WxRender.CheckType(text, DataTypeOf(c))); return; }
+                string bad = WxRender.CheckType(text, DataTypeOf(c));
+                if (bad != null) { Fail(owner, key, bad); return; }
                 if (text.Length == 0)
                 {
                     if (current is DateTime) value = NullDefault.DateTimeDefault;
@@ -253,19 +303,21 @@ namespace Welririx.UI.Web.Controls
                     else if (current is double || current is decimal || current is float) value = 0;
                 }
             }
-            try { CommonId.SetValue(comp, path, value); }
+            Result r;
+            try { r = CommonId.SetValue(comp, path, value); }
             catch (Exception ex)
             {
                 while (ex.InnerException != null) ex = ex.InnerException;
-                Fail(c, key, "Invalid value: " + ex.Message);
+                r = Result.Failure(ex.Message);
             }
+            if (r != null && r.HasFailed) Fail(owner, key, "Invalid value: " + r.Message);
         }
 
-        void Fail(IWxControl c, string key, string message)
+        void Fail(VisualApplet owner, string key, string message)
         {
-            applet.ConversionFailed = true;
+            owner.ConversionFailed = true;
             failedBinds.Add(key);
-            applet.SetValidationMessage(key, message);
+            owner.SetValidationMessage(key, message);
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -279,42 +331,51 @@ namespace Welririx.UI.Web.Controls
 
         void PrepareRender()
         {
-            foreach (var cmd in applet.PendingCommands.ToList()) cmd.Apply(this);
-            applet.PendingCommands.Clear();
+            foreach (var a in Applets)
+            {
+                foreach (var cmd in a.PendingCommands.ToList()) cmd.Apply(this);
+                a.PendingCommands.Clear();
+            }
             // Values: set by the applet, else the bound component's, else the kept (posted) value.
             foreach (var c in WxControls(this))
             {
                 if (!c.IsValueControl) continue;
+                var owner = OwnerOf((Control)c);
+                var entry = EntryOf(owner);
+                if (entry == null) continue;
                 string key = Key(c);
                 object v;
-                if (Entry.Overrides.TryGetValue(key, out v) || (c.ID != null && Entry.Overrides.TryGetValue(c.ID, out v)))
+                if (entry.Overrides.TryGetValue(key, out v) || (c.ID != null && entry.Overrides.TryGetValue(c.ID, out v)))
                     c.Value = v;
-                else if (!failedBinds.Contains(key) && TryBound(c, out v))
+                else if (!failedBinds.Contains(key) && TryBound(owner, c, out v))
                     c.Value = c is CheckBox ? (object)Converter.CastToBool(v) : WxRender.Format(v, DataTypeOf(c));
-                else if (Entry.ControlValues.Contains(key))
-                    c.Value = Entry.ControlValues[key];
-                Entry.ControlValues[key] = c.Value;
+                else if (entry.ControlValues.Contains(key))
+                    c.Value = entry.ControlValues[key];
+                entry.ControlValues[key] = c.Value;
             }
-            Entry.Overrides.Clear();
+            foreach (var a in Applets) if (EntryOf(a) != null) EntryOf(a).Overrides.Clear();
             // Validation messages next to their controls.
             var controls = WxControls(this).ToList();
             var unplaced = new List<KeyValuePair<string, string>>();
-            foreach (var m in applet.ValidationMessages)
+            foreach (var a in Applets)
             {
-                var c = controls.FirstOrDefault(x => x.ID == m.Key || x.UniqueID == m.Key || Key(x) == m.Key);
-                if (c != null) c.ValidationMessage = m.Value; else unplaced.Add(m);
+                foreach (var m in a.ValidationMessages)
+                {
+                    var c = controls.FirstOrDefault(x => x.ID == m.Key || x.UniqueID == m.Key || Key(x) == m.Key);
+                    if (c != null) c.ValidationMessage = m.Value; else unplaced.Add(m);
+                }
+                a.ValidationMessages.Clear();
             }
-            applet.ValidationMessages.Clear();
             validationLeft = unplaced;
         }
 
         List<KeyValuePair<string, string>> validationLeft = new List<KeyValuePair<string, string>>();
 
-        bool TryBound(IWxControl c, out object value)
+        static bool TryBound(VisualApplet owner, IWxControl c, out object value)
         {
             value = null;
             string path;
-            object comp = BoundComponent(c, out path);
+            object comp = BoundComponent(owner, c, out path);
             if (comp == null) return false;
             try { value = CommonId.GetValue(comp, path); return true; }
             catch { return false; }
@@ -338,16 +399,22 @@ namespace Welririx.UI.Web.Controls
         {
             foreach (var c in WxControls(this))
             {
+                var entry = EntryOf(OwnerOf((Control)c));
+                if (entry == null) continue;
                 var m = new Dictionary<string, object>();
                 c.SaveMemory(m);
-                Entry.Memory[Key(c)] = m;
+                entry.Memory[Key(c)] = m;
             }
         }
 
         void Finish()
         {
-            try { applet.RunSaveStateSettings(); }
-            catch (Exception ex) { applet.OpenErrorBox(ex); }
+            foreach (var a in Applets)
+            {
+                if (a.IsClosed) continue;
+                try { a.RunSaveStateSettings(); }
+                catch (Exception ex) { a.OpenErrorBox(ex); }
+            }
         }
 
         protected override void Render(HtmlTextWriter writer)
@@ -364,6 +431,11 @@ namespace Welririx.UI.Web.Controls
         protected override void OnUnload(EventArgs e)
         {
             if (applet != null && applet.VContext.Page == this) applet.VContext.Page = null;
+            foreach (var a in attached)
+            {
+                if (a.VContext.Page == this) a.VContext.Page = null;
+                a.Host = null;
+            }
             base.OnUnload(e);
         }
     }

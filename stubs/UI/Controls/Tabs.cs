@@ -42,6 +42,8 @@ namespace Welririx.UI.Web.Controls
             Controls.Add(content);
             ContentPath = url;
             loaded = url;
+            var page = Page as Page;
+            if (page != null) page.ContentLoaded(content);
             var a = Applet;
             if (initialLoad && a != null) return a.RunInitialLoad(ID);
             return Result.Success;
@@ -109,7 +111,7 @@ namespace Welririx.UI.Web.Controls
     }
 
     // One tab: a click makes it current and calls Method (with the tab id) on the applet named by AppletId
-    // (the page's applet when empty); without Method, a click loads ContentPath.
+    // (the page's applet when empty); when the applet has no such method, a click loads ContentPath if not loaded.
     [ParseChildren(false)]
     public class TabPage : ContentHost
     {
@@ -127,7 +129,7 @@ namespace Welririx.UI.Web.Controls
             var a = AppletManager.Get(AppletId) ?? Applet;
             if (a == null) return;
             if (pane != null) a.VContext.SourceID = VisualApplet.Decorate(pane);
-            if (!string.IsNullOrEmpty(Method))
+            if (!string.IsNullOrEmpty(Method) && a.HasMethod(Method))
             {
                 System.Reflection.MethodInfo m; object[] call;
                 a.ShowResult(a.FindMethod(Method, new object[] { ID }, out m, out call) ? a.InvokeMethod(Method, ID) : a.InvokeMethod(Method));
@@ -163,6 +165,51 @@ namespace Welririx.UI.Web.Controls
         protected override void Render(HtmlTextWriter w)
         {
             w.Write("<div class=\"wx-container\" id=\"" + ClientID + "\">");
+            RenderChildren(w);
+            w.Write("</div>");
+        }
+    }
+
+    // Shows a child applet (Moniker = its class) inside the parent's view: created with the page's applet as parent
+    // the first time (SetDefaultValues, InitView()), then kept; its view (.ascx set by SetViewPage) is the content,
+    // and the controls inside belong to the child (values, binds, button methods).
+    public class AppletContainer : ContentHost
+    {
+        public string Moniker { get; set; }
+
+        internal VisualApplet Child { get; private set; }
+
+        internal void Attach(VisualApplet owner)
+        {
+            if (Child != null || owner == null || string.IsNullOrEmpty(Moniker)) return;
+            string key = owner.InstanceId + ":" + VisualApplet.Decorate(this);
+            var child = owner.Children.FirstOrDefault(c => !c.IsClosed && c.HostKey == key);
+            if (child == null)
+            {
+                Result r;
+                child = AppletManager.Create(Moniker, owner, null, out r);
+                if (child == null) { owner.ShowResult(r); return; }
+                child.HostKey = key;
+                child.VContext.Page = Page;
+                child.Host = this;
+                var active = AppletManager.Active;
+                try
+                {
+                    owner.ShowResult(child.RunSetDefaultValues());
+                    owner.ShowResult(child.CallInitView(new object[0]));
+                }
+                catch (Exception ex) { owner.OpenErrorBox(ex); }
+                AppletManager.Active = active;
+            }
+            child.VContext.Page = Page;
+            child.Host = this;
+            Child = child;
+            if (child.CurrentEntry != null && LoadedPath != child.CurrentEntry.Url) Load(child.CurrentEntry.Url, false);
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            w.Write("<div class=\"wx-appletcontainer\" id=\"" + ClientID + "\">");
             RenderChildren(w);
             w.Write("</div>");
         }

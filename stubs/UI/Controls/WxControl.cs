@@ -89,8 +89,14 @@ namespace Welririx.UI.Web.Controls
     {
         public static string H(object s) { return HttpUtility.HtmlEncode(s == null ? "" : s.ToString()); }
 
+        // The applet a control belongs to: the applet of the AppletContainer around it, else the page's applet.
         public static VisualApplet AppletOf(Control c)
         {
+            for (Control x = c.Parent; x != null; x = x.Parent)
+            {
+                var box = x as AppletContainer;
+                if (box != null && box.Child != null) return box.Child;
+            }
             var p = c.Page as Page;
             return p == null ? null : p.Applet;
         }

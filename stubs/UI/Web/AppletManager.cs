@@ -118,7 +118,7 @@ namespace Welririx.UI.Web
         // Makes the nearest applet (this one or an ancestor) that still has a view the active one.
         internal static void ActivateNearest(VisualApplet a)
         {
-            while (a != null && (a.IsClosed || a.Views.Count == 0)) a = a.Parent;
+            while (a != null && (a.IsClosed || a.Views.Count == 0 || a.HostKey != null)) a = a.Parent;
             Active = a;
         }
 
@@ -167,6 +167,8 @@ namespace Welririx.UI.Web
             return "<div class=\"" + (m.IsError ? "errorbox" : "msgbox") + "\">" + System.Web.HttpUtility.HtmlEncode(m.Text)
                 + (string.IsNullOrEmpty(m.Detail) ? "" : "<!-- " + m.Detail.Replace("--", "- -") + " -->") + "</div>";
         }
+
+        public static bool HasMessages { get { return Data.Messages.Count > 0; } }
 
         public static List<PendingMessage> TakeMessages()
         {

@@ -33,7 +33,7 @@ namespace Welririx.UI.Web
         }
     }
 
-    public class VisualContext : Controls.Context
+    public class VisualContext : Welririx.Core.Context
     {
         System.Web.UI.Page page;
 
@@ -112,14 +112,14 @@ namespace Welririx.UI.Web
     public class BusObjPageCollection : List<BusObjPageItem> { }
 }
 
-namespace Welririx.UI.Web.Controls
+namespace Welririx.Core
 {
-    // The applet context as "((Context)VContext)" sees it (RR:37 and RCA:45 import only Welririx.UI.Web.Controls).
+    // The applet context as "((Context)VContext)" sees it (RR:37 and RCA:45 import Welririx.Core, not Welririx.UI.Web).
     public class Context
     {
         public string InstanceId { get; set; }
         public IAccessUser CurrentUser { get { return Owner == null ? null : Owner.CurrentUser; } }
-        public SessionValues Session { get; } = new SessionValues();
-        internal VisualApplet Owner { get; set; }
+        public Welririx.UI.Web.SessionValues Session { get; } = new Welririx.UI.Web.SessionValues();
+        internal Welririx.UI.Web.VisualApplet Owner { get; set; }
     }
 }

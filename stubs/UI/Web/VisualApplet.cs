@@ -49,6 +49,10 @@ namespace Welririx.UI.Web
         internal List<CommandBase> PendingCommands { get; } = new List<CommandBase>();
         internal List<KeyValuePair<string, string>> ValidationMessages { get; } = new List<KeyValuePair<string, string>>();
         internal bool ConversionFailed { get; set; }
+        // Set for an applet shown inside an AppletContainer of its parent's view (decorated name of the container).
+        internal string HostKey { get; set; }
+        // The AppletContainer showing this applet in the current request.
+        internal Control Host { get; set; }
 
         public IEnumerable<VisualDelegate> ChildDelegates
         {
@@ -80,7 +84,17 @@ namespace Welririx.UI.Web
             }
         }
 
-        public bool InViewPage { get { return CurrentPage != null; } }
+        // The controls of this applet's view in the current request: its page, or the container that embeds it.
+        internal Control ViewRoot
+        {
+            get
+            {
+                if (HostKey != null) return Host != null && VContext.Page != null && Host.Page == VContext.Page ? Host : null;
+                return CurrentPage;
+            }
+        }
+
+        public bool InViewPage { get { return ViewRoot != null; } }
 
         // The framework page: commands added to it apply when this applet's view is next rendered.
         public Controls.Page Page
@@ -125,8 +139,8 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
-        // Deletes the rows the user marked in a grid; the base deletes nothing.
-        protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+        // Deletes the business objects of the rows the user marked for deletion in a grid and drops the rows.
+        protected virtual Result DeleteGridRows(GridState gs) { return gs == null ? Result.Success : gs.PerformDataRowDelete(); }
 
         internal Result RunSetDefaultValues() { return SetDefaultValues(); }
         internal Result RunInitialLoad() { return InitialLoad(); }
@@ -163,7 +177,7 @@ namespace Welririx.UI.Web
             {
                 Serial = AppletManager.NextSerial(), Url = url, Modal = modal, Width = width, Height = height, Title = title
             });
-            AppletManager.Active = this;
+            if (HostKey == null) AppletManager.Active = this;
             return Result.Success;
         }
 
@@ -198,7 +212,7 @@ namespace Welririx.UI.Web
             if (modalOnly && Views.Count > 1)
             {
                 Views.RemoveAt(Views.Count - 1);
-                AppletManager.Active = this;
+                if (HostKey == null) AppletManager.Active = this;
                 string method = values.Length > 0 ? values[0] as string : null;
                 if (method != null && HasMethod(method))
                 {
@@ -294,13 +308,14 @@ namespace Welririx.UI.Web
         #endregion
 
         #region Reflection
-        bool HasMethod(string name)
+        // Whether the applet has a public method of that name.
+        internal bool HasMethod(string name)
         {
-            return GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == name);
+            return GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Any(m => m.Name == name);
         }
 
-        // Finds the overload of name that fits args (most derived class first); params arrays and
-        // string arguments convertible to int/bool/double/DateTime are accepted.
+        // Finds the overload of name that fits args (most derived class first); params arrays, string arguments
+        // convertible to int/bool/double/DateTime, and last a single array parameter taking all args are accepted.
         internal bool FindMethod(string name, object[] args, out MethodInfo method, out object[] callArgs)
         {
             method = null; callArgs = null;
@@ -320,6 +335,21 @@ namespace Welririx.UI.Web
                     }
                 }
                 if (best != null) { method = best; callArgs = bestArgs; return true; }
+            }
+            foreach (var m in all.OrderByDescending(x => Depth(x.DeclaringType)))
+            {
+                var ps = m.GetParameters();
+                if (ps.Length != 1 || !ps[0].ParameterType.IsArray) continue;
+                var elem = ps[0].ParameterType.GetElementType();
+                var arr = Array.CreateInstance(elem, args.Length);
+                bool ok = true;
+                for (int i = 0; i < args.Length && ok; i++)
+                {
+                    object v; int s;
+                    ok = Convert(args[i], elem, true, out v, out s);
+                    if (ok) arr.SetValue(v, i);
+                }
+                if (ok) { method = m; callArgs = new object[] { arr }; return true; }
             }
             return false;
         }
@@ -432,10 +462,11 @@ namespace Welririx.UI.Web
             return InvokeMethod(name, controlId);
         }
 
-        // A failed result with a message is shown as an error box.
+        // A failed result with a message is shown as an error box, unless the applet already showed a message.
         internal void ShowResult(Result r)
         {
-            if (r != null && r.HasFailed && !string.IsNullOrEmpty(r.Message) && r.Exception == null)
+            if (r != null && r.HasFailed && !string.IsNullOrEmpty(r.Message) && r.Exception == null
+                && !AppletManager.HasMessages && ValidationMessages.Count == 0)
                 AppletManager.AddMessage(r.Message, true);
         }
         #endregion
@@ -488,7 +519,7 @@ namespace Welririx.UI.Web
         }
 
         // A control of the view on screen by ID, UniqueID or decorated name; null when the view is not loaded.
-        public Control FindControl(string id) { return Find(CurrentPage, id); }
+        public Control FindControl(string id) { return Find(ViewRoot, id); }
 
         public T FindControl<T>(string id) where T : Control { return FindControl(id) as T; }
 
@@ -560,7 +591,7 @@ namespace Welririx.UI.Web
             string key = FindKey(idPart, true);
             if (key == null)
             {
-                var c = CurrentPage == null ? null : FindContaining(CurrentPage, idPart);
+                var c = ViewRoot == null ? null : FindContaining(ViewRoot, idPart);
                 if (c == null) return Result.Failure("No control containing " + idPart + ".");
                 key = Decorate(c);
             }
@@ -594,7 +625,7 @@ namespace Welririx.UI.Web
         {
             if (PageValidationMode == PageValidationMode.OFF) return true;
             bool ok = !ConversionFailed;
-            var page = CurrentPage;
+            var page = ViewRoot;
             if (page == null) return ok;
             foreach (var c in Controls.Page.WxControls(page))
             {
@@ -611,7 +642,7 @@ namespace Welririx.UI.Web
         // Loads url into the tab page tabId of the tab pane paneId and makes it the current tab.
         public Result FillTab(string paneId, string tabId, string url)
         {
-            var page = CurrentPage;
+            var page = ViewRoot;
             if (page == null)
             {
                 if (CurrentEntry != null) CurrentEntry.PendingContents.Add(new[] { "tab", paneId, tabId, url });
@@ -635,7 +666,7 @@ namespace Welririx.UI.Web
         public Result SwapView(string containerId, string url, out CmdSwapView cmd)
         {
             cmd = new CmdSwapView(containerId, url);
-            var page = CurrentPage;
+            var page = ViewRoot;
             if (page == null)
             {
                 if (CurrentEntry != null) CurrentEntry.PendingContents.Add(new[] { "swap", containerId, null, url });
