@@ -97,7 +97,8 @@ namespace Welririx.UI.Web
             {
                 var holder = new System.Web.UI.WebControls.PlaceHolder { ID = "todo" + cls.Substring(cls.LastIndexOf('.') + 1) };
                 form.Controls.Add(holder);
-                ToDoListView.Render(holder, cls);
+                try { ToDoListView.Render(holder, cls); }
+                catch (Exception ex) { AppletManager.AddMessage(ex.GetType().Name + ": " + ex.Message, true, ex.ToString()); }
             }
         }
 
