@@ -1,4 +1,4 @@
-// Stand-in for the platform: TabPane, TabPage and UserControlContainer (containers whose content is a user control loaded at run time).
+// Stand-in for the platform: TabPane, TabPage, UserControlContainer and AppletContainer (containers whose content is a user control loaded at run time).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
