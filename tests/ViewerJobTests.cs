@@ -57,5 +57,66 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("12 Main St, Springfield", web.Value("ebAddress"));
             Assert.False(web.HasInput("ebAsset"));
         }
+
+        // Rights on the type path and the status path decide tabs and the action: MJONES has no Electrical rights
+        // (only the placeholder tab, with its text), CLERK1 may view but not record results.
+        [Fact]
+        public void V1_TabsAndActionFollowRights()
+        {
+            View("MJONES", 6);
+            Assert.Equal(new[] { "tabPageHidden" }, Tabs());
+            Assert.Contains("You do not have access to view the information of this inspection.", web.Html);
+            Assert.False(web.HasInput("mcInspRecordResults"));
+            View("CLERK1", 3);
+            Assert.Equal(10, Tabs().Count);
+            Assert.False(web.HasInput("mcInspRecordResults"));
+        }
+
+        // Milestone constraints: BP-2024-0002 (Foundation) hides the site tab; BP-2024-0003 (Final) hides the
+        // priority box of the info tab and leaves the others.
+        [Fact]
+        public void V1_MilestoneConstraintsHideTabAndField()
+        {
+            View("JSMITH", 9);
+            Assert.DoesNotContain("tabPage3", Tabs());
+            Assert.Contains("tabPage2", Tabs());
+            View("JSMITH", 11);
+            Assert.Contains("tabPage3", Tabs());
+            web.Click("tabPage2");
+            Assert.False(web.HasInput("ebPriority"));
+            Assert.Equal("Alteration", web.Value("ebWorkType"));
+        }
+
+        // V2: each tab click loads that tab's view into the pane.
+        [Fact]
+        public void V2_SwitchTabs()
+        {
+            View("JSMITH", 3);
+            var expect = new[] {
+                "tabPage2", "Main Street Subdivision", "tabPage4", "Inspection Comments", "tabPage5", "Fireblocking missing",
+                "tpgInspectionDetailsPage", "Weather conditions", "tpgApplicationDetailsPage", "Acme Builders",
+                "tabPage6", "AttachmentsCtl1", "tabPage7", "Inspection created.", "tabHistory", "Foundation, all sides",
+                "tabPage1", "Framing inspection" };
+            for (int i = 0; i < expect.Length; i += 2)
+            {
+                web.Click(expect[i]);
+                Assert.Empty(web.TextsOfClass("errorbox"));
+                Assert.Contains("class=\"wx-tab selected\" name=\"" + expect[i] + "\"", web.Html);
+                Assert.Contains(expect[i + 1], web.Html);
+            }
+        }
+
+        // The history tab's Record Results link needs the View History/Record Results right on both paths.
+        [Fact]
+        public void V2_HistoryRecordLinkFollowsRights()
+        {
+            View("JSMITH", 3);
+            web.Click("tabHistory");
+            Assert.True(web.HasInput("btnHistoryRecordResults"));
+            View("CLERK1", 3);
+            web.Click("tabHistory");
+            Assert.Contains("Foundation, all sides", web.Html);
+            Assert.False(web.HasInput("btnHistoryRecordResults"));
+        }
     }
 }
