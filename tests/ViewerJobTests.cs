@@ -118,5 +118,36 @@ namespace Welririx.CDR.Project.Tests
             Assert.Contains("Foundation, all sides", web.Html);
             Assert.False(web.HasInput("btnHistoryRecordResults"));
         }
+
+        // V3: Edit makes the inspection's fields editable; Save stores the change.
+        [Fact]
+        public void V3_EditAndSaveInspection()
+        {
+            View("JSMITH", 6);
+            Assert.True(web.IsReadOnly("ebTimePreference"));
+            web.Click("btEdit");
+            Assert.False(web.IsReadOnly("ebTimePreference"));
+            web.Click("btUpdate", F("ebTimePreference", "PM"));
+            Assert.Contains("The record was saved.", web.TextsOfClass("msgbox"));
+            Assert.Equal("PM", Scalar("SELECT TIMEPREF FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+        }
+
+        // Without the Update right Edit gives NoEditAccess; a new scheduled time must meet the type's schedule
+        // condition (SERVICE: weekdays only), else nothing is saved.
+        [Fact]
+        public void V3_EditNeedsRightsAndScheduleCondition()
+        {
+            View("CLERK1", 6);
+            web.Click("btEdit");
+            Assert.Contains("You do not have the right to change this inspection.", web.TextsOfClass("msgbox"));
+            Assert.True(web.IsReadOnly("ebScheduledDateTime"));
+            View("JSMITH", 6);
+            web.Click("btEdit");
+            web.Click("btUpdate", F("ebScheduledDateTime", "2025-06-07 10:00", "ebInspLocation", "Meter base"));
+            Assert.Contains("does not meet the schedule condition", string.Join(" ", web.TextsOfClass("errorbox")));
+            Assert.DoesNotContain("The record was saved.", web.TextsOfClass("msgbox"));
+            Assert.Equal("2025-06-04 08:00:00", Scalar("SELECT SCHEDDTTM FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+            Assert.Equal("Main panel", Scalar("SELECT LOC FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+        }
     }
 }
