@@ -149,5 +149,54 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("2025-06-04 08:00:00", Scalar("SELECT SCHEDDTTM FROM PROJINSP WHERE APPROJINSPKEY = 6"));
             Assert.Equal("Main panel", Scalar("SELECT LOC FROM PROJINSP WHERE APPROJINSPKEY = 6"));
         }
+
+        // Inspection numbers of the viewer zoom links of the home page's to-do list, in row order.
+        List<string> ToDoZooms()
+        {
+            var keys = new List<string>();
+            foreach (Match m in Regex.Matches(web.Html, "href=\"([^\"]*ProjInspectionViewerApplet&amp;arg=(\\d+)[^\"]*)\""))
+                keys.Add(m.Groups[2].Value);
+            return keys;
+        }
+
+        void ZoomFromToDo(string key)
+        {
+            Match m = Regex.Match(web.Html, "href=\"([^\"]*ProjInspectionViewerApplet&amp;arg=" + key + "&amp;[^\"]*)\"");
+            web.Get(System.Web.HttpUtility.HtmlDecode(m.Groups[1].Value));
+            Assert.Contains("id=\"lblInspectionKey\">" + key + "<", web.Html);
+        }
+
+        // V4: opened from the to-do list, Next and Previous step through that list's inspections.
+        [Fact]
+        public void V4_NextAndPrevious()
+        {
+            web.SignIn("JSMITH");
+            List<string> rows = ToDoZooms();
+            Assert.True(rows.Count >= 3, web.Html);
+            ZoomFromToDo(rows[1]);
+            web.Click("btNext");
+            Assert.Contains("id=\"lblInspectionKey\">" + rows[2] + "<", web.Html);
+            web.Click("btPrevious");
+            web.Click("btPrevious");
+            Assert.Contains("id=\"lblInspectionKey\">" + rows[0] + "<", web.Html);
+        }
+
+        // Next recomputes the tabs and the action for the new inspection: from PL-2024-0001 (status APPLIED, no
+        // rights: placeholder only) to one JSMITH may see.
+        [Fact]
+        public void V4_NextRecomputesAccess()
+        {
+            web.SignIn("JSMITH");
+            List<string> rows = ToDoZooms();
+            int at = rows.IndexOf("10");
+            Assert.True(at >= 0 && at < rows.Count - 1, web.Html);
+            ZoomFromToDo("10");
+            Assert.Equal(new[] { "tabPageHidden" }, Tabs());
+            web.Click("btNext");
+            Assert.Contains("id=\"lblInspectionKey\">" + rows[at + 1] + "<", web.Html);
+            Assert.Contains("tabPage1", Tabs());
+            Assert.DoesNotContain("tabPageHidden", Tabs());
+            Assert.True(web.HasInput("mcInspRecordResults"));
+        }
     }
 }

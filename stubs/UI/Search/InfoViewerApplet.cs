@@ -107,25 +107,28 @@ namespace Welririx.UI.Web
             return key;
         }
 
-        // The values (of column, else the row keys) of the first grid of the opener that lists the current key.
+        // The values (of column, else the row keys) of the opener's grid this viewer was opened from, else of the
+        // first grid of the opener that lists the current key.
         List<object> OpenerKeys(string current, string column)
         {
-            for (VisualApplet a = Parent; a != null; a = a.Parent)
-            {
+            List<object> keys = Parent == null || OpenerSourceID == null ? null
+                : KeysOf(Parent.VContext.ControlValues[OpenerSourceID] as GridState, current, column);
+            for (VisualApplet a = Parent; a != null && keys == null; a = a.Parent)
                 foreach (DictionaryEntry e in a.VContext.ControlValues)
-                {
-                    var gs = e.Value as GridState;
-                    if (gs == null) continue;
-                    var keys = new List<object>();
-                    foreach (GridState.GridRow row in gs.Rows)
-                    {
-                        object v = string.IsNullOrEmpty(column) ? null : row.Lookup(column);
-                        keys.Add(v ?? row.Key);
-                    }
-                    if (keys.Exists(k => Converter.CastToString(k) == current)) return keys;
-                }
+                    if ((keys = KeysOf(e.Value as GridState, current, column)) != null) break;
+            return keys;
+        }
+
+        static List<object> KeysOf(GridState gs, string current, string column)
+        {
+            if (gs == null) return null;
+            var keys = new List<object>();
+            foreach (GridState.GridRow row in gs.Rows)
+            {
+                object v = string.IsNullOrEmpty(column) ? null : row.Lookup(column);
+                keys.Add(v ?? row.Key);
             }
-            return null;
+            return keys.Exists(k => Converter.CastToString(k) == current) ? keys : null;
         }
     }
 }

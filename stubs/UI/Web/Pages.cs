@@ -15,7 +15,8 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.UI.Web
 {
     // ~/Open.aspx?applet=<full class name>&arg=<v>[&arg=<v2>]: creates the applet, SetDefaultValues, InitView(args),
-    // then sends the browser to the applet's view.
+    // then sends the browser to the applet's view. &opener=<InstanceId>&source=<grid> (grid zooms):
+    // that applet is the parent, opened from that grid.
     public class OpenPage : System.Web.UI.Page
     {
         protected override void OnLoad(EventArgs e)
@@ -31,7 +32,9 @@ namespace Welririx.UI.Web
                     .Where(a => !string.IsNullOrEmpty(a)).Cast<object>().ToArray();
                 AppletManager.Active = null;
                 Result r;
-                var applet = AppletManager.Open(cls, null, null, args, out r);
+                var opener = AppletManager.Get(Request.QueryString["opener"]);
+                if (opener != null) opener.VContext.SourceID = Request.QueryString["source"];
+                var applet = AppletManager.Open(cls, opener, null, args, out r);
                 if (applet == null) AppletManager.AddMessage(r.Message, true);
                 else
                 {
