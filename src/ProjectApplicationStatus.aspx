@@ -4,7 +4,6 @@
 <head><title>Application Status</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Application Status</h1>
 <wx:Label ID="lblMessage" runat="server" />
 <wx:GroupBox ID="gbApplication" runat="server" Caption="Application">
 <table>

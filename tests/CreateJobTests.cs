@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Welririx.Core.Data;
 using Xunit;
 
 namespace Welririx.CDR.Project.Tests
@@ -26,6 +29,16 @@ namespace Welririx.CDR.Project.Tests
             return d;
         }
 
+        static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
+        static int LastInsp() { return Convert.ToInt32(Db.Scalar("SELECT MAX(APPROJINSPKEY) FROM PROJINSP")); }
+
+        // The validation message shown at a control ("" when none).
+        string Msg(string control)
+        {
+            Match m = Regex.Match(web.Html, "class=\"validation\" data-for=\"" + control + "\">([^<]*)<");
+            return m.Success ? m.Groups[1].Value : "";
+        }
+
         // C1: blank, the number field is empty and open; for an application, its number is filled in and locked.
         [Fact]
         public void C1_OpenCreateForm()
@@ -36,6 +49,94 @@ namespace Welririx.CDR.Project.Tests
             Open("JSMITH", "BP-2024-0002");
             Assert.Equal("BP-2024-0002", web.Value("ebApplicationNumber"));
             Assert.True(web.IsDisabled("ebApplicationNumber"));
+        }
+
+        // C2: a saved inspection is stored on its application; home, then the status screen with its number.
+        [Fact]
+        public void C2_SaveNewInspection()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebLocation", "Attic", "ebScheduledDateTime", "2030-06-03 09:00"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            int key = LastInsp();
+            Assert.Contains("Successfully created Inspection #" + key + "<", web.Html);
+            Assert.Equal("2|3|Attic|2030-06-03 09:00:00|1", Q("SELECT APPROJKEY||'|'||APPROJINSPTYPEKEY||'|'||LOC||'|'||SCHEDDTTM||'|'||ISSCHEDULED FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", key));
+        }
+
+        // Validate: each rule break shows its message at its control and saves nothing.
+        [Fact]
+        public void C2_ValidationMessagesStopTheSave()
+        {
+            var cases = new[]
+            {
+                new[] { "JSMITH", "FRAME", "ebAssignedTo", "CLERK1", "ebAssignedTo", "The assigned employee is not an inspector." },
+                new[] { "CLERK1", "FRAME", "ebLocation", "", "ebInspectionType", "You do not have the right to create inspections" },
+                new[] { "JSMITH", "FIRE", "ebLocation", "", "ebInspectionType", "No access rights are defined for creating" },
+                new[] { "RBROWN", "FRAME", "ebInspectionResult", "PASS", "ebInspectionResult", "You do not have the right to record" },
+                new[] { "JSMITH", "FRAME", "ebInspectionResult", "CANC", "ebInspectionResult", "The result code is not valid for this inspection type." },
+            };
+            foreach (var c in cases)
+            {
+                int before = LastInsp();
+                Open(c[0], "BP-2024-0001");
+                web.Click("btnSave", F("ebInspectionType", c[1], c[2], c[3]));
+                Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
+                Assert.StartsWith(c[5], Msg(c[4]));
+                Assert.Equal(before, LastInsp());
+            }
+            // One type starting with the typed code fills in its description.
+            Assert.Equal("Framing inspection", web.Value("ebInspectionDescription"));
+        }
+
+        // Type code: several types starting with it open the picker; an unknown code or an expired type picked
+        // in the picker is refused.
+        [Fact]
+        public void C2_InspectionTypeChecks()
+        {
+            int before = LastInsp();
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FI"));
+            Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+            Assert.True(web.HasInput("gdSearch$sel"));
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "NOSUCH"));
+            Assert.Contains("The inspection type NOSUCH does not exist", string.Join(" ", web.TextsOfClass("errorbox")));
+            web.Click("ebInspectionType$zoom", F("ebInspectionType", ""));
+            web.Click("view$RG$search", F("view$ckEffectiveOnly", null));
+            web.Click("view$RG$select", F("view$gdSearch$sel", "6"));   // INSUL, expired
+            web.Click("btnSave");
+            Assert.Equal("The inspection type is not valid for this application.", Msg("ebInspectionType"));
+            Assert.Equal(before, LastInsp());
+        }
+
+        // The type's schedule condition (FRAME: weekdays only) refuses a Saturday; negative hours are shown
+        // on the form although the inspection is saved.
+        [Fact]
+        public void C2_ScheduleConditionAndNegativeHours()
+        {
+            int before = LastInsp();
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebScheduledDateTime", "2030-06-01 09:00"));
+            Assert.Contains("does not meet the schedule condition", string.Join(" ", web.TextsOfClass("errorbox")));
+            Assert.Equal(before, LastInsp());
+            web.Click("btnSave", F("ebScheduledDateTime", "", "ebInspHrs", "-2"));
+            Assert.Equal("The inspection hours cannot be negative.", Msg("ebInspHrs"));
+            Assert.Equal(before + 1, LastInsp());
+        }
+
+        // A result moves the application to its next milestone only when every inspection of the milestone
+        // has a result.
+        [Fact]
+        public void C2_ResultMovesApplicationToNextState()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "PASS"));
+            Assert.Equal("PASS|JSMITH", Q("SELECT RESULT||'|'||RESULTBY FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
+            Assert.Equal("3|ISSUED", Q("SELECT PROCESSSTATEKEY||'|'||PROJAPPLICATIONSTATUS FROM APPROJ WHERE APPROJKEY = 2"));
+            Open("JSMITH", "BP-2024-0004");
+            web.Click("btnSave", F("ebInspectionType", "FINAL", "ebInspectionResult", "APPR"));
+            Assert.Equal("FINAL", web.Value("ebStatus"));
+            Assert.Equal("5|FINAL", Q("SELECT PROCESSSTATEKEY||'|'||PROJAPPLICATIONSTATUS FROM APPROJ WHERE APNO = 'BP-2024-0004'"));
         }
     }
 }

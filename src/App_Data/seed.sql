@@ -1,11 +1,12 @@
 -- Seed data: enough for every job of the inspection screens.
 
--- Employees: JSMITH and MJONES inspect, SUPER1 supervises (and inspects), CLERK1 is a clerk (no inspector).
+-- Employees: JSMITH, MJONES and RBROWN inspect, SUPER1 supervises (and inspects), CLERK1 is a clerk (no inspector).
 INSERT INTO EMPLOYEE (EMPLOYEEID, NAME, ISINSPECTOR, ISSUPERVISOR) VALUES
     ('JSMITH', 'John Smith', 1, 0),
     ('MJONES', 'Mary Jones', 1, 0),
     ('SUPER1', 'Sam Parker', 1, 1),
-    ('CLERK1', 'Carol Clerk', 0, 0);
+    ('CLERK1', 'Carol Clerk', 0, 0),
+    ('RBROWN', 'Rita Brown', 1, 0);
 
 -- Event handlers (schedule condition formulas).
 INSERT INTO EVENTHANDLER (HANDLERKEY, CLASSNAME, METHODNAME, HANDLERDISPLAYNAME) VALUES
@@ -55,7 +56,8 @@ INSERT INTO APPGROUP (APGROUPKEY, APGROUPNAME, PRODUCTFAMILY) VALUES
     (3, 'Oak Avenue Plaza', 2),
     (4, 'Downtown Renovations', 2);
 
--- Applications: one of each kind of status; BP-2020-0007 has expired.
+-- Applications: one of each kind of status; BP-2020-0007 has expired. BP-2024-0004 is at its final milestone
+-- with no inspection yet.
 INSERT INTO APPROJ (APPROJKEY, APNO, DESCRIPTION, APTYPEKEY, PROJAPPLICATIONSTATUS, PROCESSSTATEKEY, APGROUPKEY, INSPECTOR,
         ADDRKEY, PARCELKEY, PROPERTYKEY, ASSETKEY, LINEARFROMFEET, LINEARTOFEET, EXPIREDTTM) VALUES
     (2, 'BP-2024-0001', 'New single family dwelling', 2, 'ISSUED', 3, 2, 'JSMITH', 2, 2, 2, 1, 0, 0, NULL),
@@ -63,7 +65,8 @@ INSERT INTO APPROJ (APPROJKEY, APNO, DESCRIPTION, APTYPEKEY, PROJAPPLICATIONSTAT
     (4, 'EL-2024-0001', 'Street lighting upgrade', 3, 'ISSUED', 6, 3, 'MJONES', 4, 4, 4, 2, 100, 500, NULL),
     (5, 'BP-2020-0007', 'Deck (expired permit)', 2, 'EXPIRED', 3, 1, 'JSMITH', 5, 5, 1, 1, 0, 0, '2021-06-30 00:00:00'),
     (6, 'PL-2024-0001', 'Water heater replacement', 4, 'APPLIED', 1, 4, ' ', 4, 4, 4, 3, 0, 0, NULL),
-    (7, 'BP-2024-0003', 'Interior remodel', 2, 'HOLD', 4, 4, 'JSMITH', 2, 2, 2, 1, 0, 0, NULL);
+    (7, 'BP-2024-0003', 'Interior remodel', 2, 'HOLD', 4, 4, 'JSMITH', 2, 2, 2, 1, 0, 0, NULL),
+    (8, 'BP-2024-0004', 'Garden shed', 2, 'ISSUED', 4, 1, 'JSMITH', 3, 3, 3, 1, 0, 0, NULL);
 
 -- Descriptive fields of the applications (shown on the inspection viewer's info and site tabs).
 UPDATE APPROJ SET LOCATION = 'Lot 1, north side', COMMENTS = 'Two-storey house with attached garage.', SIZEAREA = 2400,
@@ -323,7 +326,7 @@ WHERE s.PROJAPPLICATIONSTATUS <> 'APPLIED';
 
 -- Rights. JSMITH and SUPER1: everything, except creating, scheduling, recording or changing anything of an
 -- application whose status is EXPIRED. MJONES: the same for Building only (nothing of Electrical types).
--- CLERK1: viewing and scheduling only.
+-- CLERK1: viewing and scheduling only. RBROWN: as JSMITH, but recording results.
 INSERT INTO ACCESSRIGHT (EMPLOYEEID, ACCESSID)
 SELECT e.EMPLOYEEID, i.ACCESSID FROM ACCESSITEM i CROSS JOIN (SELECT 'JSMITH' AS EMPLOYEEID UNION SELECT 'SUPER1') e
 WHERE i.ACCESSID > 1
@@ -336,3 +339,6 @@ INSERT INTO ACCESSRIGHT (EMPLOYEEID, ACCESSID)
 SELECT 'CLERK1', ACCESSID FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'
   AND ACCESSID IN (SELECT ACCESSID FROM ACCESSITEM WHERE (PATH LIKE '%/View Inspection/%' OR PATH LIKE '%/Schedule Inspections%')
        AND PATH NOT LIKE '%/Update%' AND PATH NOT LIKE '%/Add%' AND PATH NOT LIKE '%/Delete%' AND PATH NOT LIKE '%Record Results%');
+INSERT INTO ACCESSRIGHT (EMPLOYEEID, ACCESSID)
+SELECT 'RBROWN', ACCESSID FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'
+  AND ACCESSID IN (SELECT ACCESSID FROM ACCESSITEM WHERE PATH NOT LIKE '%Record%');
