@@ -51,5 +51,20 @@ namespace Welririx.CDR.Project.Tests
             Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
             Assert.Equal("FRAME", web.Value("ebInspectionType"));
         }
+
+        // P2: the create form's same-trip lookup searches inspections by number range and street (address
+        // container); the picked inspection's key goes into the field.
+        [Fact]
+        public void InspectionPopupSearchesByRangeAndAddress()
+        {
+            Open("JSMITH", "CreateProjInspectionApplet", "&arg=BP-2024-0001");
+            web.Click("ebSameTripInspNo$zoom");
+            Assert.Contains("9 Elm Ct, Shelbyville", web.Html);
+            web.Click("RG$search", F("srInspNo$from", "3", "srInspNo$to", "9", "ebStreetName", "Main"));
+            Assert.Equal(new[] { "3", "4", "8", "9" }, Keys("gdSearch"));
+            web.Click("RG$select", F("gdSearch$sel", "4"));
+            Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
+            Assert.Equal("4", web.Value("ebSameTripInspNo"));
+        }
     }
 }
