@@ -400,7 +400,7 @@
 							{
 								operatives.Add(new IDOperativeByCommonID("CDR.Project", string.Concat(cComponentType, ".", cLinkName, ".Description"), Welririx.Core.Data.ComparisonOperator.Like, objInsResult.Description)); 
 							}	
-							string cEffDateKey = this.GetDecoratedName("cbEffectiveOnly");
+							string cEffDateKey = this.GetDecoratedName("ckEffectiveOnly");
 							// With no checkbox on the page, the effective-date filter always
 							// applies. A code counts as effective when its effective date is null
 							// or on or before today, and its expire date is null or after today.

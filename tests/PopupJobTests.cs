@@ -66,5 +66,66 @@ namespace Welririx.CDR.Project.Tests
             Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
             Assert.Equal("4", web.Value("ebSameTripInspNo"));
         }
+
+        // Record-results search -> several inspections -> the group page's result-code lookup.
+        void OpenResultCodePopup(params string[] inspections)
+        {
+            Open("JSMITH", "ProjInspectionRecordResultSearchApplet", "");
+            web.Click("button1", F("gProjInspections$sel", string.Join("\n", inspections)));
+            Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+            web.Click("ebInspResult$zoom");
+            Assert.EndsWith("/ProjInspectionResultCodePopup.aspx", web.Url.AbsolutePath);
+        }
+
+        // P3: two FRAME inspections share the "Building results" group: only its codes in effect are listed;
+        // search by code, clear, Select without a row stays, Select with one returns the code.
+        [Fact]
+        public void ResultCodePopupFromGroupPageReturnsCode()
+        {
+            OpenResultCodePopup("3", "7");
+            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, Keys("gInspResult"));
+            web.Click("btnSearch", F("ebResultCode", "P*"));
+            Assert.Equal(new[] { "PART", "PASS" }, Keys("gInspResult"));
+            web.Click("btnClear");
+            Assert.Equal("", web.Value("ebResultCode"));
+            web.Click("btnSelect");
+            Assert.EndsWith("/ProjInspectionResultCodePopup.aspx", web.Url.AbsolutePath);
+            web.Click("btnSelect", F("gInspResult$sel", "PASS"));
+            Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+            Assert.Equal("PASS", web.Value("ebInspResult"));
+        }
+
+        // Filter groups narrow the codes only for one shared type; "effective only" unchecked lists expired
+        // codes in both branches (the group branch reads the page's ckEffectiveOnly too).
+        [Fact]
+        public void ResultCodesNarrowedByFilterGroupOfOneType()
+        {
+            OpenResultCodePopup("3", "7");
+            web.Click("btnSearch", F("ckEffectiveOnly", null));
+            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "OLD", "PART", "PASS" }, Keys("gInspResult"));
+            OpenResultCodePopup("3", "6");   // FRAME and SERVICE: no narrowing
+            Assert.Equal(new[] { "APPR", "CANC", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, Keys("gInspResult"));
+            web.Click("btnSearch", F("ckEffectiveOnly", null));
+            Assert.Contains("NEWCODE", Keys("gInspResult"));
+            Assert.Contains("OLD", Keys("gInspResult"));
+        }
+
+        // A code no inspection uses is deleted and the list reloads; one in use stays, with the message.
+        [Fact]
+        public void ResultCodeDeletedOnlyWhenUnused()
+        {
+            web.SignIn("JSMITH");
+            Db.Execute("INSERT INTO PROJINSPRESULT (RESULT, DESCRIPTION, CHECKPARTIAL, RESULTACTION) VALUES ('ZDEL', 'Unused', 0, 0)");
+            OpenResultCodePopup("3", "6");
+            web.Click("gInspResult$del", F("gInspResult$sel", "PASS"));
+            Assert.Contains("The result code cannot be deleted because it is currently in use.", web.TextsOfClass("msgbox"));
+            Assert.Contains("PASS", Keys("gInspResult"));
+            Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM PROJINSPRESULT WHERE RESULT = 'PASS'"));
+            web.Click("gInspResult$del", F("gInspResult$sel", "ZDEL"));
+            Assert.Empty(web.TextsOfClass("msgbox"));
+            Assert.DoesNotContain("ZDEL", Keys("gInspResult"));
+            Assert.Contains("PASS", Keys("gInspResult"));
+            Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM PROJINSPRESULT WHERE RESULT = 'ZDEL'"));
+        }
     }
 }
