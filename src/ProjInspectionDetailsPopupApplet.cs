@@ -265,10 +265,10 @@ namespace Welririx.CDR.Project {
                         columnsToDelete.Add(inspDetailKey);
                     }
                 }
-                // The collected keys are added as an InList condition on top of the first filter,
-                // and the query is run again.
+                // The collected keys are excluded with a NotInList condition on top of the first
+                // filter, and the query is run again.
                 if (result.IsSuccess && columnsToDelete.Count > 0) {
-                    dbOperativeSqlCollection.Add(new IDOperativeByCommonID("CDR.Project", "InspectionDetailType.InspectionDetailTypeKey", ComparisonOperator.InList, columnsToDelete));
+                    dbOperativeSqlCollection.Add(new IDOperativeByCommonID("CDR.Project", "InspectionDetailType.InspectionDetailTypeKey", ComparisonOperator.NotInList, columnsToDelete));
                     builder.SetAllWhereOperatives(dbOperativeSqlCollection);
                     result = builder.ExecuteSql(out ds);
                 }

@@ -67,6 +67,49 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("4", web.Value("ebSameTripInspNo"));
         }
 
+        // Inspection viewer -> Inspection Details tab -> Add Inspection Detail.
+        void OpenDetailTypePopup(string emp, string inspection)
+        {
+            Open(emp, "ProjInspectionViewerApplet", "&arg=" + inspection);
+            web.Click("tpgInspectionDetailsPage");
+            web.Click("btnAddInspectionDetail");
+            Assert.EndsWith("/ProjInspectionDetailsPopup.aspx", web.Url.AbsolutePath);
+        }
+
+        // P4: the viewer's add-detail lookup lists the Building detail types JSMITH may add (not "Site notes",
+        // which has no access item); Select is enabled only with a row ticked and adds the chosen type.
+        [Fact]
+        public void DetailTypePopupFromViewerAddsDetail()
+        {
+            try
+            {
+                OpenDetailTypePopup("JSMITH", "8");
+                Assert.Equal(new[] { "3", "4", "2" }, Keys("InspectionDetailTypeGrid"));   // by description
+                Assert.True(web.IsDisabled("PageNavBar$Select"), "Select enabled without a row");
+                web.Post(null, F("InspectionDetailTypeGrid$sel", "4", "InspectionDetailTypeGrid$evt", "sel"));
+                Assert.False(web.IsDisabled("PageNavBar$Select"), "Select disabled with a row");
+                web.Click("PageNavBar$Select");
+                Assert.EndsWith("/ProjInspectionViewer.aspx", web.Url.AbsolutePath);
+                Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPKEY = 8 AND APPROJINSPDTLTYPEKEY = 4"));
+            }
+            finally { Db.Execute("DELETE FROM PROJINSPDTL WHERE APPROJINSPKEY = 8"); }
+        }
+
+        // A detail type whose "Add" right the user lacks is dropped from the list.
+        [Fact]
+        public void DetailTypeWithoutAddRightIsDropped()
+        {
+            web.SignIn("JSMITH");
+            const string right = "(SELECT ACCESSID FROM ACCESSITEM WHERE PATH = 'CDR/Project/Details/Inspection/Nailing/Add')";
+            Db.Execute("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH' AND ACCESSID = " + right);
+            try
+            {
+                OpenDetailTypePopup("JSMITH", "8");
+                Assert.Equal(new[] { "4", "2" }, Keys("InspectionDetailTypeGrid"));
+            }
+            finally { Db.Execute("INSERT INTO ACCESSRIGHT (EMPLOYEEID, ACCESSID) SELECT 'JSMITH', " + right); }
+        }
+
         // Record-results search -> several inspections -> the group page's result-code lookup.
         void OpenResultCodePopup(params string[] inspections)
         {

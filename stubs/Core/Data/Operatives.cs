@@ -13,7 +13,7 @@ namespace Welririx.Core.Data
         LessThan, eLessThan, LessThanOrEqual, eLessThanEquals,
         GreaterThan, eGreaterThan, GreaterThanOrEqual, eGreaterThanEquals,
         Like, eLike, BeginsWith, eStartsWith,
-        InList, eInList,
+        InList, eInList, NotInList,
         IsNull, eIsNull, IsNotNull, eIsNotNull
     }
 

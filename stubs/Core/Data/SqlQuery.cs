@@ -281,6 +281,12 @@ namespace Welririx.Core.Data
                         foreach (object v in list) names.Add(Param(v, valueType));
                         return names.Count == 0 ? "1 = 0" : expr + " IN (" + string.Join(", ", names) + ")";
                     }
+                case ComparisonOperator.NotInList:
+                    {
+                        var names = new List<string>();
+                        foreach (object v in (IEnumerable)value) names.Add(Param(v, valueType));
+                        return names.Count == 0 ? "1 = 1" : expr + " NOT IN (" + string.Join(", ", names) + ")";
+                    }
             }
             throw new ArgumentException("Unsupported operator " + op);
         }
