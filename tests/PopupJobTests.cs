@@ -110,6 +110,22 @@ namespace Welririx.CDR.Project.Tests
             finally { Db.Execute("INSERT INTO ACCESSRIGHT (EMPLOYEEID, ACCESSID) SELECT 'JSMITH', " + right); }
         }
 
+        // P5: the detail's zoom in the viewer's Inspection Details tab opens its change log.
+        [Fact]
+        public void DetailLogFromViewerShowsDetailAndLogRows()
+        {
+            Open("JSMITH", "ProjInspectionViewerApplet", "&arg=3");
+            web.Click("tpgInspectionDetailsPage");
+            Match zoom = Regex.Match(web.Html, "href=\"([^\"]*ProjInspectionDetailLogApplet[^\"]*)\"");
+            Assert.True(zoom.Success, web.Html);
+            web.Get(System.Web.HttpUtility.HtmlDecode(zoom.Groups[1].Value));
+            Assert.EndsWith("/ProjInspectionDetailLog.aspx", web.Url.AbsolutePath);
+            Assert.Equal("Weather conditions", web.Value("ebDescription"));
+            Assert.Contains("Detail added.", web.Html);
+            Assert.Contains("Detail changed.", web.Html);
+            Assert.DoesNotContain("2024-03-01", web.Html);   // the other detail's log
+        }
+
         // Record-results search -> several inspections -> the group page's result-code lookup.
         void OpenResultCodePopup(params string[] inspections)
         {
