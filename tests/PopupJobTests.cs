@@ -52,6 +52,45 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("FRAME", web.Value("ebInspectionType"));
         }
 
+        // A type is in effect from its effective date through its expire date, both days included; with
+        // "effective only" unchecked every type of the application type is listed.
+        [Fact]
+        public void TypePopupListsTypesEffectiveToday()
+        {
+            web.SignIn("JSMITH");
+            string day = "strftime('%Y-%m-%d 00:00:00', 'now', 'localtime', ";
+            Db.Execute("INSERT INTO PROJINSPTYPE (APPROJINSPTYPEKEY, INSPTYPE, DESCRIPTION, APTYPEKEY, SCHEDFORMULAKEY, ADDONPROCESSSTATEKEY, EFFDT, EXPDT) VALUES "
+                + "(901, 'ZTODAY', 'z', 4, 1, 1, " + day + "'+0 day'), " + day + "'+0 day')), "
+                + "(902, 'ZPAST', 'z', 4, 1, 1, NULL, " + day + "'-1 day')), "
+                + "(903, 'ZNEXT', 'z', 4, 1, 1, " + day + "'+1 day'), NULL)");
+            try
+            {
+                Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=4");   // (modal, Plumbing)
+                Assert.Equal(new[] { "10", "901" }, Keys("gdSearch"));
+                web.Click("RG$search", F("ckEffectiveOnly", null, "ebInspType", "Z"));
+                Assert.Equal(new[] { "903", "902", "901" }, Keys("gdSearch"));
+            }
+            finally { Db.Execute("DELETE FROM PROJINSPTYPE WHERE APPROJINSPTYPEKEY > 900"); }
+        }
+
+        // The other InitView forms: [None] lists every type with the application type column; must-have-type
+        // with [None] lists nothing; a process state limits to its add-on types; a type prefix finds nothing.
+        [Fact]
+        public void TypePopupInitViewForms()
+        {
+            Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=1");
+            Assert.Contains("Application Type", web.Html);
+            Assert.Equal(8, Keys("gdSearch").Count);   // with [None]; not INSUL, FUTURE
+            Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=1&arg=false&arg=true");
+            Assert.Empty(Keys("gdSearch"));
+            Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=2&arg=3");
+            Assert.Equal(new[] { "5", "3" }, Keys("gdSearch"));   // FIRE, FRAME: add-on state Framing
+            Open("MJONES", "ProjInspectionTypePopupApplet", "&arg=true&arg=3&arg=true");
+            Assert.Empty(Keys("gdSearch"));   // no Electrical rights
+            web.Click("RG$search", F("ebInspType", "NOPE"));
+            Assert.Contains("No records.", web.Html);
+        }
+
         // P2: the create form's same-trip lookup searches inspections by number range and street (address
         // container); the picked inspection's key goes into the field.
         [Fact]
