@@ -44,6 +44,7 @@
 </wx:Grid>
 </wx:GroupBox>
 <wx:NavigationBar ID="nbViewer" runat="server">
+<wx:Button ID="btRecordResults" runat="server" Text="Record Results" Method="OnRecordResults" />
 <wx:Button ID="btClose" runat="server" Text="Close" Method="OnClose" />
 </wx:NavigationBar>
 </form>

@@ -48,5 +48,14 @@ namespace Welririx.CDR.Project
         {
             return CloseView();
         }
+
+        /// <summary>
+        /// Opens the record-results search for this application's inspections.
+        /// </summary>
+        public Result OnRecordResults()
+        {
+            IProjectApplication app = (IProjectApplication)CompList.GetByID(m_ProjApp);
+            return CallChildApplet("Welririx.CDR.Project.ProjInspectionRecordResultSearchApplet", null, app.ProjectApplicationKey);
+        }
     }
 }

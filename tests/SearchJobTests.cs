@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Welririx.Core.Data;
+using Xunit;
+
+namespace Welririx.CDR.Project.Tests
+{
+    // Record-results search (S1), record results for map picks (S2), the inspector's to-do list (T1).
+    [Collection("web")]
+    public class SearchJobTests
+    {
+        readonly WebApp web;
+
+        public SearchJobTests(WebApp web) { this.web = web; }
+
+        static Dictionary<string, string> F(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        // Row keys of a grid (or map picks) in page order; checked: only the ticked ones.
+        List<string> Keys(string grid, bool checkedOnly = false)
+        {
+            var keys = new List<string>();
+            foreach (Match m in Regex.Matches(web.Html, "<input type=\"checkbox\" name=\"(?:[^\"]*\\$)?" + Regex.Escape(grid) + "\" value=\"([^\"]*)\"[^>]*>"))
+                if (!checkedOnly || m.Value.Contains("checked")) keys.Add(m.Groups[1].Value);
+            return keys;
+        }
+
+        static string Result(int key)
+        {
+            return Convert.ToString(Db.Scalar("SELECT RESULT FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", key));
+        }
+
+        // Runs body and puts back the tables a recorded result changes, for the other tests.
+        static void Restoring(Action body)
+        {
+            string[] tables = { "PROJINSP", "APPROJ", "PROJINSPLOG" };
+            foreach (string t in tables) { Db.Execute("DROP TABLE IF EXISTS SNAP" + t); Db.Execute("CREATE TABLE SNAP" + t + " AS SELECT * FROM " + t); }
+            try { body(); }
+            finally
+            {
+                foreach (string t in tables)
+                {
+                    Db.Execute("DELETE FROM " + t);
+                    Db.Execute("INSERT INTO " + t + " SELECT * FROM SNAP" + t);
+                    Db.Execute("DROP TABLE SNAP" + t);
+                }
+            }
+        }
+
+        // Signs JSMITH in and follows the home page's record-results link.
+        void OpenSearch()
+        {
+            web.SignIn("JSMITH");
+            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a id=\"lnkRecord\"[^>]*>").Value, "href"));
+            Assert.True(web.Status == 200, web.Html);
+        }
+
+        // S1: the search lists JSMITH's inspections without result (not 2, 9: resulted; 4, 5, 11: not his);
+        // one selected row opens the record-result screen; after the save the grid is searched again.
+        [Fact]
+        public void RecordResultsForTheSelectedRow()
+        {
+            Restoring(() =>
+            {
+                OpenSearch();
+                Assert.Equal(new[] { "10", "7", "3", "6", "8" }, Keys("gProjInspections$sel"));
+                web.Click("button1", F("gProjInspections$sel", "3"));
+                Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
+                Assert.Equal("3", web.Value("ebInspectionNo"));
+                web.Click("btnSaveClose", F("ebInspectionResult", "PASS", "ebResultDateTime", "2025-06-02 11:00"));
+                Assert.Equal("PASS", Result(3));
+                Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+                Assert.Equal(new[] { "10", "7", "6", "8" }, Keys("gProjInspections$sel"));
+            });
+        }
+
+        // No selection gives the message; several rows open the group screen; a cancelled screen leaves the grid
+        // and its selection as they were; a save searches again and clears the selection.
+        [Fact]
+        public void RecordResultsWithNoneOrSeveralRows()
+        {
+            Restoring(() =>
+            {
+                OpenSearch();
+                web.Click("button1");
+                Assert.Contains("No inspections are selected in the grid.", web.TextsOfClass("msgbox"));
+                web.Click("button1", F("gProjInspections$sel", "6\n8"));
+                Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+                Assert.Equal(new[] { "6", "8" }, Keys("gInspections$sel"));
+                web.Click("nbCancel");
+                Assert.Equal(new[] { "6", "8" }, Keys("gProjInspections$sel", true));
+                web.Click("button1");
+                web.Click("nbSave", F("ebInspResult", "PASS", "ebInspResultDate", "2025-06-05 12:00"));
+                Assert.Equal("PASS", Result(6));
+                Assert.Equal(new[] { "10", "7", "3", "8" }, Keys("gProjInspections$sel"));
+                Assert.Empty(Keys("gProjInspections$sel", true));
+            });
+        }
+
+        // The group name popup opens filtered by the typed text and writes the chosen name back; the application
+        // popup writes the chosen number; the inspector box narrows too. Each search keeps to JSMITH's list.
+        [Fact]
+        public void CriteriaThroughThePopups()
+        {
+            OpenSearch();
+            web.Click("ebGroupName$zoom", F("ebGroupName", "Main"));
+            Assert.Equal(new[] { "2" }, Keys("gdSearch$sel"));
+            web.Click("RG$select", F("gdSearch$sel", "2"));
+            Assert.Equal("Main Street Subdivision", web.Value("ebGroupName"));
+            web.Click("RG$search");
+            Assert.Equal(new[] { "3", "8" }, Keys("gProjInspections$sel"));
+
+            web.Click("ebApNumber$zoom", F("ebGroupName", ""));
+            web.Click("RG$select", F("gdSearch$sel", "PL-2024-0001"));
+            Assert.Equal("PL-2024-0001", web.Value("ebApNumber"));
+            web.Click("RG$search");
+            Assert.Equal(new[] { "10" }, Keys("gProjInspections$sel"));
+
+            web.Click("RG$search", F("ebApNumber", "", "ebInspector", "MJONES"));
+            Assert.Empty(Keys("gProjInspections$sel"));
+            web.Click("RG$search", F("ebInspector", "JSMITH"));
+            Assert.Equal(5, Keys("gProjInspections$sel").Count);
+        }
+
+        // Opened for one application (its viewer's Record Results button): only that application's inspections.
+        [Fact]
+        public void SearchForOneApplication()
+        {
+            OpenSearch();
+            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a class=\"zoom\" href=\"[^\"]*ProjApplicationViewerApplet&amp;arg=2\"").Value, "href"));
+            Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
+            web.Click("btRecordResults");
+            Assert.Equal(new[] { "3", "8" }, Keys("gProjInspections$sel"));
+            web.Click("RG$close");
+            Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
+        }
+    }
+}
