@@ -139,5 +139,27 @@ namespace Welririx.CDR.Project.Tests
             web.Click("RG$close");
             Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
         }
+
+        // S2: inspections picked on the map open the group screen (several) or the single screen (one); a save
+        // from there records the result but, with no callback, does not search the grid again.
+        [Fact]
+        public void RecordResultsForMapPicks()
+        {
+            Restoring(() =>
+            {
+                OpenSearch();
+                Assert.Equal(Keys("gProjInspections$sel"), Keys("MapDrawer1$pick"));
+                web.Click("MapDrawer1$go", F("MapDrawer1$pick", "10\n7"));
+                Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+                Assert.Equal(new[] { "10", "7" }, Keys("gInspections$sel"));
+                web.Click("nbCancel");
+                web.Click("MapDrawer1$go", F("MapDrawer1$pick", "10"));
+                Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
+                Assert.Equal("10", web.Value("ebInspectionNo"));
+                web.Click("btnSaveClose", F("ebInspectionResult", "PASS", "ebResultDateTime", "2025-06-02 11:00"));
+                Assert.Equal("PASS", Result(10));
+                Assert.Contains("10", Keys("gProjInspections$sel"));
+            });
+        }
     }
 }
