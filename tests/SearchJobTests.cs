@@ -161,5 +161,67 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Contains("10", Keys("gProjInspections$sel"));
             });
         }
+
+        const string ToDo = "gToDoProjInspectionCheckToDoListApplet";
+
+        // Clicks a submit of the home page's form (the first forms on the page are the entry forms).
+        void HomeClick(string button, Dictionary<string, string> fields = null) { web.Post("Default.aspx", fields, button); }
+
+        // T1: the to-do list shows JSMITH's open inspections (not 7: application expired) with its zooms; Record
+        // Results opens the screen for the selected row and the list is reloaded afterwards.
+        [Fact]
+        public void ToDoListRecordResults()
+        {
+            Restoring(() =>
+            {
+                web.SignIn("JSMITH");
+                Assert.Equal(new[] { "10", "3", "6", "8" }, Keys(ToDo + "$sel"));
+                Assert.Contains("ProjInspectionViewerApplet&amp;arg=3\">3</a>", web.Html);
+                Assert.Contains("ProjApplicationViewerApplet&amp;arg=2\">BP-2024-0001</a>", web.Html);
+                Assert.Contains("<td>12 Main St, Springfield</td>", web.Html);
+                HomeClick(ToDo + "$cmd0", F(ToDo + "$sel", "8"));
+                Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
+                Assert.Equal("8", web.Value("ebInspectionNo"));
+                web.Click("btnSaveClose", F("ebInspectionResult", "APPR", "ebResultDateTime", "2025-06-05 12:00"));
+                Assert.Equal("APPR", Result(8));
+                Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
+                Assert.Equal(new[] { "10", "3", "6" }, Keys(ToDo + "$sel"));
+                HomeClick(ToDo + "$cmd0");
+                Assert.Equal("/Default.aspx", web.Url.AbsolutePath);
+            });
+        }
+
+        // Another inspector's list: the popup lists inspectors only (not CLERK1); the chosen one goes into the box
+        // and Reload shows that inspector's list; an emptied box reloads the signed-in inspector's list.
+        [Fact]
+        public void ToDoListOfAnotherInspector()
+        {
+            web.SignIn("JSMITH");
+            HomeClick("ebInspector$zoom");
+            Assert.Equal(new[] { "JSMITH", "MJONES", "SUPER1" }, Keys("gdSearch$sel"));
+            web.Click("RG$select", F("gdSearch$sel", "MJONES"));
+            Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
+            Assert.Equal("MJONES", web.Value("ebInspector"));
+            HomeClick("btnReload");
+            Assert.Equal(new[] { "5" }, Keys(ToDo + "$sel"));
+            HomeClick("btnReload", F("ebInspector", ""));
+            Assert.Equal(new[] { "10", "3", "6", "8" }, Keys(ToDo + "$sel"));
+        }
+
+        // The list's filters: a recorded result takes an inspection off; an application expiring after today keeps
+        // it on, one expiring today takes it off.
+        [Fact]
+        public void ToDoListResultAndExpiryFilters()
+        {
+            Restoring(() =>
+            {
+                string today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss");
+                Db.Execute("UPDATE PROJINSP SET RESULT = @r WHERE APPROJINSPKEY = 3", "@r", "PASS");
+                Db.Execute("UPDATE APPROJ SET EXPIREDTTM = @d WHERE APPROJKEY = 5", "@d", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"));
+                Db.Execute("UPDATE APPROJ SET EXPIREDTTM = @d WHERE APPROJKEY = 4", "@d", today);
+                web.SignIn("JSMITH");
+                Assert.Equal(new[] { "10", "7", "8" }, Keys(ToDo + "$sel"));
+            });
+        }
     }
 }

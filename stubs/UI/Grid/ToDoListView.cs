@@ -1,5 +1,6 @@
 // Stand-in for the platform: the home page's to-do list widget (an IToDoList applet's grid and its menu commands).
 using System;
+using System.Linq;
 using System.Collections.Specialized;
 using System.Web;
 using System.Web.UI;
@@ -13,7 +14,9 @@ namespace Welririx.UI.Web.Controls
         // Adds the to-do list of the applet class to container: the applet is created once per signed-in employee and
         // kept in the session; its grid is set up by InitializeToDoListGrid the first time and refreshed by
         // UpdateToDoListGrid on every page load that is not a post; a command button calls the applet method it
-        // names with the grid's decorated name (e.g. OnRecordResult(string gridId)).
+        // names with the grid's decorated name (e.g. OnRecordResult(string gridId)). The applet's own controls, when a
+        // view ~/<class name without "Applet">.ascx exists, show above the grid: their posted values go into the
+        // applet's control values (GetControlValue(ID)) and a clicked button or lookup calls its Method.
         public static void Render(Control container, string appletClassName)
         {
             HttpContext ctx = HttpContext.Current;
@@ -38,6 +41,14 @@ namespace Welririx.UI.Web.Controls
             var grid = new Grid { ID = "gToDo" + name, OwnerApplet = applet };
 
             container.Controls.Add(new LiteralControl("<div class=\"todolist\"><h3>" + WxRender.H(Title(name)) + "</h3>"));
+            string viewPath = "~/" + (name.EndsWith("Applet") ? name.Substring(0, name.Length - 6) : name) + ".ascx";
+            Control view = null;
+            if (System.IO.File.Exists(ctx.Server.MapPath(viewPath)))
+            {
+                view = container.Page.LoadControl(viewPath);
+                view.ID = "v" + name;
+                container.Controls.Add(view);
+            }
             container.Controls.Add(grid);
             GridState gs = grid.State;
             string gridId = grid.DecoratedName;
@@ -58,24 +69,50 @@ namespace Welririx.UI.Web.Controls
             html.Append("</div></div>");
             container.Controls.Add(new LiteralControl(html.ToString()));
 
-            if (!post) return;
+            var viewControls = view == null ? new IWxControl[0] : Page.WxControls(view).ToArray();
             var form = ctx.Request.Form;
-            grid.LoadPostData(form);
-            for (int i = 0; i < commands.Count; i++)
+            if (post)
+            {
+                grid.LoadPostData(form);
+                foreach (IWxControl c in viewControls)
+                {
+                    c.LoadPostData(form);
+                    if (!c.IsValueControl || !c.Posted) continue;
+                    // An empty box counts as no value (null).
+                    if (Converter.CastToString(c.Value).Trim().Length == 0) applet.VContext.ControlValues.Remove(c.ID);
+                    else applet.VContext.ControlValues[c.ID] = c.Value;
+                }
+            }
+            IWxControl clicked = post ? viewControls.FirstOrDefault(c => !string.IsNullOrEmpty(c.Method) && c.IsEventSource(form)) : null;
+            for (int i = 0; post && clicked == null && i < commands.Count; i++)
             {
                 if (form[grid.UniqueID + "$cmd" + i] == null) continue;
                 applet.VContext.SourceID = gridId;
                 if (todo.OnValidate().IsSuccess)
                     applet.ShowResult(applet.InvokeMethod(commands[i].Method, gridId));
-                AppletManager.RunDeferred();
-                if (AppletManager.Active != null)
-                {
-                    ctx.Response.Redirect(container.Page.ResolveUrl(AppletManager.ActiveUrl), false);
-                    ctx.ApplicationInstance.CompleteRequest();
-                }
+                Navigate(ctx, container);
                 break;
             }
-            if (grid.IsEventSource(form)) grid.RaiseEvent(form);
+            if (clicked != null)
+            {
+                applet.VContext.SourceID = clicked.ID;
+                applet.ShowResult(applet.InvokeEventMethod(clicked.Method, clicked.ID));
+                Navigate(ctx, container);
+            }
+            foreach (IWxControl c in viewControls)
+                if (c.IsValueControl && applet.VContext.ControlValues.Contains(c.ID)) c.Value = applet.VContext.ControlValues[c.ID];
+            if (post && grid.IsEventSource(form)) grid.RaiseEvent(form);
+        }
+
+        // Runs the callbacks of closed applets and goes to the view an applet opened, if any.
+        static void Navigate(HttpContext ctx, Control container)
+        {
+            AppletManager.RunDeferred();
+            if (AppletManager.Active != null)
+            {
+                ctx.Response.Redirect(container.Page.ResolveUrl(AppletManager.ActiveUrl), false);
+                ctx.ApplicationInstance.CompleteRequest();
+            }
         }
 
         // "ProjInspectionCheckToDoListApplet" -> "Proj Inspection Check To Do List".

@@ -574,7 +574,8 @@ namespace Welririx.UI.Web
         {
             if (string.IsNullOrEmpty(id)) return Result.Failure("No control given.");
             var e = CurrentEntry;
-            if (e == null) return Result.Failure("The applet has no view.");
+            // An applet without a view (a to-do list on the home page) keeps the value with its other control values.
+            if (e == null) { VContext.ControlValues[FindKey(id, false) ?? id] = value; return Result.Success; }
             string key = FindKey(id, false);
             if (key == null)
             {
