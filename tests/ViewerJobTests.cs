@@ -161,7 +161,7 @@ namespace Welririx.CDR.Project.Tests
 
         void ZoomFromToDo(string key)
         {
-            Match m = Regex.Match(web.Html, "href=\"([^\"]*ProjInspectionViewerApplet&amp;arg=" + key + "&amp;[^\"]*)\"");
+            Match m = Regex.Match(web.Html, "href=\"([^\"]*ProjInspectionViewerApplet&amp;arg=" + key + ")\"");
             web.Get(System.Web.HttpUtility.HtmlDecode(m.Groups[1].Value));
             Assert.Contains("id=\"lblInspectionKey\">" + key + "<", web.Html);
         }

@@ -281,9 +281,10 @@ namespace Welririx.UI.Web.Controls
             string s = Converter.CastToString(arg).Trim();
             if (s.Length == 0) return html;
             if (html.Length == 0) html = WxRender.H(s);
-            string url = ResolveUrl("~/Open.aspx") + "?applet=" + HttpUtility.UrlEncode(c.Zoom) + "&arg=" + HttpUtility.UrlEncode(s);
             // The grid's applet opens the zoomed one as its child (an info viewer steps through this grid's rows).
-            if (GridApplet != null) url += "&opener=" + HttpUtility.UrlEncode(GridApplet.InstanceId) + "&source=" + HttpUtility.UrlEncode(DecoratedName);
+            string opener = GridApplet == null ? ""
+                : "opener=" + HttpUtility.UrlEncode(GridApplet.InstanceId) + "&source=" + HttpUtility.UrlEncode(DecoratedName) + "&";
+            string url = ResolveUrl("~/Open.aspx") + "?" + opener + "applet=" + HttpUtility.UrlEncode(c.Zoom) + "&arg=" + HttpUtility.UrlEncode(s);
             return "<a class=\"zoom\" href=\"" + WxRender.H(url) + "\">" + html + "</a>";
         }
 
