@@ -42,6 +42,18 @@ namespace Welririx.CDR.Project.Tests
 
         static string Scalar(string sql) { return System.Convert.ToString(Db.Scalar(sql)); }
 
+        // Runs body, then puts the tables back as they were, for the other tests.
+        static void Restoring(string tables, System.Action body)
+        {
+            foreach (string t in tables.Split(' ')) { Db.Execute("DROP TABLE IF EXISTS V" + t); Db.Execute("CREATE TABLE V" + t + " AS SELECT * FROM " + t); }
+            try { body(); }
+            finally
+            {
+                foreach (string t in tables.Split(' '))
+                    Db.Execute("DELETE FROM " + t + "; INSERT INTO " + t + " SELECT * FROM V" + t + "; DROP TABLE V" + t);
+            }
+        }
+
         // V1: the viewer shows the inspection with every tab JSMITH may see, the site tab's fields loaded up
         // front without the asset box (no licence), and Record Results in the action menu.
         [Fact]
@@ -123,13 +135,16 @@ namespace Welririx.CDR.Project.Tests
         [Fact]
         public void V3_EditAndSaveInspection()
         {
-            View("JSMITH", 6);
-            Assert.True(web.IsReadOnly("ebTimePreference"));
-            web.Click("btEdit");
-            Assert.False(web.IsReadOnly("ebTimePreference"));
-            web.Click("btUpdate", F("ebTimePreference", "PM"));
-            Assert.Contains("The record was saved.", web.TextsOfClass("msgbox"));
-            Assert.Equal("PM", Scalar("SELECT TIMEPREF FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+            Restoring("PROJINSP", () =>
+            {
+                View("JSMITH", 6);
+                Assert.True(web.IsReadOnly("ebTimePreference"));
+                web.Click("btEdit");
+                Assert.False(web.IsReadOnly("ebTimePreference"));
+                web.Click("btUpdate", F("ebTimePreference", "PM"));
+                Assert.Contains("The record was saved.", web.TextsOfClass("msgbox"));
+                Assert.Equal("PM", Scalar("SELECT TIMEPREF FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+            });
         }
 
         // Without the Update right Edit gives NoEditAccess; a new scheduled time must meet the type's schedule
@@ -197,6 +212,45 @@ namespace Welririx.CDR.Project.Tests
             Assert.Contains("tabPage1", Tabs());
             Assert.DoesNotContain("tabPageHidden", Tabs());
             Assert.True(web.HasInput("mcInspRecordResults"));
+        }
+
+        // V5: Record Results of the action menu opens the record-result screen for this inspection; after Save &
+        // Close the viewer shows the new result.
+        [Fact]
+        public void V5_RecordResultsFromActionMenu()
+        {
+            Restoring("PROJINSP APPROJ PROJINSPLOG", () =>
+            {
+                View("JSMITH", 5);
+                web.Click("mcInspRecordResults");
+                Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
+                Assert.Equal("5", web.Value("ebInspectionNo"));
+                web.Click("btnSaveClose", F("ebInspectionResult", "PASS", "ebResultDateTime", "2025-06-03 14:00"));
+                Assert.EndsWith("/ProjInspectionViewer.aspx", web.Url.AbsolutePath);
+                Assert.Equal("PASS", Scalar("SELECT RESULT FROM PROJINSP WHERE APPROJINSPKEY = 5"));
+                web.Click("tabPage4");
+                Assert.Contains("id=\"tabPage4_c_lblResult\">PASS<", web.Html);
+            });
+        }
+
+        // The history tab's Record Results: no row gives NoSelectedInspections, one row the single screen,
+        // several the group screen.
+        [Fact]
+        public void V5_HistoryRecordResultsBySelection()
+        {
+            View("JSMITH", 5);
+            web.Click("tabHistory");
+            web.Click("btnHistoryRecordResults");
+            Assert.Contains("No inspections are selected.", web.TextsOfClass("msgbox"));
+            web.Click("btnHistoryRecordResults", F("historyGrid$sel", "6"));
+            Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
+            Assert.Equal("6", web.Value("ebInspectionNo"));
+            web.Click("button2");
+            Assert.EndsWith("/ProjInspectionViewer.aspx", web.Url.AbsolutePath);
+            web.Click("tabHistory");
+            web.Click("btnHistoryRecordResults", F("historyGrid$sel", "5\n6"));
+            Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+            Assert.Contains("Main panel", web.Html);
         }
     }
 }
