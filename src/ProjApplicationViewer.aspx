@@ -44,6 +44,7 @@
 </wx:Grid>
 </wx:GroupBox>
 <wx:NavigationBar ID="nbViewer" runat="server">
+<wx:Button ID="btSchedule" runat="server" Text="Schedule Inspections" Method="OnScheduleInspections" />
 <wx:Button ID="btClose" runat="server" Text="Close" Method="OnClose" />
 </wx:NavigationBar>
 </form>

@@ -8,7 +8,7 @@
     <td><wx:EditBox ID="ebApplType" runat="server" Caption="Application Type" Bind="Inspection.ProjectApplication.ApplicationType.ApplicationType" /></td></tr>
 <tr><td><wx:Label ID="lblAddress" runat="server" Text="Address" /></td>
     <td><wx:EditBox ID="ebAddrArea" runat="server" Caption="City" Bind="Inspection.ProjectApplication.Address.City" /></td></tr>
-<tr><td><wx:EditBox ID="ebPriority" runat="server" Caption="Priority" Visible="false" /></td></tr>
+<tr><td><wx:EditBox ID="ebPriority" runat="server" Caption="Priority" Bind="Inspection.ProjectApplication.Priority" /></td></tr>
 </table>
 <wx:UserControlContainer ID="UserControlContainer2" runat="server" />
 </wx:GroupBox>
@@ -17,7 +17,7 @@
 <tr><td><wx:EditBox ID="ebInspType" runat="server" Caption="Inspection Type" Bind="Inspection.InspectionType.Code" Method="ShowInspectionAppTypePopup" /></td>
     <td><wx:EditBox ID="ebAssignedTo" runat="server" Caption="Assigned To" Bind="Inspection.AssignedTo.EmployeeID" /></td></tr>
 <tr><td><wx:SearchRange ID="srScheduleDate" runat="server" Caption="Scheduled Between" Bind="Inspection.ScheduledDateTime" DataType="Date" /></td>
-    <td><wx:EditBox ID="ebSupervisor" runat="server" Caption="Supervisor" Visible="false" /></td></tr>
+    <td><wx:EditBox ID="ebSupervisor" runat="server" Caption="Supervisor" Bind="Inspection.AssignedTo.Supervisor.EmployeeID" /></td></tr>
 <tr><td><wx:CheckBox ID="cbUnscheduledOnly" runat="server" Caption="Unscheduled only" /></td>
     <td><wx:CheckBox ID="cbUnassignedOnly" runat="server" Caption="Unassigned only" /></td></tr>
 </table>

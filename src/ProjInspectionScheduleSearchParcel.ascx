@@ -8,7 +8,7 @@
     <td><wx:EditBox ID="ebApplType" runat="server" Caption="Application Type" Bind="Inspection.ProjectApplication.ApplicationType.ApplicationType" /></td></tr>
 <tr><td><wx:EditBox ID="ebParcel" runat="server" Caption="Parcel #" Bind="Inspection.ProjectApplication.Parcel.ParcelNumber" /></td>
     <td><wx:EditBox ID="ebParcelArea" runat="server" Caption="City" Bind="Inspection.ProjectApplication.Address.City" /></td></tr>
-<tr><td><wx:EditBox ID="ebPriority" runat="server" Caption="Priority" Visible="false" /></td></tr>
+<tr><td><wx:EditBox ID="ebPriority" runat="server" Caption="Priority" Bind="Inspection.ProjectApplication.Priority" /></td></tr>
 </table>
 </wx:GroupBox>
 <wx:GroupBox ID="gbInspSearchCriteria" runat="server" Caption="Inspection">
@@ -17,7 +17,7 @@
     <td><wx:EditBox ID="ebAssignedTo" runat="server" Caption="Assigned To" Bind="Inspection.AssignedTo.EmployeeID" /></td></tr>
 <tr><td><wx:SearchRange ID="srScheduleDate" runat="server" Caption="Scheduled Between" Bind="Inspection.ScheduledDateTime" DataType="Date" /></td>
     <td><wx:EditBox ID="ebInspResult" runat="server" Caption="Result" Bind="Inspection.InspectionResult.Code" /></td></tr>
-<tr><td><wx:EditBox ID="ebSupervisor" runat="server" Caption="Supervisor" Visible="false" /></td></tr>
+<tr><td><wx:EditBox ID="ebSupervisor" runat="server" Caption="Supervisor" Bind="Inspection.AssignedTo.Supervisor.EmployeeID" /></td></tr>
 <tr><td><wx:CheckBox ID="cbUnscheduledOnly" runat="server" Caption="Unscheduled only" /></td>
     <td><wx:CheckBox ID="cbUnassignedOnly" runat="server" Caption="Unassigned only" /></td></tr>
 </table>

@@ -1,11 +1,11 @@
 -- Seed data: enough for every job of the inspection screens.
 
--- Employees: JSMITH and MJONES inspect, SUPER1 supervises (and inspects), CLERK1 is a clerk (no inspector).
-INSERT INTO EMPLOYEE (EMPLOYEEID, NAME, ISINSPECTOR, ISSUPERVISOR) VALUES
-    ('JSMITH', 'John Smith', 1, 0),
-    ('MJONES', 'Mary Jones', 1, 0),
-    ('SUPER1', 'Sam Parker', 1, 1),
-    ('CLERK1', 'Carol Clerk', 0, 0);
+-- Employees: JSMITH and MJONES inspect, SUPER1 supervises JSMITH (and inspects), CLERK1 is a clerk (no inspector).
+INSERT INTO EMPLOYEE (EMPLOYEEID, NAME, ISINSPECTOR, ISSUPERVISOR, SUPERVISOR) VALUES
+    ('JSMITH', 'John Smith', 1, 0, 'SUPER1'),
+    ('MJONES', 'Mary Jones', 1, 0, ' '),
+    ('SUPER1', 'Sam Parker', 1, 1, ' '),
+    ('CLERK1', 'Carol Clerk', 0, 0, ' ');
 
 -- Event handlers (schedule condition formulas).
 INSERT INTO EVENTHANDLER (HANDLERKEY, CLASSNAME, METHODNAME, HANDLERDISPLAYNAME) VALUES

@@ -48,5 +48,14 @@ namespace Welririx.CDR.Project
         {
             return CloseView();
         }
+
+        /// <summary>
+        /// The schedule search for this application's inspections, in a window over the viewer.
+        /// </summary>
+        public Result OnScheduleInspections()
+        {
+            IProjectApplication app = (IProjectApplication)CompList.GetByID(m_ProjApp);
+            return CallChildApplet("Welririx.CDR.Project.ProjInspectionScheduleSearchApplet", null, app.ProjectApplicationKey, true);
+        }
     }
 }

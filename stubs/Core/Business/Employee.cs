@@ -23,6 +23,7 @@ namespace Welririx.Core.Business
         [Column("NAME")] public string Name { get { Sync(); return name; } set { name = value; } }
         [Column("ISINSPECTOR")] public bool IsInspector { get { Sync(); return isInspector; } set { isInspector = value; } }
         [Column("ISSUPERVISOR")] public bool IsSupervisor { get { Sync(); return isSupervisor; } set { isSupervisor = value; } }
+        [Reference("SUPERVISOR")] public IEmployee Supervisor { get { return GetRef<IEmployee>(); } set { SetRef(value); } }
 
         void Sync()
         {
