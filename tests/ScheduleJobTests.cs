@@ -132,5 +132,75 @@ namespace Welririx.CDR.Project.Tests
             web.Click("RG$close");
             Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
         }
+
+        // A Monday at least a week ahead (the seeded schedule conditions allow weekdays from today on).
+        static DateTime NextMonday()
+        {
+            DateTime d = DateTime.Today.AddDays(7);
+            return d.AddDays((8 - (int)d.DayOfWeek) % 7).AddHours(9);
+        }
+
+        // SC2: two selected inspections get the ticked fields only (date, assignee; not the time preference),
+        // both are saved, and the search comes back searched again with no row selected.
+        [Fact]
+        public void ScheduleSelectedInspections()
+        {
+            Restoring(() =>
+            {
+                Search("JSMITH");
+                web.Click("button1", F("gProjInspections$sel", "4\n8"));
+                Assert.EndsWith("/ProjInspectionSchedule.aspx", web.Url.AbsolutePath);
+                Assert.Null(WebApp.Attr(web.FindInput("cbScheduleDate"), "checked"));
+                string when = NextMonday().ToString("yyyy-MM-dd HH:mm");
+                web.Click("btnSave", F("cbScheduleDate", "on", "ebScheduledDateTime", when, "cbAssignedTo", "on",
+                    "ebAssignedTo", "MJONES", "ebTimePreference", "EVE"));
+                Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+                Assert.Empty(Regex.Matches(web.Html, "\\$sel\" value=\"[^\"]*\" checked"));
+                Assert.Contains(when, web.Html);
+                foreach (int key in new[] { 4, 8 })
+                {
+                    Assert.Equal(when + ":00", Cell(key, "SCHEDDTTM"));
+                    Assert.Equal("MJONES", Cell(key, "ASSIGNEDTO"));
+                    Assert.Equal(1L, Cell(key, "ISSCHEDULED"));
+                    Assert.Equal(1L, Cell(key, "ISASSIGNED"));
+                    Assert.Equal("JSMITH", Cell(key, "SCHEDULEDBY"));
+                }
+                Assert.Equal("PM", Cell(4, "TIMEPREF"));
+                Assert.Equal("AM", Cell(8, "TIMEPREF"));
+            });
+        }
+
+        // Nothing selected: the code's message. A stored date saves as it is; the type's schedule condition
+        // refuses a Saturday (FRAME: weekdays only) and a past day (FINAL: within the application period); an
+        // assignee who is no inspector is refused. Refused saves change nothing.
+        [Fact]
+        public void ScheduleRulesRefuseOnlyWhatTheyShould()
+        {
+            Restoring(() =>
+            {
+                Search("JSMITH");
+                web.Click("button1");
+                Assert.Contains("Select a row in the grid first.", web.TextsOfClass("msgbox"));
+                web.Click("button1", F("gProjInspections$sel", "8"));
+                Assert.Equal("2025-06-05 11:00", web.Value("ebScheduledDateTime"));
+                web.Click("btnSave", F("hcComments", "Dog in yard"));
+                Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+                Assert.Equal("Dog in yard", Cell(8, "COMMENTS"));
+                web.Click("button1", F("gProjInspections$sel", "8"));
+                web.Click("btnSave", F("ebScheduledDateTime", "2025-06-02 11:00"));
+                Assert.Contains("not scheduled", string.Join(" ", web.TextsOfClass("msgbox")));
+                Assert.Equal("2025-06-05 11:00:00", Cell(8, "SCHEDDTTM"));
+
+                web.Click("btnCancel");
+                web.Click("button1", F("gProjInspections$sel", "3"));
+                web.Click("btnSave", F("ebScheduledDateTime", NextMonday().AddDays(5).ToString("yyyy-MM-dd HH:mm")));
+                Assert.Contains("not scheduled", string.Join(" ", web.TextsOfClass("msgbox")));
+                web.Click("btnSave", F("ebScheduledDateTime", NextMonday().ToString("yyyy-MM-dd HH:mm"), "ebAssignedTo", "CLERK1"));
+                Assert.Contains("The assigned employee is not an inspector", web.TextsOfClass("validation"));
+                web.Click("btnCancel");
+                Assert.Equal("2025-06-02 10:00:00", Cell(3, "SCHEDDTTM"));
+                Assert.Equal("JSMITH", Cell(3, "ASSIGNEDTO"));
+            });
+        }
     }
 }

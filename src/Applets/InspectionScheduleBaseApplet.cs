@@ -159,7 +159,7 @@ namespace Welririx.CDR
 
         /// <summary>
         /// Assigned flag and scheduler of an inspection whose assignee or date was set; the type's schedule
-        /// condition must accept the date.
+        /// condition must accept a date that differs from the stored one (as the viewer's update checks it).
         /// </summary>
         private Result StampInspection(IInspection inspection, List<string> paths)
         {
@@ -167,7 +167,8 @@ namespace Welririx.CDR
             {
                 inspection.IsAssigned = (inspection.AssignedTo.EmployeeID ?? "").Trim().Length > 0;
             }
-            if (!paths.Contains("ScheduledDateTime") || inspection.ScheduledDateTime == NullDefault.DateTimeDefault)
+            if (!paths.Contains("ScheduledDateTime") || inspection.ScheduledDateTime == NullDefault.DateTimeDefault
+                || inspection.ScheduledDateTime == (DateTime)inspection.GetOriginalDataValue("ScheduledDateTime"))
             {
                 return Result.Success;
             }
