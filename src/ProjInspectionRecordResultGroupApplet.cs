@@ -310,7 +310,7 @@ namespace Welririx.CDR.Project
             IInspectionResult result2 = (IInspectionResult)ServerApplication.NewComponent("Welririx.CDR.Project.InspectionResult", null, CurrentUser);
             if (result2 != null)
             {
-                result2.Code = (string)GetControlValueContaining("ebInspectionResult");
+                result2.Code = (string)GetControlValueContaining("ebInspResult");
             }
             // The id of the control that opened the popup is kept so that PopupClosed can write
             // the chosen code back into it.
