@@ -45,6 +45,7 @@
 </wx:GroupBox>
 <wx:NavigationBar ID="nbViewer" runat="server">
 <wx:Button ID="btRecordResults" runat="server" Text="Record Results" Method="OnRecordResults" />
+<wx:Button ID="btSchedule" runat="server" Text="Schedule Inspections" Method="OnScheduleInspections" />
 <wx:Button ID="btClose" runat="server" Text="Close" Method="OnClose" />
 </wx:NavigationBar>
 </form>
