@@ -111,7 +111,7 @@ namespace Welririx.CDR.Project.Tests
         {
             Open(emp, "ProjInspectionViewerApplet", "&arg=" + inspection);
             web.Click("tpgInspectionDetailsPage");
-            web.Click("btnAddInspectionDetail");
+            web.Click("gridInspectionDetails$add");
             Assert.EndsWith("/ProjInspectionDetailsPopup.aspx", web.Url.AbsolutePath);
         }
 

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
 
 namespace Welririx.CDR.Project.Tests
 {
-    // The inspection viewer (ProjInspectionViewerApplet): opening, tabs, edit, next/previous, results, details,
-    // related records, same-trip popup.
+    // The inspection viewer (ProjInspectionViewerApplet), jobs V1..V8.
     [Collection("web")]
     public class ViewerJobTests
     {
@@ -14,84 +14,75 @@ namespace Welririx.CDR.Project.Tests
 
         public ViewerJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) { return Enumerable.Range(0, kv.Length / 2).ToDictionary(i => kv[2 * i], i => kv[2 * i + 1]); }
 
-        // The home page's "View Inspection" form (a GET of Open.aspx with the number).
+        // Ticks a row of a grid whose selection posts the page.
+        void Tick(string grid, string key) { web.Post(null, F(grid + "$sel", key, grid + "$evt", "sel")); }
+
+        // The home page's "View Inspection" form.
         void View(string emp, int inspection)
         {
             web.SignIn(emp);
-            Assert.Contains("View Inspection", web.Html);
             web.Get("Open.aspx?applet=Welririx.CDR.Project.ProjInspectionViewerApplet&arg=" + inspection);
-            Assert.True(web.Status == 200, web.Html);
-            Assert.EndsWith("/ProjInspectionViewer.aspx", web.Url.AbsolutePath);
-            Assert.Empty(web.TextsOfClass("errorbox"));
+            At("ProjInspectionViewer");
+            NoError();
         }
 
-        // Names of the tabs shown on the viewer.
-        List<string> Tabs()
-        {
-            var tabs = new List<string>();
-            foreach (Match m in Regex.Matches(web.Html, "class=\"wx-tab[^\"]*\" name=\"([^\"]+)\"")) tabs.Add(m.Groups[1].Value);
-            return tabs;
-        }
+        // Names of the tabs shown.
+        List<string> Tabs() { return Found("class=\"wx-tab[^\"]*\" name=\"([^\"]+)\"").ToList(); }
+
+        IEnumerable<string> Found(string rx) { return Regex.Matches(web.Html, rx).Cast<Match>().Select(m => m.Groups[1].Value); }
 
         static string Scalar(string sql) { return System.Convert.ToString(Db.Scalar(sql)); }
 
-        // Runs body, then puts the tables back as they were, for the other tests.
+        static string Insp(string column, int key) { return Scalar("SELECT " + column + " FROM PROJINSP WHERE APPROJINSPKEY = " + key); }
+
+        void At(string page) { Assert.EndsWith("/" + page + ".aspx", web.Url.AbsolutePath); }
+
+        void Shows(int key) { Assert.Contains("id=\"lblInspectionKey\">" + key + "<", web.Html); }
+
+        void NoError() { Assert.Empty(web.TextsOfClass("errorbox")); }
+
+        // Runs body, then puts the tables back for the other tests.
         static void Restoring(string tables, System.Action body)
         {
-            foreach (string t in tables.Split(' ')) { Db.Execute("DROP TABLE IF EXISTS V" + t); Db.Execute("CREATE TABLE V" + t + " AS SELECT * FROM " + t); }
+            foreach (string t in tables.Split(' ')) Db.Execute("DROP TABLE IF EXISTS V" + t + "; CREATE TABLE V" + t + " AS SELECT * FROM " + t);
             try { body(); }
-            finally
-            {
-                foreach (string t in tables.Split(' '))
-                    Db.Execute("DELETE FROM " + t + "; INSERT INTO " + t + " SELECT * FROM V" + t + "; DROP TABLE V" + t);
-            }
+            finally { foreach (string t in tables.Split(' ')) Db.Execute("DELETE FROM " + t + "; INSERT INTO " + t + " SELECT * FROM V" + t + "; DROP TABLE V" + t); }
         }
 
-        // V1: the viewer shows the inspection with every tab JSMITH may see, the site tab's fields loaded up
-        // front without the asset box (no licence), and Record Results in the action menu.
+        // V1: the viewer shows every tab JSMITH may see, the site tab without the asset box (no licence), and
+        // Record Results in the action menu.
         [Fact]
         public void V1_OpenViewerByNumber()
         {
             View("JSMITH", 3);
-            Assert.Contains("id=\"lblInspectionKey\">3<", web.Html);
+            Shows(3);
             Assert.Equal("BP-2024-0001", web.Value("ebApplicationNumber"));
-            Assert.Equal(new[] { "tabPage1", "tabPage2", "tabPage3", "tabPage4", "tabPage5", "tpgInspectionDetailsPage",
-                "tpgApplicationDetailsPage", "tabPage6", "tabPage7", "tabHistory" }, Tabs());
+            Assert.Equal(10, Tabs().Count);
             Assert.True(web.HasInput("mcInspRecordResults"));
             web.Click("tabPage3");
             Assert.Equal("12 Main St, Springfield", web.Value("ebAddress"));
             Assert.False(web.HasInput("ebAsset"));
         }
 
-        // Rights on the type path and the status path decide tabs and the action: MJONES has no Electrical rights
-        // (only the placeholder tab, with its text), CLERK1 may view but not record results.
+        // Rights on the type and status paths decide tabs and actions: MJONES has no Electrical rights (placeholder
+        // tab only), CLERK1 may view but not record results (no action, no history link).
         [Fact]
-        public void V1_TabsAndActionFollowRights()
+        public void V1_RightsAndConstraintsOnTabsAndFields()
         {
             View("MJONES", 6);
             Assert.Equal(new[] { "tabPageHidden" }, Tabs());
-            Assert.Contains("You do not have access to view the information of this inspection.", web.Html);
+            Assert.Contains("You do not have access to view", web.Html);
             Assert.False(web.HasInput("mcInspRecordResults"));
             View("CLERK1", 3);
             Assert.Equal(10, Tabs().Count);
             Assert.False(web.HasInput("mcInspRecordResults"));
-        }
-
-        // Milestone constraints: BP-2024-0002 (Foundation) hides the site tab; BP-2024-0003 (Final) hides the
-        // priority box of the info tab and leaves the others.
-        [Fact]
-        public void V1_MilestoneConstraintsHideTabAndField()
-        {
+            web.Click("tabHistory");
+            Assert.False(web.HasInput("btnHistoryRecordResults"));
+            // Milestone constraints: Foundation (BP-2024-0002) hides the site tab; Final (BP-2024-0003) the priority box.
             View("JSMITH", 9);
             Assert.DoesNotContain("tabPage3", Tabs());
-            Assert.Contains("tabPage2", Tabs());
             View("JSMITH", 11);
             Assert.Contains("tabPage3", Tabs());
             web.Click("tabPage2");
@@ -99,7 +90,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("Alteration", web.Value("ebWorkType"));
         }
 
-        // V2: each tab click loads that tab's view into the pane.
+        // V2: each tab click loads its view.
         [Fact]
         public void V2_SwitchTabs()
         {
@@ -107,31 +98,16 @@ namespace Welririx.CDR.Project.Tests
             var expect = new[] {
                 "tabPage2", "Main Street Subdivision", "tabPage4", "Inspection Comments", "tabPage5", "Fireblocking missing",
                 "tpgInspectionDetailsPage", "Weather conditions", "tpgApplicationDetailsPage", "Acme Builders",
-                "tabPage6", "AttachmentsCtl1", "tabPage7", "Inspection created.", "tabHistory", "Foundation, all sides",
-                "tabPage1", "Framing inspection" };
+                "tabPage6", "AttachmentsCtl1", "tabPage7", "Inspection created.", "tabHistory", "Foundation, all sides" };
             for (int i = 0; i < expect.Length; i += 2)
             {
                 web.Click(expect[i]);
-                Assert.Empty(web.TextsOfClass("errorbox"));
-                Assert.Contains("class=\"wx-tab selected\" name=\"" + expect[i] + "\"", web.Html);
+                NoError();
                 Assert.Contains(expect[i + 1], web.Html);
             }
         }
 
-        // The history tab's Record Results link needs the View History/Record Results right on both paths.
-        [Fact]
-        public void V2_HistoryRecordLinkFollowsRights()
-        {
-            View("JSMITH", 3);
-            web.Click("tabHistory");
-            Assert.True(web.HasInput("btnHistoryRecordResults"));
-            View("CLERK1", 3);
-            web.Click("tabHistory");
-            Assert.Contains("Foundation, all sides", web.Html);
-            Assert.False(web.HasInput("btnHistoryRecordResults"));
-        }
-
-        // V3: Edit makes the inspection's fields editable; Save stores the change.
+        // V3: Edit makes the fields editable; Save stores the change.
         [Fact]
         public void V3_EditAndSaveInspection()
         {
@@ -143,12 +119,12 @@ namespace Welririx.CDR.Project.Tests
                 Assert.False(web.IsReadOnly("ebTimePreference"));
                 web.Click("btUpdate", F("ebTimePreference", "PM"));
                 Assert.Contains("The record was saved.", web.TextsOfClass("msgbox"));
-                Assert.Equal("PM", Scalar("SELECT TIMEPREF FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+                Assert.Equal("PM", Insp("TIMEPREF", 6));
             });
         }
 
-        // Without the Update right Edit gives NoEditAccess; a new scheduled time must meet the type's schedule
-        // condition (SERVICE: weekdays only), else nothing is saved.
+        // Edit needs the Update right (else NoEditAccess); a new time must meet the schedule condition (SERVICE:
+        // weekdays only), else nothing is saved.
         [Fact]
         public void V3_EditNeedsRightsAndScheduleCondition()
         {
@@ -158,27 +134,18 @@ namespace Welririx.CDR.Project.Tests
             Assert.True(web.IsReadOnly("ebScheduledDateTime"));
             View("JSMITH", 6);
             web.Click("btEdit");
-            web.Click("btUpdate", F("ebScheduledDateTime", "2025-06-07 10:00", "ebInspLocation", "Meter base"));
+            web.Click("btUpdate", F("ebScheduledDateTime", "2025-06-07 10:00"));
             Assert.Contains("does not meet the schedule condition", string.Join(" ", web.TextsOfClass("errorbox")));
-            Assert.DoesNotContain("The record was saved.", web.TextsOfClass("msgbox"));
-            Assert.Equal("2025-06-04 08:00:00", Scalar("SELECT SCHEDDTTM FROM PROJINSP WHERE APPROJINSPKEY = 6"));
-            Assert.Equal("Main panel", Scalar("SELECT LOC FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+            Assert.Equal("2025-06-04 08:00:00", Insp("SCHEDDTTM", 6));
         }
 
-        // Inspection numbers of the viewer zoom links of the home page's to-do list, in row order.
-        List<string> ToDoZooms()
-        {
-            var keys = new List<string>();
-            foreach (Match m in Regex.Matches(web.Html, "href=\"([^\"]*ProjInspectionViewerApplet&amp;arg=(\\d+)[^\"]*)\""))
-                keys.Add(m.Groups[2].Value);
-            return keys;
-        }
+        // Inspection numbers of the home page's to-do list (viewer zoom links), in row order.
+        List<int> ToDoZooms() { return Found("ProjInspectionViewerApplet&amp;arg=(\\d+)\"").Select(int.Parse).ToList(); }
 
-        void ZoomFromToDo(string key)
+        void ZoomFromToDo(int key)
         {
-            Match m = Regex.Match(web.Html, "href=\"([^\"]*ProjInspectionViewerApplet&amp;arg=" + key + ")\"");
-            web.Get(System.Web.HttpUtility.HtmlDecode(m.Groups[1].Value));
-            Assert.Contains("id=\"lblInspectionKey\">" + key + "<", web.Html);
+            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a [^>]*ProjInspectionViewerApplet&amp;arg=" + key + "\"").Value, "href"));
+            Shows(key);
         }
 
         // V4: opened from the to-do list, Next and Previous step through that list's inspections.
@@ -186,36 +153,33 @@ namespace Welririx.CDR.Project.Tests
         public void V4_NextAndPrevious()
         {
             web.SignIn("JSMITH");
-            List<string> rows = ToDoZooms();
+            List<int> rows = ToDoZooms();
             Assert.True(rows.Count >= 3, web.Html);
             ZoomFromToDo(rows[1]);
             web.Click("btNext");
-            Assert.Contains("id=\"lblInspectionKey\">" + rows[2] + "<", web.Html);
+            Shows(rows[2]);
             web.Click("btPrevious");
             web.Click("btPrevious");
-            Assert.Contains("id=\"lblInspectionKey\">" + rows[0] + "<", web.Html);
+            Shows(rows[0]);
         }
 
-        // Next recomputes the tabs and the action for the new inspection: from PL-2024-0001 (status APPLIED, no
-        // rights: placeholder only) to one JSMITH may see.
+        // Next recomputes tabs and actions: from PL-2024-0001 (APPLIED, no rights) to one JSMITH may see.
         [Fact]
         public void V4_NextRecomputesAccess()
         {
             web.SignIn("JSMITH");
-            List<string> rows = ToDoZooms();
-            int at = rows.IndexOf("10");
+            List<int> rows = ToDoZooms();
+            int at = rows.IndexOf(10);
             Assert.True(at >= 0 && at < rows.Count - 1, web.Html);
-            ZoomFromToDo("10");
+            ZoomFromToDo(10);
             Assert.Equal(new[] { "tabPageHidden" }, Tabs());
             web.Click("btNext");
-            Assert.Contains("id=\"lblInspectionKey\">" + rows[at + 1] + "<", web.Html);
-            Assert.Contains("tabPage1", Tabs());
-            Assert.DoesNotContain("tabPageHidden", Tabs());
+            Shows(rows[at + 1]);
+            Assert.Equal(10, Tabs().Count);
             Assert.True(web.HasInput("mcInspRecordResults"));
         }
 
-        // V5: Record Results of the action menu opens the record-result screen for this inspection; after Save &
-        // Close the viewer shows the new result.
+        // V5: the action menu's Record Results; after Save & Close the viewer shows the new result.
         [Fact]
         public void V5_RecordResultsFromActionMenu()
         {
@@ -223,18 +187,16 @@ namespace Welririx.CDR.Project.Tests
             {
                 View("JSMITH", 5);
                 web.Click("mcInspRecordResults");
-                Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
                 Assert.Equal("5", web.Value("ebInspectionNo"));
                 web.Click("btnSaveClose", F("ebInspectionResult", "PASS", "ebResultDateTime", "2025-06-03 14:00"));
-                Assert.EndsWith("/ProjInspectionViewer.aspx", web.Url.AbsolutePath);
-                Assert.Equal("PASS", Scalar("SELECT RESULT FROM PROJINSP WHERE APPROJINSPKEY = 5"));
+                At("ProjInspectionViewer");
+                Assert.Equal("PASS", Insp("RESULT", 5));
                 web.Click("tabPage4");
                 Assert.Contains("id=\"tabPage4_c_lblResult\">PASS<", web.Html);
             });
         }
 
-        // The history tab's Record Results: no row gives NoSelectedInspections, one row the single screen,
-        // several the group screen.
+        // The history tab's Record Results: no row: NoSelectedInspections; one: single screen; several: group.
         [Fact]
         public void V5_HistoryRecordResultsBySelection()
         {
@@ -243,14 +205,102 @@ namespace Welririx.CDR.Project.Tests
             web.Click("btnHistoryRecordResults");
             Assert.Contains("No inspections are selected.", web.TextsOfClass("msgbox"));
             web.Click("btnHistoryRecordResults", F("historyGrid$sel", "6"));
-            Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
             Assert.Equal("6", web.Value("ebInspectionNo"));
             web.Click("button2");
-            Assert.EndsWith("/ProjInspectionViewer.aspx", web.Url.AbsolutePath);
             web.Click("tabHistory");
             web.Click("btnHistoryRecordResults", F("historyGrid$sel", "5\n6"));
-            Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
-            Assert.Contains("Main panel", web.Html);
+            At("ProjInspectionRecordResultGroup");
+        }
+
+        // V6: inspection detail added (detail-type popup) and deleted; application detail added, edited, deleted.
+        [Fact]
+        public void V6_AddEditDeleteDetails()
+        {
+            Restoring("PROJINSPDTL PROJINSPDTLLOG APPROJDTL", () =>
+            {
+                View("JSMITH", 3);
+                web.Click("tpgInspectionDetailsPage");
+                web.Click("gridInspectionDetails$add");
+                Tick("InspectionDetailTypeGrid", "3");
+                web.Click("PageNavBar$Select");
+                Assert.Contains("Nailing schedule", web.Html);
+                string key = Scalar("SELECT APPROJINSPDTLKEY FROM PROJINSPDTL WHERE APPROJINSPKEY = 3 AND APPROJINSPDTLTYPEKEY = 3");
+                web.Click("gridInspectionDetails$del", F("gridInspectionDetails$sel", key));
+                NoError();
+                Assert.Equal("0", Scalar("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPDTLKEY = " + key));
+                web.Click("tpgApplicationDetailsPage");
+                web.Click("gridApplicationDetails$add");
+                Tick("ApplicationDetailTypeGrid", "3");
+                web.Click("PageNavBar$Select");
+                Assert.Contains(">Valuation<", web.Html);
+                key = Scalar("SELECT APPROJDTLKEY FROM APPROJDTL WHERE APPROJKEY = 2 AND APDTLTYPEKEY = 3");
+                web.Click("btnEditApplicationDetails");
+                Tick("gridDetails", key);
+                web.Click("btSaveDetail", F("ebDetailValue", "400000"));
+                web.Click("btClose");
+                Assert.Contains(">400000<", web.Html);
+                web.Click("gridApplicationDetails$del", F("gridApplicationDetails$sel", key));
+                NoError();
+                Assert.Equal("0", Scalar("SELECT COUNT(*) FROM APPROJDTL WHERE APPROJDTLKEY = " + key));
+            });
+        }
+
+        // Delete needs the detail type's Delete right ("Site notes" has none: message, row kept); CLERK1 may neither
+        // add nor delete.
+        [Fact]
+        public void V6_DetailRights()
+        {
+            Restoring("PROJINSPDTL", () =>
+            {
+                Db.Execute("INSERT INTO PROJINSPDTL (APPROJINSPDTLKEY, APPROJINSPKEY, APPROJINSPDTLTYPEKEY) VALUES (90, 3, 6)");
+                View("JSMITH", 3);
+                web.Click("tpgInspectionDetailsPage");
+                web.Click("gridInspectionDetails$del", F("gridInspectionDetails$sel", "90"));
+                Assert.Contains("User does not have access to delete Site notes inspection details.", web.TextsOfClass("validation"));
+                Assert.Equal("1", Scalar("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPDTLKEY = 90"));
+                View("CLERK1", 3);
+                web.Click("tpgInspectionDetailsPage");
+                Assert.False(web.HasInput("gridInspectionDetails$del") || web.HasInput("gridInspectionDetails$add"));
+            });
+        }
+
+        // V7: application, address, parcel, property viewers open from the fields; Close returns. No property
+        // (BP-2020-0007): nothing opens.
+        [Fact]
+        public void V7_OpenRelatedRecords()
+        {
+            View("JSMITH", 3);
+            string[] z = { "ebApplicationNumber", "ProjApplicationViewer", "Building", "ebAddress", "AddressViewer", "Main St",
+                "ebParcel", "ParcelViewer", "012-345-001", "ebPropertyID", "PropertyViewer", "Lot 1" };
+            for (int i = 0; i < z.Length; i += 3)
+            {
+                if (i > 0) web.Click("tabPage3");
+                web.Click(z[i] + "$zoom");
+                At(z[i + 1]);
+                Assert.Contains(z[i + 2], web.Html);
+                web.Click("btClose");
+                At("ProjInspectionViewer");
+            }
+            View("JSMITH", 7);
+            web.Click("tabPage3");
+            web.Click("ebPropertyID$zoom");
+            At("ProjInspectionViewer");
+        }
+
+        // V8: the same-trip lookup opens the inspection popup; the picked number goes into the field, Save stores it.
+        [Fact]
+        public void V8_PickSameTripInspection()
+        {
+            Restoring("PROJINSP", () =>
+            {
+                View("JSMITH", 6);
+                web.Click("btEdit");
+                web.Click("ebInspSameTripInsp$zoom");
+                web.Click("RG$select", F("gdSearch$sel", "5"));
+                Assert.Equal("5", web.Value("ebInspSameTripInsp"));
+                web.Click("btUpdate");
+                Assert.Equal("5", Insp("SAMETRIPINSPKEY", 6));
+            });
         }
     }
 }

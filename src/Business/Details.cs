@@ -90,7 +90,10 @@ namespace Welririx.CDR.Project
             InspectionDetailKey = 0;
             Result result = base.Save();
             if (result.IsSuccess)
+            {
                 InspectionDetailLog.Write(CurrentUser, InspectionDetailKey, "Detail added.");
+                InspectionDetailType.LoadByKey();   // the grid that lists the new detail shows its type
+            }
             return result;
         }
 
@@ -250,7 +253,9 @@ namespace Welririx.CDR.Project
             if (Converter.CastToInt(n) > 0)
                 return new Result(this, InspectionErrors.DuplicateDetail, ResultSeverity.Error, "The application already has this detail.");
             ApplicationDetailKey = 0;
-            return Save();
+            Result result = Save();
+            if (result.IsSuccess) ApplicationDetailType.LoadByKey();   // the grid that lists the new detail shows its type
+            return result;
         }
     }
 

@@ -11,7 +11,7 @@ using Welririx.Core.Data.Paging;
 
 namespace Welririx.UI.Web.Controls
 {
-    // Markup: <wx:Grid ID KeyColumn MultiSelect UseBindForId SortColumn Bind AllowDelete DeleteMethod SelectMethod Family>
+    // Markup: <wx:Grid ID KeyColumn MultiSelect UseBindForId SortColumn Bind AllowDelete DeleteMethod SelectMethod AddMethod Family>
     //   <wx:GridColumn ID Header Bind Zoom ZoomColumn HideAlways DataType Width DecimalPlaces SourceMoniker SourceMode />
     // </wx:Grid>
     // Its GridState lives in the applet state and in VContext.ControlValues under the grid's decorated name.
@@ -34,6 +34,8 @@ namespace Welririx.UI.Web.Controls
         public bool AllowDelete { get; set; }
         public string DeleteMethod { get; set; }
         public string SelectMethod { get; set; }
+        // Applet method of the grid's Add button (shown while adding is granted).
+        public string AddMethod { get; set; }
         public string EmptyText { get; set; }
         // Access: 0 grants, -1 denies (viewing the rows / the delete button / adding).
         public int ViewAccessID { get; set; }
@@ -157,6 +159,7 @@ namespace Welririx.UI.Web.Controls
             object acc;
             if (memory.TryGetValue("ViewAccessID", out acc)) ViewAccessID = (int)acc;
             if (memory.TryGetValue("DeleteAccessID", out acc)) DeleteAccessID = (int)acc;
+            if (memory.TryGetValue("AddAccessID", out acc)) AddAccessID = (int)acc;
             Attach();
         }
 
@@ -167,6 +170,7 @@ namespace Welririx.UI.Web.Controls
                 if (c.ID != null) memory["HideAlways:" + c.ID] = c.HideAlways;
             memory["ViewAccessID"] = ViewAccessID;
             memory["DeleteAccessID"] = DeleteAccessID;
+            memory["AddAccessID"] = AddAccessID;
         }
 
         // Reads the ticked rows (only when this grid was on the posted page).
@@ -181,18 +185,22 @@ namespace Welririx.UI.Web.Controls
         public override bool IsEventSource(NameValueCollection form)
         {
             if (form == null) return false;
-            return form[UniqueID + "$del"] != null || form[UniqueID + "$evt"] == "sel";
+            return form[UniqueID + "$del"] != null || form[UniqueID + "$evt"] == "sel" || form[UniqueID + "$add"] != null;
         }
 
         // The delete button calls DeleteMethod (with the GridState when it takes one) or the applet's
-        // DeleteGridRows(gs) with the ticked keys in DeletedKeys; a changed selection calls SelectMethod.
+        // DeleteGridRows(gs) with the ticked keys in DeletedKeys; a changed selection calls SelectMethod; Add calls AddMethod.
         public override void RaiseEvent(NameValueCollection form)
         {
             VisualApplet applet = GridApplet;
             GridState gs = State;
             if (applet == null || gs == null) return;
             LoadPostData(form);
-            if (form[UniqueID + "$del"] != null)
+            if (form[UniqueID + "$add"] != null)
+            {
+                if (ShowAdd) applet.ShowResult(applet.InvokeEventMethod(AddMethod, DecoratedName));
+            }
+            else if (form[UniqueID + "$del"] != null)
             {
                 gs.DeletedKeys.Clear();
                 foreach (var row in gs.SelectedRows) gs.DeletedKeys.Add(row.Key);
@@ -221,6 +229,15 @@ namespace Welririx.UI.Web.Controls
                 GridState gs = State;
                 return (AllowDelete || !string.IsNullOrEmpty(DeleteMethod)) && DeleteAccessID >= 0 && gs != null && gs.CanDelete
                        && !ReadOnly && IsEnabledHere;
+            }
+        }
+
+        bool ShowAdd
+        {
+            get
+            {
+                GridState gs = State;
+                return !string.IsNullOrEmpty(AddMethod) && AddAccessID >= 0 && gs != null && gs.CanAdd && IsEnabledHere;
             }
         }
 
@@ -266,6 +283,7 @@ namespace Welririx.UI.Web.Controls
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$present\" value=\"1\" />");
             if (!string.IsNullOrEmpty(SelectMethod)) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$evt\" value=\"\" />");
             if (ShowDelete) w.Write(" <input type=\"submit\" name=\"" + UniqueID + "$del\" value=\"Delete\" />");
+            if (ShowAdd) w.Write(" <input type=\"submit\" name=\"" + UniqueID + "$add\" value=\"Add\" />");
             w.Write("</div>");
             WxRender.Validation(w, this);
         }

@@ -205,7 +205,8 @@ namespace Welririx.UI.Web.Controls
         }
 
         // Deletes the business objects behind DeletedKeys: items of the bound collection, or, for a grid filled
-        // from a table, the object of the key column's class loaded by key. The rows go from the grid.
+        // from a table, the object of the key column's class loaded by key. The rows go from the grid; DeletedKeys
+        // stays as it is (callers loop over it; the grid empties it after the delete).
         public Result PerformDataRowDelete()
         {
             Result result = Result.Success;
@@ -244,7 +245,6 @@ namespace Welririx.UI.Web.Controls
                 }
                 if (row != null) Rows.Remove(row);
             }
-            DeletedKeys.Clear();
             return result;
         }
 
