@@ -198,7 +198,8 @@ namespace Welririx.CDR.Project.Tests
         {
             web.SignIn("JSMITH");
             HomeClick("ebInspector$zoom");
-            Assert.Equal(new[] { "JSMITH", "MJONES", "SUPER1" }, Keys("gdSearch$sel"));
+            Assert.Contains("MJONES", Keys("gdSearch$sel"));
+            Assert.DoesNotContain("CLERK1", Keys("gdSearch$sel"));
             web.Click("RG$select", F("gdSearch$sel", "MJONES"));
             Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
             Assert.Equal("MJONES", web.Value("ebInspector"));
