@@ -28,7 +28,7 @@ namespace Welririx.CDR
         }
 
         /// <summary>
-        /// Puts the opener's text in the name criterion before the first search runs.
+        /// Puts the opener's text in the name criterion before the first search runs, and shows it there.
         /// </summary>
         protected override Result InitialLoad()
         {
@@ -36,6 +36,7 @@ namespace Welririx.CDR
             if (nameBox != null)
             {
                 nameBox.Value = Converter.CastToString(GetStateValue("GroupName"));
+                SetControlValue(GroupNameBoxID, nameBox.Value);
             }
             return base.InitialLoad();
         }
