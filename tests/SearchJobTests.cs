@@ -109,6 +109,7 @@ namespace Welririx.CDR.Project.Tests
         {
             OpenSearch();
             web.Click("ebGroupName$zoom", F("ebGroupName", "Main"));
+            Assert.Equal("Main", web.Value("ebGroupName"));
             Assert.Equal(new[] { "2" }, Keys("gdSearch$sel"));
             web.Click("RG$select", F("gdSearch$sel", "2"));
             Assert.Equal("Main Street Subdivision", web.Value("ebGroupName"));
