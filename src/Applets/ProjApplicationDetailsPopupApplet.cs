@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
@@ -165,30 +163,9 @@ namespace Welririx.CDR.Project
             {
                 return result;
             }
-            DataTablePager dt = ds.Tables[0];
-            if (RestrictResults)
-            {
-                List<DataRow> denied = new List<DataRow>();
-                foreach (DataRow row in dt.Rows)
-                {
-                    if (!CanAdd(Converter.CastToInt(row["ACCESSID"])))
-                    {
-                        denied.Add(row);
-                    }
-                }
-                foreach (DataRow row in denied)
-                {
-                    dt.Rows.Remove(row);
-                }
-            }
-
-            GridState state = GetControlValueContaining(DetailTypeGridID) as GridState;
-            if (state != null)
-            {
-                return result + state.AddData(dt);
-            }
-            Grid grid = FindControl(DetailTypeGridID) as Grid;
-            return grid == null ? result : result + grid.AddData(dt);
+            bool restrict = RestrictResults;
+            return result + PopupGrids.Fill(this, DetailTypeGridID, ds.Tables[0],
+                row => !restrict || CanAdd(Converter.CastToInt(row["ACCESSID"])));
         }
 
         /// <summary>

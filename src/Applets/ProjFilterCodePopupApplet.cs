@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using Welririx.Core;
-using Welririx.Core.Data.Paging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
@@ -73,27 +71,8 @@ namespace Welririx.CDR.Project
             {
                 return result;
             }
-            List<DataRow> others = new List<DataRow>();
-            foreach (DataRow row in codes.Rows)
-            {
-                if (!Converter.CastToString(row["CODE"]).StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
-                {
-                    others.Add(row);
-                }
-            }
-            foreach (DataRow row in others)
-            {
-                codes.Rows.Remove(row);
-            }
-
-            DataTablePager table = DataTablePager.From(codes);
-            GridState state = GetControlValueContaining(CodeGridID) as GridState;
-            if (state != null)
-            {
-                return result + state.AddData(table);
-            }
-            Grid grid = FindControl(CodeGridID) as Grid;
-            return grid == null ? result : result + grid.AddData(table);
+            return result + PopupGrids.Fill(this, CodeGridID, codes,
+                row => Converter.CastToString(row["CODE"]).StartsWith(prefix, StringComparison.OrdinalIgnoreCase));
         }
     }
 }
