@@ -138,5 +138,44 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("FINAL", web.Value("ebStatus"));
             Assert.Equal("5|FINAL", Q("SELECT PROCESSSTATEKEY||'|'||PROJAPPLICATIONSTATUS FROM APPROJ WHERE APNO = 'BP-2024-0004'"));
         }
+
+        // C3: a result that asks for a re-inspection opens the dialog; OK records the result and schedules the
+        // re-inspection.
+        [Fact]
+        public void C3_ReInspectionIsScheduled()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "FAIL"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            web.Click("btnOk", F("EBAssignedTo", "MJONES", "ebScheduledDateTime", "2030-06-04 10:00"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            int re = LastInsp();
+            Assert.Equal("FAIL|JSMITH", Q("SELECT RESULT||'|'||RESULTBY FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", re - 1));
+            Assert.Equal("2|3| |2030-06-04 10:00:00|MJONES|1", Q("SELECT APPROJKEY||'|'||APPROJINSPTYPEKEY||'|'||RESULT||'|'||SCHEDDTTM||'|'||ASSIGNEDTO||'|'||ISASSIGNED FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", re));
+        }
+
+        // The dialog refuses an assignee who is not an inspector; Cancel saves nothing; a partial result where
+        // the code checks for partial opens it too, and the schedule formula (weekdays) clears a Saturday.
+        [Fact]
+        public void C3_ReInspectionDialogRules()
+        {
+            int before = LastInsp();
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "CORR"));
+            web.Click("btnOk", F("EBAssignedTo", "CLERK1"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            Assert.Contains("The assigned employee is not an inspector.", web.TextsOfClass("msgbox"));
+            web.Click("btnCancel");
+            Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
+            Assert.Equal(before, LastInsp());
+
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "PASS", "ckPartial", "on"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            web.Click("btnOk", F("ebScheduledDateTime", "2030-06-01 10:00"));
+            Assert.Contains(web.TextsOfClass("msgbox"), t => t.StartsWith("The scheduled date does not meet the schedule condition"));
+            Assert.Equal("PASS|1", Q("SELECT RESULT||'|'||ISPARTIAL FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", before + 1));
+            Assert.Equal(" |0|", Q("SELECT RESULT||'|'||ISSCHEDULED||'|'||IFNULL(SCHEDDTTM,'') FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", before + 2));
+        }
     }
 }
