@@ -33,6 +33,7 @@
 </wx:GroupBox>
 <wx:NavigationBar ID="nbCreateProjInspection" runat="server">
 <wx:Button ID="btnSave" runat="server" Text="Save" Method="SaveProjInspection" />
+<wx:Button ID="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" />
 </wx:NavigationBar>
 </form>
 </body>
