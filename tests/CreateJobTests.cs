@@ -178,7 +178,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal(" |0|", Q("SELECT RESULT||'|'||ISSCHEDULED||'|'||IFNULL(SCHEDDTTM,'') FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", before + 2));
         }
 
-        // C4: each lookup fills the field it was opened from (the result codes are the type's filter codes);
+        // C4: each lookup fills the field it was opened from (the result codes are the type's filter codes in effect);
         // Cancel closes the form.
         [Fact]
         public void C4_LookupsFillTheirFields()
@@ -188,12 +188,12 @@ namespace Welririx.CDR.Project.Tests
             web.Click("view$RG$select", F("view$gdSearch$sel", "BP-2024-0002"));
             Assert.Equal("BP-2024-0002", web.Value("ebApplicationNumber"));
             web.Click("ebInspectionType$zoom");
-            web.Click("view$RG$select", F("view$gdSearch$sel", "4"));   // FINAL
-            Assert.Equal("FINAL", web.Value("ebInspectionType"));
+            web.Click("view$RG$select", F("view$gdSearch$sel", "3"));   // FRAME
+            Assert.Equal("FRAME", web.Value("ebInspectionType"));
             web.Click("ebInspectionResult$zoom");
             var codes = new List<string>();
             foreach (Match m in Regex.Matches(web.Html, "name=\"gFilterCodes\\$sel\" value=\"([^\"]*)\"")) codes.Add(m.Groups[1].Value);
-            Assert.Equal(new[] { "APPR", "COMPLY", "FAIL" }, codes);
+            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, codes);   // not OLD (expired)
             web.Click("nbFilterCodes$Select", F("gFilterCodes$sel", "APPR"));
             Assert.Equal("APPR", web.Value("ebInspectionResult"));
             web.Click("ebSameTripInspNo$zoom");
