@@ -8,11 +8,22 @@ namespace Welririx.CDR.Project.Tests
 {
     // Jobs of CreateProjInspectionApplet (issue 3), through the pages from the home page.
     [Collection("web")]
-    public class CreateJobTests
+    public class CreateJobTests : IDisposable
     {
+        static readonly string[] Tables = { "PROJINSP", "APPROJ", "PROJINSPLOG" };
         readonly WebApp web;
 
-        public CreateJobTests(WebApp web) { this.web = web; }
+        // Each test starts from the tables as they are and puts them back for the other tests.
+        public CreateJobTests(WebApp web)
+        {
+            this.web = web;
+            foreach (string t in Tables) { Db.Execute("DROP TABLE IF EXISTS CJ" + t); Db.Execute("CREATE TABLE CJ" + t + " AS SELECT * FROM " + t); }
+        }
+
+        public void Dispose()
+        {
+            foreach (string t in Tables) { Db.Execute("DELETE FROM " + t); Db.Execute("INSERT INTO " + t + " SELECT * FROM CJ" + t); Db.Execute("DROP TABLE CJ" + t); }
+        }
 
         // Signs in and opens the create form as the home page's "Create Inspection" form does.
         void Open(string employee, string appNo)
