@@ -8,11 +8,22 @@ namespace Welririx.CDR.Project.Tests
 {
     // Jobs of CreateProjInspectionApplet (issue 3), through the pages from the home page.
     [Collection("web")]
-    public class CreateJobTests
+    public class CreateJobTests : IDisposable
     {
+        static readonly string[] Tables = { "PROJINSP", "APPROJ", "PROJINSPLOG" };
         readonly WebApp web;
 
-        public CreateJobTests(WebApp web) { this.web = web; }
+        // Each test starts from the tables as they are and puts them back for the other tests.
+        public CreateJobTests(WebApp web)
+        {
+            this.web = web;
+            foreach (string t in Tables) { Db.Execute("DROP TABLE IF EXISTS CJ" + t); Db.Execute("CREATE TABLE CJ" + t + " AS SELECT * FROM " + t); }
+        }
+
+        public void Dispose()
+        {
+            foreach (string t in Tables) { Db.Execute("DELETE FROM " + t); Db.Execute("INSERT INTO " + t + " SELECT * FROM CJ" + t); Db.Execute("DROP TABLE CJ" + t); }
+        }
 
         // Signs in and opens the create form as the home page's "Create Inspection" form does.
         void Open(string employee, string appNo)
@@ -137,6 +148,70 @@ namespace Welririx.CDR.Project.Tests
             web.Click("btnSave", F("ebInspectionType", "FINAL", "ebInspectionResult", "APPR"));
             Assert.Equal("FINAL", web.Value("ebStatus"));
             Assert.Equal("5|FINAL", Q("SELECT PROCESSSTATEKEY||'|'||PROJAPPLICATIONSTATUS FROM APPROJ WHERE APNO = 'BP-2024-0004'"));
+        }
+
+        // C3: a result that asks for a re-inspection opens the dialog; OK records the result and schedules the
+        // re-inspection.
+        [Fact]
+        public void C3_ReInspectionIsScheduled()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "FAIL"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            web.Click("btnOk", F("EBAssignedTo", "MJONES", "ebScheduledDateTime", "2030-06-04 10:00"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            int re = LastInsp();
+            Assert.Equal("FAIL|JSMITH", Q("SELECT RESULT||'|'||RESULTBY FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", re - 1));
+            Assert.Equal("2|3| |2030-06-04 10:00:00|MJONES|1", Q("SELECT APPROJKEY||'|'||APPROJINSPTYPEKEY||'|'||RESULT||'|'||SCHEDDTTM||'|'||ASSIGNEDTO||'|'||ISASSIGNED FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", re));
+        }
+
+        // The dialog refuses an assignee who is not an inspector; Cancel saves nothing; a partial result where
+        // the code checks for partial opens it too, and the schedule formula (weekdays) clears a Saturday.
+        [Fact]
+        public void C3_ReInspectionDialogRules()
+        {
+            int before = LastInsp();
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "CORR"));
+            web.Click("btnOk", F("EBAssignedTo", "CLERK1"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            Assert.Contains("The assigned employee is not an inspector.", web.TextsOfClass("msgbox"));
+            web.Click("btnCancel");
+            Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
+            Assert.Equal(before, LastInsp());
+
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "PASS", "ckPartial", "on"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            web.Click("btnOk", F("ebScheduledDateTime", "2030-06-01 10:00"));
+            Assert.Contains(web.TextsOfClass("msgbox"), t => t.StartsWith("The scheduled date does not meet the schedule condition"));
+            Assert.Equal("PASS|1", Q("SELECT RESULT||'|'||ISPARTIAL FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", before + 1));
+            Assert.Equal(" |0|", Q("SELECT RESULT||'|'||ISSCHEDULED||'|'||IFNULL(SCHEDDTTM,'') FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", before + 2));
+        }
+
+        // C4: each lookup fills the field it was opened from (the result codes are the type's filter codes in effect);
+        // Cancel closes the form.
+        [Fact]
+        public void C4_LookupsFillTheirFields()
+        {
+            Open("JSMITH", "");
+            web.Click("ebApplicationNumber$zoom");
+            web.Click("view$RG$select", F("view$gdSearch$sel", "BP-2024-0002"));
+            Assert.Equal("BP-2024-0002", web.Value("ebApplicationNumber"));
+            web.Click("ebInspectionType$zoom");
+            web.Click("view$RG$select", F("view$gdSearch$sel", "3"));   // FRAME
+            Assert.Equal("FRAME", web.Value("ebInspectionType"));
+            web.Click("ebInspectionResult$zoom");
+            var codes = new List<string>();
+            foreach (Match m in Regex.Matches(web.Html, "name=\"gFilterCodes\\$sel\" value=\"([^\"]*)\"")) codes.Add(m.Groups[1].Value);
+            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, codes);   // not OLD (expired)
+            web.Click("nbFilterCodes$Select", F("gFilterCodes$sel", "APPR"));
+            Assert.Equal("APPR", web.Value("ebInspectionResult"));
+            web.Click("ebSameTripInspNo$zoom");
+            web.Click("view$RG$select", F("view$gdSearch$sel", "3"));
+            Assert.Equal("3", web.Value("ebSameTripInspNo"));
+            web.Click("btnCancel");
+            Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
         }
     }
 }
