@@ -124,6 +124,9 @@ namespace Welririx.CDR.Project
     [Table("VIOLSTATUS")]
     public class ViolationStatus : BusinessObject, IViolationStatus
     {
+        // No status given is the stored ' ' (open), as the callers compare it.
+        public ViolationStatus() { Code = " "; }
+
         [Column("VIOLSTATUS", Key = true)]
         public string Code { get; set; }
 

@@ -149,6 +149,8 @@ namespace Welririx.UI.Web.Controls
                 Entry.Loaded = true;
                 if (post) CollectPosted();
                 applet.ShowResult(applet.RunInitialLoad());
+                // PageValidationMode.OFF holds while the page loads; its buttons validate again.
+                if (applet.PageValidationMode == PageValidationMode.OFF) applet.PageValidationMode = PageValidationMode.ON;
             }
             else if (post)
             {

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Welririx.Core.Data;
+using Xunit;
+
+namespace Welririx.CDR.Project.Tests
+{
+    // Record one result for several inspections and their code violations (issue 6), from the home page.
+    [Collection("web")]
+    public class GroupJobTests
+    {
+        readonly WebApp web;
+
+        public GroupJobTests(WebApp web) { this.web = web; }
+
+        static Dictionary<string, string> F(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
+
+        // Row keys of a grid in page order.
+        List<string> Keys(string grid)
+        {
+            var keys = new List<string>();
+            foreach (Match m in Regex.Matches(web.Html, "<input type=\"checkbox\" name=\"(?:[^\"]*\\$)?" + Regex.Escape(grid) + "\\$sel\" value=\"([^\"]*)\""))
+                keys.Add(m.Groups[1].Value);
+            return keys;
+        }
+
+        string Msg(string control)
+        {
+            Match m = Regex.Match(web.Html, "class=\"validation\" data-for=\"[^\"]*" + control + "\">([^<]*)<");
+            return m.Success ? m.Groups[1].Value : "";
+        }
+
+        // Runs body and puts back the tables a recorded result changes, for the other tests.
+        static void Restoring(Action body)
+        {
+            string[] tables = { "PROJINSP", "APPROJ", "PROJINSPLOG", "PROJINSPVIOL" };
+            foreach (string t in tables) { Db.Execute("DROP TABLE IF EXISTS GSNAP" + t); Db.Execute("CREATE TABLE GSNAP" + t + " AS SELECT * FROM " + t); }
+            try { body(); }
+            finally
+            {
+                foreach (string t in tables)
+                {
+                    Db.Execute("DELETE FROM " + t);
+                    Db.Execute("INSERT INTO " + t + " SELECT * FROM GSNAP" + t);
+                    Db.Execute("DROP TABLE GSNAP" + t);
+                }
+            }
+        }
+
+        // Home page, record-results search (for another inspector's list when given), Record Results on the rows.
+        void OpenGroup(string employee, string inspector, params string[] keys)
+        {
+            web.SignIn(employee);
+            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a id=\"lnkRecord\"[^>]*>").Value, "href"));
+            if (inspector != null) web.Click("RG$search", F("ebInspector", inspector));
+            web.Click("button1", F("gProjInspections$sel", string.Join("\n", keys)));
+            Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+        }
+
+        // G1: the open violations of the group's inspections fill the swapped panel (not 4: complied);
+        // without any, the panel says so.
+        [Fact]
+        public void G1_OpenGroupWithItsOpenViolations()
+        {
+            OpenGroup("JSMITH", null, "3", "6");
+            Assert.Equal(new[] { "3", "6" }, Keys("gInspections"));
+            Assert.Equal(new[] { "2", "3" }, Keys("gInspCodeViols"));
+            Assert.Contains("Fireblocking missing", web.Html);
+            OpenGroup("JSMITH", null, "6", "8");
+            Assert.Empty(Keys("gInspCodeViols"));
+            Assert.Contains("The selected inspections have no open code violations.", web.Html);
+        }
+
+        // G2: a re-inspection result asks for the re-inspection (an assignee who is no inspector is refused), then
+        // records on every inspection, each gets its re-inspection (3's open violations go along) and the search
+        // is shown again.
+        [Fact]
+        public void G2_SaveOneResultWithReInspection()
+        {
+            Restoring(() =>
+            {
+                OpenGroup("JSMITH", null, "3", "6");
+                web.Click("nbSave", F("ebInspResult", "FAIL", "ebInspResultDate", "2025-06-05 12:00"));
+                Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+                web.Click("btnOk", F("ebScheduledDateTime", "2025-06-12 09:00", "EBAssignedTo", "CLERK1"));
+                Assert.Equal("The employee is not an inspector.", Msg("EBAssignedTo"));
+                web.Click("btnOk", F("EBAssignedTo", "MJONES"));
+                Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+                Assert.DoesNotContain("6", Keys("gProjInspections"));
+                Assert.Equal("FAIL|FAIL", Q("SELECT GROUP_CONCAT(RESULT, '|') FROM PROJINSP WHERE APPROJINSPKEY IN (3, 6)"));
+                Assert.Equal("2:MJONES:2,4:MJONES:0", Q("SELECT GROUP_CONCAT(i.APPROJKEY || ':' || i.ASSIGNEDTO || ':' || (SELECT COUNT(*) FROM PROJINSPVIOL v WHERE v.APPROJINSPKEY = i.APPROJINSPKEY), ',') FROM PROJINSP i WHERE i.APPROJINSPKEY > 11 AND i.SCHEDDTTM = '2025-06-12 09:00:00'"));
+            });
+        }
+    }
+}
