@@ -10,5 +10,4 @@
 <wx:GridColumn ID="gcStatusDate" runat="server" Header="Status Date" Bind="StatusDateTime" DataType="DateTime" />
 <wx:GridColumn ID="gcLocation" runat="server" Header="Location" Bind="Location" />
 </wx:Grid>
-<wx:Button ID="btnAddViolation" runat="server" Text="Add Code Violation" Method="OnCodeViolationAdd" />
 <wx:Button ID="btnUpdateStatus" runat="server" Text="Update Status" Method="OnClickUpdateStatus" />

@@ -30,6 +30,15 @@
 </wx:Grid>
 <h2>Open Code Violations</h2>
 <wx:UserControlContainer ID="uccSwap" runat="server" />
+<h2>New Code Violations (recorded on every inspection)</h2>
+<wx:Grid ID="gNewCodeViols" runat="server" Bind="Inspection.InspectionCodeViolations" KeyColumn="InspectionCodeViolationKey" EditMethod="OnCodeViolationChange" EmptyText="No new code violations.">
+<wx:GridColumn ID="gcNewCode" runat="server" Header="Code" Bind="CodeViolation.Code" />
+<wx:GridColumn ID="gcNewViolDate" runat="server" Header="Violation Date" Bind="ViolationDateTime" DataType="DateTime" />
+<wx:GridColumn ID="gcNewStatus" runat="server" Header="Status" Bind="ViolationStatus.Code" />
+<wx:GridColumn ID="gcNewLocation" runat="server" Header="Location" Bind="Location" />
+<wx:GridColumn ID="gcNewComments" runat="server" Header="Comments" Bind="Comments" />
+</wx:Grid>
+<wx:Button ID="btnAddViolation" runat="server" Text="Add Code Violation" Method="OnCodeViolationAdd" />
 <wx:NavigationBar ID="nbInspectionResults" runat="server">
 <wx:Button ID="nbSave" runat="server" Text="Save" Method="OnInspectionSave" />
 <wx:Button ID="nbCancel" runat="server" Text="Cancel" Method="OnCancelClick" />

@@ -1010,14 +1010,14 @@ namespace Welririx.CDR.Project
         #endregion RULE METHODS   
         #region PRIVATE METHODS
         /// <summary>
-        /// keys[0] must be the edited copy from OnCodeViolationChange. Matching is by key, and if
-        /// nothing matches, nothing is written.
+        /// keys[0] is the edited copy from OnCodeViolationChange; a close without saving hands back
+        /// false, which changes nothing. Matching is by key, and if nothing matches, nothing is written.
         /// </summary>
         public Result UpdateCode(params object[] keys)
         {
             Result result = Result.Success;
 
-                if (keys.Length > 0)
+                if (keys.Length > 0 && keys[0] is IInspectionCodeViolation)
                 {
                     IInspectionCodeViolation CodV = (IInspectionCodeViolation)(keys[0]);
                     IInspection inspection = (IInspection)CompList.GetByID(INSPECTION);

@@ -99,5 +99,35 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal("2:MJONES:2,4:MJONES:0", Q("SELECT GROUP_CONCAT(i.APPROJKEY || ':' || i.ASSIGNEDTO || ':' || (SELECT COUNT(*) FROM PROJINSPVIOL v WHERE v.APPROJINSPKEY = i.APPROJINSPKEY), ',') FROM PROJINSP i WHERE i.APPROJINSPKEY > 11 AND i.SCHEDDTTM = '2025-06-12 09:00:00'"));
             });
         }
+
+        // G3: Add opens the code-violation form (the code is required); saved, the violation is listed under the
+        // new ones; Edit hands a copy to the form and Save brings the change back, Close leaves it; the group's
+        // save records it on every inspection.
+        [Fact]
+        public void G3_AddAndEditCodeViolation()
+        {
+            Restoring(() =>
+            {
+                OpenGroup("JSMITH", null, "3", "6");
+                web.Click("btnAddViolation");
+                Assert.EndsWith("/ProjInspCodeViolation.aspx", web.Url.AbsolutePath);
+                web.Click("btnSave", F("ebLocation", "Bedroom 2"));
+                Assert.Equal("A value is required.", Msg("ebCodeViolation"));
+                web.Click("btnSave", F("ebCodeViolation", "IRC-R314"));
+                Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+                Assert.Equal(new[] { "2" }, Keys("gNewCodeViols"));
+                web.Click("gNewCodeViols$edit");
+                Assert.Equal("Bedroom 2", web.Value("ebLocation"));
+                web.Click("btnSave", F("ebLocation", "Bedroom 3"));
+                Assert.Contains("<td>Bedroom 3</td>", web.Html);
+                web.Click("gNewCodeViols$edit");
+                web.Click("btnClose", F("ebLocation", "Attic"));
+                Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+                Assert.Empty(web.TextsOfClass("errorbox"));
+                Assert.Contains("<td>Bedroom 3</td>", web.Html);
+                web.Click("nbSave", F("ebInspResult", "PASS"));
+                Assert.Equal("3,6", Q("SELECT GROUP_CONCAT(APPROJINSPKEY) FROM PROJINSPVIOL WHERE LOC = 'Bedroom 3' AND VIOLCODE = 'IRC-R314'"));
+            });
+        }
     }
 }

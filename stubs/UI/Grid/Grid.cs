@@ -11,7 +11,7 @@ using Welririx.Core.Data.Paging;
 
 namespace Welririx.UI.Web.Controls
 {
-    // Markup: <wx:Grid ID KeyColumn MultiSelect UseBindForId SortColumn Bind AllowDelete DeleteMethod SelectMethod Family>
+    // Markup: <wx:Grid ID KeyColumn MultiSelect UseBindForId SortColumn Bind AllowDelete DeleteMethod SelectMethod EditMethod Family>
     //   <wx:GridColumn ID Header Bind Zoom ZoomColumn HideAlways DataType Width DecimalPlaces SourceMoniker SourceMode />
     // </wx:Grid>
     // Its GridState lives in the applet state and in VContext.ControlValues under the grid's decorated name.
@@ -34,6 +34,8 @@ namespace Welririx.UI.Web.Controls
         public bool AllowDelete { get; set; }
         public string DeleteMethod { get; set; }
         public string SelectMethod { get; set; }
+        // Applet method called with the row's key by the row's Edit button.
+        public string EditMethod { get; set; }
         public string EmptyText { get; set; }
         // Access: 0 grants, -1 denies (viewing the rows / the delete button / adding).
         public int ViewAccessID { get; set; }
@@ -181,7 +183,7 @@ namespace Welririx.UI.Web.Controls
         public override bool IsEventSource(NameValueCollection form)
         {
             if (form == null) return false;
-            return form[UniqueID + "$del"] != null || form[UniqueID + "$evt"] == "sel";
+            return form[UniqueID + "$del"] != null || form[UniqueID + "$evt"] == "sel" || form[UniqueID + "$edit"] != null;
         }
 
         // The delete button calls DeleteMethod (with the GridState when it takes one) or the applet's
@@ -207,6 +209,11 @@ namespace Welririx.UI.Web.Controls
                 else r = applet.CallDeleteGridRows(gs);
                 applet.ShowResult(r);
                 gs.DeletedKeys.Clear();
+            }
+            else if (form[UniqueID + "$edit"] != null)
+            {
+                GridState.GridRow row = gs.FindRow(form[UniqueID + "$edit"]);
+                if (row != null && !string.IsNullOrEmpty(EditMethod)) applet.ShowResult(applet.InvokeMethod(EditMethod, row.Key));
             }
             else if (!string.IsNullOrEmpty(SelectMethod))
             {
@@ -249,7 +256,7 @@ namespace Welririx.UI.Web.Controls
             w.Write("<table id=\"" + WxRender.H(ID) + "\" class=\"grid\"><tr><th></th>");
             foreach (GridColumn c in shown)
                 w.Write("<th" + (c.Width > 0 ? " style=\"width:" + c.Width + "px\"" : "") + ">" + WxRender.H(c.Header) + "</th>");
-            w.Write("</tr>");
+            w.Write((string.IsNullOrEmpty(EditMethod) ? "" : "<th></th>") + "</tr>");
             string onclick = string.IsNullOrEmpty(SelectMethod) ? ""
                 : " onclick=\"this.form['" + UniqueID + "$evt'].value='sel';this.form.submit();\"";
             var sources = new Dictionary<string, object>();
@@ -258,6 +265,8 @@ namespace Welririx.UI.Web.Controls
                 w.Write("<tr" + (row.Selected ? " class=\"selected\"" : "") + "><td><input type=\"checkbox\" name=\"" + UniqueID
                         + "$sel\" value=\"" + WxRender.H(row.KeyText) + "\"" + (row.Selected ? " checked=\"checked\"" : "") + onclick + " /></td>");
                 foreach (GridColumn c in shown) w.Write("<td>" + CellHtml(row, c, sources) + "</td>");
+                if (!string.IsNullOrEmpty(EditMethod))
+                    w.Write("<td><button type=\"submit\" name=\"" + UniqueID + "$edit\" value=\"" + WxRender.H(row.KeyText) + "\">Edit</button></td>");
                 w.Write("</tr>");
             }
             if (gs.Rows.Count == 0)
