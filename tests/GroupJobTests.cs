@@ -129,5 +129,27 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal("3,6", Q("SELECT GROUP_CONCAT(APPROJINSPKEY) FROM PROJINSPVIOL WHERE LOC = 'Bedroom 3' AND VIOLCODE = 'IRC-R314'"));
             });
         }
+
+        // G4: Update Status needs a selected violation; the status form refuses an unknown status; OK gives the
+        // selected violations the status, date and appended comment, and they leave the open list.
+        [Fact]
+        public void G4_UpdateStatusOfSelectedViolations()
+        {
+            Restoring(() =>
+            {
+                OpenGroup("JSMITH", null, "3", "6");
+                web.Click("btnUpdateStatus");
+                Assert.Equal("Select a row in the grid first.", Msg("gInspCodeViols"));
+                web.Click("btnUpdateStatus", F("gInspCodeViols$sel", "2\n3"));
+                Assert.EndsWith("/ProjUpdateCodeViolationStatus.aspx", web.Url.AbsolutePath);
+                web.Click("btOK", F("ebStatus", "Q"));
+                Assert.Equal("Unknown violation status Q.", Msg("ebStatus"));
+                web.Click("btOK", F("ebStatus", "C", "ebStatusDate", "2025-06-06 10:00", "hcComments", "Fixed."));
+                Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+                Assert.Empty(Keys("gInspCodeViols"));
+                Assert.Equal("C|2025-06-06 10:00:00|Nail spacing too wide.<br><br>Fixed.", Q("SELECT VIOLSTATUS || '|' || STATUSDTTM || '|' || COMMENTS FROM PROJINSPVIOL WHERE APPROJINSPVIOLKEY = 3"));
+                Assert.Equal("C", Q("SELECT VIOLSTATUS FROM PROJINSPVIOL WHERE APPROJINSPVIOLKEY = 2"));
+            });
+        }
     }
 }
