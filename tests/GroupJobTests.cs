@@ -151,5 +151,73 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal("C", Q("SELECT VIOLSTATUS FROM PROJINSPVIOL WHERE APPROJINSPVIOLKEY = 2"));
             });
         }
+
+        // Save records only where the code is valid for the type and the user has the rights, and names the others;
+        // Save is disabled when no inspection may be recorded.
+        [Fact]
+        public void SaveSkipsInspectionsWithoutRightsOrValidCode()
+        {
+            Restoring(() =>
+            {
+                OpenGroup("JSMITH", null, "7", "10");
+                Assert.True(web.IsDisabled("nbSave"));
+                OpenGroup("JSMITH", null, "3", "7");
+                web.Click("nbSave", F("ebInspResult", "PASS"));
+                Assert.Contains("You do not have the right to record results for these inspections: 7", web.TextsOfClass("msgbox"));
+                OpenGroup("JSMITH", null, "6", "8");
+                web.Click("nbSave", F("ebInspResult", "PASS"));
+                Assert.Contains("The result code PASS is not valid for these inspections, so they were not recorded:  8", web.TextsOfClass("msgbox"));
+                Assert.Equal("2:PASS,3:PASS,6:PASS,9:FAIL", Q("SELECT GROUP_CONCAT(APPROJINSPKEY || ':' || RESULT) FROM PROJINSP WHERE RESULT <> ' '"));
+            });
+        }
+
+        // Checks that keep the screen open: a blank code, an inspector who is not one; a partial result asks for
+        // the re-inspection and a result to comply with open violations asks for their status (required), each
+        // form's Cancel goes back; nothing is recorded.
+        [Fact]
+        public void SaveChecksAndDialogsKeepTheScreenOpen()
+        {
+            OpenGroup("JSMITH", null, "3", "6");
+            web.Click("nbSave");
+            Assert.Equal("A value is required.", Msg("ebInspResult"));
+            web.Click("nbSave", F("ebInspResult", "PASS", "ebInspBy", "CLERK1"));
+            Assert.Equal("The employee is not an inspector.", Msg("ebInspBy"));
+            web.Click("nbSave", F("ebInspBy", "JSMITH", "ckPartial", "on"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            web.Click("btnCancel");
+            web.Click("nbSave", F("ebInspResult", "COMPLY", "ckPartial", null));
+            Assert.EndsWith("/ProjComplianceInfo.aspx", web.Url.AbsolutePath);
+            web.Click("btnOk");
+            Assert.Equal("A value is required.", Msg("EBViolationStatus"));
+            web.Click("btnCancel");
+            Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
+            Assert.Equal("", Q("SELECT GROUP_CONCAT(APPROJINSPKEY) FROM PROJINSP WHERE RESULT <> ' ' AND APPROJINSPKEY IN (3, 6)"));
+        }
+
+        // The compliance status given (or the code's automatic one) closes the open violations; a re-inspection
+        // date the type's schedule rule refuses is named, but the results are recorded.
+        [Fact]
+        public void ComplianceStatusAndScheduleRule()
+        {
+            Restoring(() =>
+            {
+                OpenGroup("JSMITH", null, "3", "8");
+                web.Click("nbSave", F("ebInspResult", "COMPLY"));
+                web.Click("btnOk", F("EBViolationStatus", "V", "EBStatusDateTime", "2025-06-06 10:00"));
+                Assert.Equal("COMPLY,COMPLY", Q("SELECT GROUP_CONCAT(RESULT) FROM PROJINSP WHERE APPROJINSPKEY IN (3, 8)"));
+                Assert.Equal("2:V,3:V,4:C", Q("SELECT GROUP_CONCAT(APPROJINSPVIOLKEY || ':' || VIOLSTATUS) FROM PROJINSPVIOL WHERE APPROJINSPKEY = 3"));
+            });
+            Restoring(() =>
+            {
+                OpenGroup("JSMITH", null, "3", "8");
+                web.Click("nbSave", F("ebInspResult", "APPR"));
+                Assert.Equal("2:C,3:C,4:C", Q("SELECT GROUP_CONCAT(APPROJINSPVIOLKEY || ':' || VIOLSTATUS) FROM PROJINSPVIOL WHERE APPROJINSPKEY = 3"));
+                OpenGroup("JSMITH", null, "6", "10");
+                web.Click("nbSave", F("ebInspResult", "FAIL"));
+                web.Click("btnOk", F("ebScheduledDateTime", "2025-06-14 09:00"));
+                Assert.Contains("These re-inspections could not be scheduled on the date given:  6 .", web.TextsOfClass("msgbox"));
+                Assert.Equal("FAIL", Q("SELECT RESULT FROM PROJINSP WHERE APPROJINSPKEY = 6"));
+            });
+        }
     }
 }
