@@ -4,7 +4,6 @@
 <head><title>Update Code Violation Status</title></head>
 <body>
 <form id="form1" runat="server">
-<h1>Update Code Violation Status</h1>
 <wx:GroupBox ID="gbStatus" runat="server" Caption="New status of the selected violations">
 <table>
 <tr><td><wx:EditBox ID="ebStatus" runat="server" Caption="Status" Bind="ViolationStatus.Code" /></td>
