@@ -185,12 +185,13 @@ namespace Welririx.Core.Business
             if (refs.TryGetValue(prop, out o)) return (T)o;
             T obj = ServerApplication.NewComponent<T>(CurrentUser);
             var bo = obj as BusinessObject;
-            object fk;
+            object fk = null;
             if (bo != null && refKeys.TryGetValue(prop, out fk) && IsKeySet(fk))
             {
                 bo.KeyValue = fk;
                 bo.LoadByKey();
             }
+            else if (bo != null && fk is string) bo.KeyValue = fk;   // a blank key (' ') stays as stored
             refs[prop] = obj;
             return obj;
         }
