@@ -331,6 +331,10 @@ namespace Welririx.UI.Web.Controls
 
         void PrepareRender()
         {
+            // An embedded applet whose view changed while the request ran shows its new view.
+            foreach (var box in All<AppletContainer>(this))
+                if (box.Child != null && box.Child.CurrentEntry != null && box.LoadedPath != box.Child.CurrentEntry.Url)
+                    box.Load(box.Child.CurrentEntry.Url, false);
             foreach (var a in Applets)
             {
                 foreach (var cmd in a.PendingCommands.ToList()) cmd.Apply(this);

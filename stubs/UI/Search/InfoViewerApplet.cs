@@ -42,7 +42,11 @@ namespace Welririx.UI.Web
         {
             if (val is string) return OpenMessageBox((string)val);
             SaveStateValue(InitValKey, val);
-            return UpdateGridStates();
+            Result result = UpdateGridStates();
+            // The child applets shown inside the view (AppletContainer) are initialised again for the new record.
+            foreach (VisualApplet child in Children.FindAll(c => !c.IsClosed && c.HostKey != null))
+                result += child.CallInitView(new object[0]);
+            return result;
         }
 
         // Switches the current view to editing: the read-only fields on its tab pages (all of them when it has no

@@ -28,7 +28,7 @@ namespace Welririx.UI.Web
             {
                 string cls = Request.QueryString["applet"];
                 object[] args = (Request.QueryString.GetValues("arg") ?? new string[0])
-                    .Where(a => !string.IsNullOrEmpty(a)).Cast<object>().ToArray();
+                    .Where(a => !string.IsNullOrEmpty(a)).Select(NumberOrText).ToArray();
                 AppletManager.Active = null;
                 Result r;
                 var applet = AppletManager.Open(cls, null, null, args, out r);
@@ -42,6 +42,13 @@ namespace Welririx.UI.Web
             }
             Response.Redirect(url, false);
             Context.ApplicationInstance.CompleteRequest();
+        }
+
+        // A numeric argument is handed on as an int (the key type applets cast to), other text as it is.
+        static object NumberOrText(string a)
+        {
+            int i;
+            return int.TryParse(a, out i) ? (object)i : a;
         }
 
         protected override void Render(HtmlTextWriter writer) { }
