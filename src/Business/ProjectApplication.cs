@@ -231,18 +231,25 @@ namespace Welririx.CDR.Project
 
         // The inspector a new (re-)inspection of this application should go to: the one assigned to the
         // given inspection when that is an inspector, else the application's inspector. Null when none.
+        // A new employee object, so that changing the re-inspection's assignee leaves both alone.
         public Result GetAssignedInspector(IInspection inspection, out IEmployee inspector)
         {
             inspector = null;
+            IEmployee found = null;
             if (inspection != null && IsInspector(inspection.AssignedTo))
+                found = inspection.AssignedTo;
+            else
             {
-                inspector = inspection.AssignedTo;
-                return Result.Success;
+                if (!IsLoaded && ProjectApplicationKey > 1)
+                    LoadByKey();
+                if (IsInspector(AssignedInspector))
+                    found = AssignedInspector;
             }
-            if (!IsLoaded && ProjectApplicationKey > 1)
-                LoadByKey();
-            if (IsInspector(AssignedInspector))
-                inspector = AssignedInspector;
+            if (found != null)
+            {
+                inspector = ServerApplication.NewComponent<IEmployee>(CurrentUser);
+                inspector.EmployeeID = found.EmployeeID;
+            }
             return Result.Success;
         }
 
