@@ -90,7 +90,11 @@ namespace Welririx.CDR.Project
             InspectionDetailKey = 0;
             Result result = base.Save();
             if (result.IsSuccess)
+            {
                 InspectionDetailLog.Write(CurrentUser, InspectionDetailKey, "Detail added.");
+                // The type was given by its key only: loaded, so the new row shows its description.
+                InspectionDetailType.LoadByKey();
+            }
             return result;
         }
 
@@ -250,7 +254,11 @@ namespace Welririx.CDR.Project
             if (Converter.CastToInt(n) > 0)
                 return new Result(this, InspectionErrors.DuplicateDetail, ResultSeverity.Error, "The application already has this detail.");
             ApplicationDetailKey = 0;
-            return Save();
+            Result result = Save();
+            // The type was given by its key only: loaded, so the new row shows its description.
+            if (result.IsSuccess)
+                ApplicationDetailType.LoadByKey();
+            return result;
         }
     }
 

@@ -205,7 +205,8 @@ namespace Welririx.UI.Web.Controls
         }
 
         // Deletes the business objects behind DeletedKeys: items of the bound collection, or, for a grid filled
-        // from a table, the object of the key column's class loaded by key. The rows go from the grid.
+        // from a table, the object of the key column's class loaded by key. The rows go from the grid. DeletedKeys
+        // is left as it is (the grid clears it after its delete action), so a caller may loop over it meanwhile.
         public Result PerformDataRowDelete()
         {
             Result result = Result.Success;
@@ -244,7 +245,6 @@ namespace Welririx.UI.Web.Controls
                 }
                 if (row != null) Rows.Remove(row);
             }
-            DeletedKeys.Clear();
             return result;
         }
 
