@@ -21,6 +21,7 @@
 <wx:NavigationBar ID="nbProjInspectionRecordResult" runat="server">
 <wx:Button ID="btnAssignInspection" runat="server" Text="Save" Method="OnRecordResultSave" />
 <wx:Button ID="btnSaveClose" runat="server" Text="Save &amp; Close" Method="OnClickRecordCodeViolationSaveAndClose" />
+<wx:Button ID="btnCancel" runat="server" Text="Cancel" Method="OnRecordResultCancel" />
 <wx:Button ID="button2" runat="server" Text="Close" Method="OnClose" />
 </wx:NavigationBar>
 </form>
