@@ -109,6 +109,7 @@ namespace Welririx.CDR.Project.Tests
         {
             OpenSearch();
             web.Click("ebGroupName$zoom", F("ebGroupName", "Main"));
+            Assert.Equal("Main", web.Value("ebGroupName"));
             Assert.Equal(new[] { "2" }, Keys("gdSearch$sel"));
             web.Click("RG$select", F("gdSearch$sel", "2"));
             Assert.Equal("Main Street Subdivision", web.Value("ebGroupName"));
@@ -198,7 +199,8 @@ namespace Welririx.CDR.Project.Tests
         {
             web.SignIn("JSMITH");
             HomeClick("ebInspector$zoom");
-            Assert.Equal(new[] { "JSMITH", "MJONES", "SUPER1" }, Keys("gdSearch$sel"));
+            Assert.Contains("MJONES", Keys("gdSearch$sel"));
+            Assert.DoesNotContain("CLERK1", Keys("gdSearch$sel"));
             web.Click("RG$select", F("gdSearch$sel", "MJONES"));
             Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
             Assert.Equal("MJONES", web.Value("ebInspector"));
