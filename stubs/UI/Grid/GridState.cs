@@ -302,8 +302,9 @@ namespace Welririx.UI.Web.Controls
             public object ValueOf(GridColumn c)
             {
                 object v;
-                if (Values.TryGetValue(c.Key, out v)) return v is DBNull ? null : v;
-                if (!string.IsNullOrEmpty(c.ID) && Data.TryGetValue(c.ID, out v)) return v is DBNull ? null : v;
+                // A NULL column stays DBNull, as in a DataRow, so callers' Value.ToString() gives "".
+                if (Values.TryGetValue(c.Key, out v)) return v;
+                if (!string.IsNullOrEmpty(c.ID) && Data.TryGetValue(c.ID, out v)) return v;
                 return null;
             }
 
