@@ -92,7 +92,8 @@ namespace Welririx.CDR.Project
             if (result.IsSuccess)
             {
                 InspectionDetailLog.Write(CurrentUser, InspectionDetailKey, "Detail added.");
-                InspectionDetailType.LoadByKey();   // the grid that lists the new detail shows its type
+                // The type was given by its key only: loaded, so the new row shows its description.
+                InspectionDetailType.LoadByKey();
             }
             return result;
         }
@@ -254,7 +255,9 @@ namespace Welririx.CDR.Project
                 return new Result(this, InspectionErrors.DuplicateDetail, ResultSeverity.Error, "The application already has this detail.");
             ApplicationDetailKey = 0;
             Result result = Save();
-            if (result.IsSuccess) ApplicationDetailType.LoadByKey();   // the grid that lists the new detail shows its type
+            // The type was given by its key only: loaded, so the new row shows its description.
+            if (result.IsSuccess)
+                ApplicationDetailType.LoadByKey();
             return result;
         }
     }

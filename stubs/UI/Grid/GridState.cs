@@ -205,8 +205,8 @@ namespace Welririx.UI.Web.Controls
         }
 
         // Deletes the business objects behind DeletedKeys: items of the bound collection, or, for a grid filled
-        // from a table, the object of the key column's class loaded by key. The rows go from the grid; DeletedKeys
-        // stays as it is (callers loop over it; the grid empties it after the delete).
+        // from a table, the object of the key column's class loaded by key. The rows go from the grid. DeletedKeys
+        // is left as it is (the grid clears it after its delete action), so a caller may loop over it meanwhile.
         public Result PerformDataRowDelete()
         {
             Result result = Result.Success;
@@ -302,8 +302,9 @@ namespace Welririx.UI.Web.Controls
             public object ValueOf(GridColumn c)
             {
                 object v;
-                if (Values.TryGetValue(c.Key, out v)) return v is DBNull ? null : v;
-                if (!string.IsNullOrEmpty(c.ID) && Data.TryGetValue(c.ID, out v)) return v is DBNull ? null : v;
+                // A NULL column stays DBNull, as in a DataRow, so callers' Value.ToString() gives "".
+                if (Values.TryGetValue(c.Key, out v)) return v;
+                if (!string.IsNullOrEmpty(c.ID) && Data.TryGetValue(c.ID, out v)) return v;
                 return null;
             }
 
