@@ -33,12 +33,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
         }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
         static int LastInsp() { return Convert.ToInt32(Db.Scalar("SELECT MAX(APPROJINSPKEY) FROM PROJINSP")); }

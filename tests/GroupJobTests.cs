@@ -14,12 +14,7 @@ namespace Welririx.CDR.Project.Tests
 
         public GroupJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
 
@@ -39,21 +34,7 @@ namespace Welririx.CDR.Project.Tests
         }
 
         // Runs body and puts back the tables a recorded result changes, for the other tests.
-        static void Restoring(Action body)
-        {
-            string[] tables = { "PROJINSP", "APPROJ", "PROJINSPLOG", "PROJINSPVIOL" };
-            foreach (string t in tables) { Db.Execute("DROP TABLE IF EXISTS GSNAP" + t); Db.Execute("CREATE TABLE GSNAP" + t + " AS SELECT * FROM " + t); }
-            try { body(); }
-            finally
-            {
-                foreach (string t in tables)
-                {
-                    Db.Execute("DELETE FROM " + t);
-                    Db.Execute("INSERT INTO " + t + " SELECT * FROM GSNAP" + t);
-                    Db.Execute("DROP TABLE GSNAP" + t);
-                }
-            }
-        }
+        static void Restoring(Action body) => WebApp.Restoring("PROJINSP APPROJ PROJINSPLOG PROJINSPVIOL", body);
 
         // Home page, record-results search (for another inspector's list when given), Record Results on the rows.
         void OpenGroup(string employee, string inspector, params string[] keys)

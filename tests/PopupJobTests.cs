@@ -22,12 +22,7 @@ namespace Welririx.CDR.Project.Tests
             return keys;
         }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         void Open(string emp, string applet, string args)
         {

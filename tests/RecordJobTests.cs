@@ -15,12 +15,7 @@ namespace Welririx.CDR.Project.Tests
 
         public RecordJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         string[] Keys(string grid)
         {
@@ -38,16 +33,7 @@ namespace Welririx.CDR.Project.Tests
         void Pick(string grid, string key) { web.Post(null, F(grid + "$sel", key, grid + "$evt", "sel")); }
 
         // Runs body, then puts the tables back for the other tests.
-        static void Restoring(Action body)
-        {
-            var tables = "PROJINSP APPROJ PROJINSPLOG PROJINSPVIOL PROJINSPDTL PROJINSPDTLLOG APPROJDTL PROJINSPRESULT".Split(' ');
-            foreach (string t in tables) Db.Execute("DROP TABLE IF EXISTS R" + t + "; CREATE TABLE R" + t + " AS SELECT * FROM " + t);
-            try { body(); }
-            finally
-            {
-                foreach (string t in tables) Db.Execute("DELETE FROM " + t + "; INSERT INTO " + t + " SELECT * FROM R" + t + "; DROP TABLE R" + t);
-            }
-        }
+        static void Restoring(Action body) => WebApp.Restoring("PROJINSP APPROJ PROJINSPLOG PROJINSPVIOL PROJINSPDTL PROJINSPDTLLOG APPROJDTL PROJINSPRESULT", body);
 
         // JSMITH: home page, record-results link, the inspection ticked, Record Results.
         void OpenFromSearch(int inspection)

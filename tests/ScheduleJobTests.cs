@@ -23,12 +23,7 @@ namespace Welririx.CDR.Project.Tests
             return keys;
         }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         // Signs in, follows the home page's schedule link and searches with these criteria.
         void Search(string emp, params string[] criteria)
@@ -47,16 +42,7 @@ namespace Welririx.CDR.Project.Tests
         // Runs body and puts the inspections (and the template setup) back as they were for the other tests.
         static void Restoring(Action body)
         {
-            Db.Execute("DROP TABLE IF EXISTS SNAPINSP");
-            Db.Execute("CREATE TABLE SNAPINSP AS SELECT * FROM PROJINSP");
-            try { body(); }
-            finally
-            {
-                Db.Execute("DELETE FROM PROJINSP");
-                Db.Execute("INSERT INTO PROJINSP SELECT * FROM SNAPINSP");
-                Db.Execute("DROP TABLE SNAPINSP");
-                Db.Execute("UPDATE TEMPLATESETUP SET PROPERTYOPTION = @o", "@o", 0);
-            }
+            WebApp.Restoring("PROJINSP", () => { try { body(); } finally { Db.Execute("UPDATE TEMPLATESETUP SET PROPERTYOPTION = @o", "@o", 0); } });
         }
 
         // SC1: from the home page, the search lists inspections without result that JSMITH may schedule

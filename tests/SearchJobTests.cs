@@ -14,12 +14,7 @@ namespace Welririx.CDR.Project.Tests
 
         public SearchJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         // Row keys of a grid (or map picks) in page order; checked: only the ticked ones.
         List<string> Keys(string grid, bool checkedOnly = false)
@@ -36,21 +31,7 @@ namespace Welririx.CDR.Project.Tests
         }
 
         // Runs body and puts back the tables a recorded result changes, for the other tests.
-        static void Restoring(Action body)
-        {
-            string[] tables = { "PROJINSP", "APPROJ", "PROJINSPLOG" };
-            foreach (string t in tables) { Db.Execute("DROP TABLE IF EXISTS SNAP" + t); Db.Execute("CREATE TABLE SNAP" + t + " AS SELECT * FROM " + t); }
-            try { body(); }
-            finally
-            {
-                foreach (string t in tables)
-                {
-                    Db.Execute("DELETE FROM " + t);
-                    Db.Execute("INSERT INTO " + t + " SELECT * FROM SNAP" + t);
-                    Db.Execute("DROP TABLE SNAP" + t);
-                }
-            }
-        }
+        static void Restoring(Action body) => WebApp.Restoring("PROJINSP APPROJ PROJINSPLOG", body);
 
         // Signs JSMITH in and follows the home page's record-results link.
         void OpenSearch()

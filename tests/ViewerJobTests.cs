@@ -14,7 +14,7 @@ namespace Welririx.CDR.Project.Tests
 
         public ViewerJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv) { return Enumerable.Range(0, kv.Length / 2).ToDictionary(i => kv[2 * i], i => kv[2 * i + 1]); }
+        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         // Ticks a row of a grid whose selection posts the page.
         void Tick(string grid, string key) { web.Post(null, F(grid + "$sel", key, grid + "$evt", "sel")); }
@@ -42,14 +42,6 @@ namespace Welririx.CDR.Project.Tests
         void Shows(int key) { Assert.Contains("id=\"lblInspectionKey\">" + key + "<", web.Html); }
 
         void NoError() { Assert.Empty(web.TextsOfClass("errorbox")); }
-
-        // Runs body, then puts the tables back for the other tests.
-        static void Restoring(string tables, System.Action body)
-        {
-            foreach (string t in tables.Split(' ')) Db.Execute("DROP TABLE IF EXISTS V" + t + "; CREATE TABLE V" + t + " AS SELECT * FROM " + t);
-            try { body(); }
-            finally { foreach (string t in tables.Split(' ')) Db.Execute("DELETE FROM " + t + "; INSERT INTO " + t + " SELECT * FROM V" + t + "; DROP TABLE V" + t); }
-        }
 
         // V1: the viewer shows every tab JSMITH may see, the site tab without the asset box (no licence), and
         // Record Results in the action menu.
@@ -111,7 +103,7 @@ namespace Welririx.CDR.Project.Tests
         [Fact]
         public void V3_EditAndSaveInspection()
         {
-            Restoring("PROJINSP", () =>
+            WebApp.Restoring("PROJINSP", () =>
             {
                 View("JSMITH", 6);
                 Assert.True(web.IsReadOnly("ebTimePreference"));
@@ -183,7 +175,7 @@ namespace Welririx.CDR.Project.Tests
         [Fact]
         public void V5_RecordResultsFromActionMenu()
         {
-            Restoring("PROJINSP APPROJ PROJINSPLOG", () =>
+            WebApp.Restoring("PROJINSP APPROJ PROJINSPLOG", () =>
             {
                 View("JSMITH", 5);
                 web.Click("mcInspRecordResults");
@@ -216,7 +208,7 @@ namespace Welririx.CDR.Project.Tests
         [Fact]
         public void V6_AddEditDeleteDetails()
         {
-            Restoring("PROJINSPDTL PROJINSPDTLLOG APPROJDTL", () =>
+            WebApp.Restoring("PROJINSPDTL PROJINSPDTLLOG APPROJDTL", () =>
             {
                 View("JSMITH", 3);
                 web.Click("tpgInspectionDetailsPage");
@@ -250,7 +242,7 @@ namespace Welririx.CDR.Project.Tests
         [Fact]
         public void V6_DetailRights()
         {
-            Restoring("PROJINSPDTL", () =>
+            WebApp.Restoring("PROJINSPDTL", () =>
             {
                 Db.Execute("INSERT INTO PROJINSPDTL (APPROJINSPDTLKEY, APPROJINSPKEY, APPROJINSPDTLTYPEKEY) VALUES (90, 3, 6)");
                 View("JSMITH", 3);
@@ -291,7 +283,7 @@ namespace Welririx.CDR.Project.Tests
         [Fact]
         public void V8_PickSameTripInspection()
         {
-            Restoring("PROJINSP", () =>
+            WebApp.Restoring("PROJINSP", () =>
             {
                 View("JSMITH", 6);
                 web.Click("btEdit");

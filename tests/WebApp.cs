@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Host;
+using Welririx.Core.Data;
 using Xunit;
 
 namespace Welririx.CDR.Project.Tests
@@ -51,6 +52,31 @@ namespace Welririx.CDR.Project.Tests
         public void Dispose()
         {
             try { File.Delete(DbPath); } catch (Exception) { }
+        }
+
+        // Form fields from name/value pairs: Fields("a", "1", "b", null).
+        public static Dictionary<string, string> Fields(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        // Runs body, then puts these tables (space-separated) back as they were, for the other tests.
+        public static void Restoring(string tables, Action body)
+        {
+            string[] names = tables.Split(' ');
+            foreach (string t in names) { Db.Execute("DROP TABLE IF EXISTS SNAP_" + t); Db.Execute("CREATE TABLE SNAP_" + t + " AS SELECT * FROM " + t); }
+            try { body(); }
+            finally
+            {
+                foreach (string t in names)
+                {
+                    Db.Execute("DELETE FROM " + t);
+                    Db.Execute("INSERT INTO " + t + " SELECT * FROM SNAP_" + t);
+                    Db.Execute("DROP TABLE SNAP_" + t);
+                }
+            }
         }
 
         // Forgets the session cookie (a new browser).
