@@ -41,3 +41,4 @@
 <wx:Button ID="button1" runat="server" Text="Schedule Inspections" Method="OnScheduleInspection" />
 </wx:NavigationBar>
 <wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" Method="OnScheduleInspectionFromMapDrawer" GridId="gProjInspections" DisplayColumns="APNO,INSPTYPE,LOC" Text="Schedule the picked inspections" />
+<wx:MapDrawer ID="GisViewer" runat="server" Caption="GIS" Method="OnScheduleInspectionFromGIS" GridId="gProjInspections" DisplayColumns="APNO,INSPTYPE,LOC" Text="Schedule the inspections picked on the GIS" />

@@ -202,5 +202,31 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal("JSMITH", Cell(3, "ASSIGNEDTO"));
             });
         }
+
+        // SC3: inspections picked on the map drawer are scheduled and the search is searched again; picked on
+        // the GIS they are scheduled with no refresh of the search.
+        [Fact]
+        public void ScheduleFromMapDrawerAndGis()
+        {
+            Restoring(() =>
+            {
+                string when = NextMonday().ToString("yyyy-MM-dd HH:mm");
+                Search("JSMITH");
+                web.Click("MapDrawer1$go", F("MapDrawer1$pick", "4\n11"));
+                Assert.EndsWith("/ProjInspectionSchedule.aspx", web.Url.AbsolutePath);
+                web.Click("btnSave", F("cbScheduleDate", "on", "ebScheduledDateTime", when));
+                Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+                Assert.Equal(2, Regex.Matches(web.Html, when).Count);
+                Assert.Equal(when + ":00", Cell(4, "SCHEDDTTM"));
+                Assert.Equal(when + ":00", Cell(11, "SCHEDDTTM"));
+
+                web.Click("GisViewer$go", F("GisViewer$pick", "5"));
+                Assert.EndsWith("/ProjInspectionSchedule.aspx", web.Url.AbsolutePath);
+                web.Click("btnSave", F("ebAssignedTo", "JSMITH", "cbCallDate", null, "cbScheduleDate", null, "cbTimePref", null, "cbComments", null));
+                Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
+                Assert.Equal("JSMITH", Cell(5, "ASSIGNEDTO"));
+                Assert.Matches("MJONES</td><td>Poles 1-12", web.Html);
+            });
+        }
     }
 }
