@@ -50,6 +50,15 @@ namespace Welririx.CDR.Project
         }
 
         /// <summary>
+        /// Opens the record-results search for this application's inspections.
+        /// </summary>
+        public Result OnRecordResults()
+        {
+            IProjectApplication app = (IProjectApplication)CompList.GetByID(m_ProjApp);
+            return CallChildApplet("Welririx.CDR.Project.ProjInspectionRecordResultSearchApplet", null, app.ProjectApplicationKey);
+        }
+
+        /// <summary>
         /// The schedule search for this application's inspections, in a window over the viewer.
         /// </summary>
         public Result OnScheduleInspections()
