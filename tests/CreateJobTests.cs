@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -10,20 +11,17 @@ namespace Welririx.CDR.Project.Tests
     [Collection("web")]
     public class CreateJobTests : IDisposable
     {
-        static readonly string[] Tables = { "PROJINSP", "APPROJ", "PROJINSPLOG" };
         readonly WebApp web;
+        readonly TableSnapshot tables;
 
         // Each test starts from the tables as they are and puts them back for the other tests.
         public CreateJobTests(WebApp web)
         {
             this.web = web;
-            foreach (string t in Tables) { Db.Execute("DROP TABLE IF EXISTS CJ" + t); Db.Execute("CREATE TABLE CJ" + t + " AS SELECT * FROM " + t); }
+            tables = new TableSnapshot("PROJINSP APPROJ PROJINSPLOG");
         }
 
-        public void Dispose()
-        {
-            foreach (string t in Tables) { Db.Execute("DELETE FROM " + t); Db.Execute("INSERT INTO " + t + " SELECT * FROM CJ" + t); Db.Execute("DROP TABLE CJ" + t); }
-        }
+        public void Dispose() { tables.Dispose(); }
 
         // Signs in and opens the create form as the home page's "Create Inspection" form does.
         void Open(string employee, string appNo)
@@ -33,17 +31,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
         }
 
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
-
-        static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
         static int LastInsp() { return Convert.ToInt32(Db.Scalar("SELECT MAX(APPROJINSPKEY) FROM PROJINSP")); }
-
-        // The validation message shown at a control ("" when none).
-        string Msg(string control)
-        {
-            Match m = Regex.Match(web.Html, "class=\"validation\" data-for=\"" + control + "\">([^<]*)<");
-            return m.Success ? m.Groups[1].Value : "";
-        }
 
         // C1: blank, the number field is empty and open; for an application, its number is filled in and locked.
         [Fact]
@@ -87,7 +75,7 @@ namespace Welririx.CDR.Project.Tests
                 Open(c[0], "BP-2024-0001");
                 web.Click("btnSave", F("ebInspectionType", c[1], c[2], c[3]));
                 Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
-                Assert.StartsWith(c[5], Msg(c[4]));
+                Assert.StartsWith(c[5], web.Msg(c[4]));
                 Assert.Equal(before, LastInsp());
             }
             // One type starting with the typed code fills in its description.
@@ -111,7 +99,7 @@ namespace Welririx.CDR.Project.Tests
             web.Click("view$RG$search", F("view$ckEffectiveOnly", null));
             web.Click("view$RG$select", F("view$gdSearch$sel", "6"));   // INSUL, expired
             web.Click("btnSave");
-            Assert.Equal("The inspection type is not valid for this application.", Msg("ebInspectionType"));
+            Assert.Equal("The inspection type is not valid for this application.", web.Msg("ebInspectionType"));
             Assert.Equal(before, LastInsp());
         }
 
@@ -126,7 +114,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Contains("does not meet the schedule condition", string.Join(" ", web.TextsOfClass("errorbox")));
             Assert.Equal(before, LastInsp());
             web.Click("btnSave", F("ebScheduledDateTime", "", "ebInspHrs", "-2"));
-            Assert.Equal("The inspection hours cannot be negative.", Msg("ebInspHrs"));
+            Assert.Equal("The inspection hours cannot be negative.", web.Msg("ebInspHrs"));
             Assert.Equal(before + 1, LastInsp());
         }
 

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Text.RegularExpressions;
-using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -14,33 +12,13 @@ namespace Welririx.CDR.Project.Tests
 
         public GroupJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
-
-        static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
-
-        // Row keys of a grid in page order.
-        List<string> Keys(string grid)
-        {
-            var keys = new List<string>();
-            foreach (Match m in Regex.Matches(web.Html, "<input type=\"checkbox\" name=\"(?:[^\"]*\\$)?" + Regex.Escape(grid) + "\\$sel\" value=\"([^\"]*)\""))
-                keys.Add(m.Groups[1].Value);
-            return keys;
-        }
-
-        string Msg(string control)
-        {
-            Match m = Regex.Match(web.Html, "class=\"validation\" data-for=\"[^\"]*" + control + "\">([^<]*)<");
-            return m.Success ? m.Groups[1].Value : "";
-        }
-
         // Runs body and puts back the tables a recorded result changes, for the other tests.
         static void Restoring(Action body) => WebApp.Restoring("PROJINSP APPROJ PROJINSPLOG PROJINSPVIOL", body);
 
         // Home page, record-results search (for another inspector's list when given), Record Results on the rows.
         void OpenGroup(string employee, string inspector, params string[] keys)
         {
-            web.SignIn(employee);
-            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a id=\"lnkRecord\"[^>]*>").Value, "href"));
+            web.SignInAndFollow(employee, "lnkRecord");
             if (inspector != null) web.Click("RG$search", F("ebInspector", inspector));
             web.Click("button1", F("gProjInspections$sel", string.Join("\n", keys)));
             Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
@@ -52,11 +30,11 @@ namespace Welririx.CDR.Project.Tests
         public void G1_OpenGroupWithItsOpenViolations()
         {
             OpenGroup("JSMITH", null, "3", "6");
-            Assert.Equal(new[] { "3", "6" }, Keys("gInspections"));
-            Assert.Equal(new[] { "2", "3" }, Keys("gInspCodeViols"));
+            Assert.Equal(new[] { "3", "6" }, web.Keys("gInspections"));
+            Assert.Equal(new[] { "2", "3" }, web.Keys("gInspCodeViols"));
             Assert.Contains("Fireblocking missing", web.Html);
             OpenGroup("JSMITH", null, "6", "8");
-            Assert.Empty(Keys("gInspCodeViols"));
+            Assert.Empty(web.Keys("gInspCodeViols"));
             Assert.Contains("The selected inspections have no open code violations.", web.Html);
         }
 
@@ -72,10 +50,10 @@ namespace Welririx.CDR.Project.Tests
                 web.Click("nbSave", F("ebInspResult", "FAIL", "ebInspResultDate", "2025-06-05 12:00"));
                 Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
                 web.Click("btnOk", F("ebScheduledDateTime", "2025-06-12 09:00", "EBAssignedTo", "CLERK1"));
-                Assert.Equal("The employee is not an inspector.", Msg("EBAssignedTo"));
+                Assert.Equal("The employee is not an inspector.", web.Msg("EBAssignedTo"));
                 web.Click("btnOk", F("EBAssignedTo", "MJONES"));
                 Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
-                Assert.DoesNotContain("6", Keys("gProjInspections"));
+                Assert.DoesNotContain("6", web.Keys("gProjInspections"));
                 Assert.Equal("FAIL|FAIL", Q("SELECT GROUP_CONCAT(RESULT, '|') FROM PROJINSP WHERE APPROJINSPKEY IN (3, 6)"));
                 Assert.Equal("2:MJONES:2,4:MJONES:0", Q("SELECT GROUP_CONCAT(i.APPROJKEY || ':' || i.ASSIGNEDTO || ':' || (SELECT COUNT(*) FROM PROJINSPVIOL v WHERE v.APPROJINSPKEY = i.APPROJINSPKEY), ',') FROM PROJINSP i WHERE i.APPROJINSPKEY > 11 AND i.SCHEDDTTM = '2025-06-12 09:00:00'"));
             });
@@ -93,10 +71,10 @@ namespace Welririx.CDR.Project.Tests
                 web.Click("btnAddViolation");
                 Assert.EndsWith("/ProjInspCodeViolation.aspx", web.Url.AbsolutePath);
                 web.Click("btnSave", F("ebLocation", "Bedroom 2"));
-                Assert.Equal("A value is required.", Msg("ebCodeViolation"));
+                Assert.Equal("A value is required.", web.Msg("ebCodeViolation"));
                 web.Click("btnSave", F("ebCodeViolation", "IRC-R314"));
                 Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
-                Assert.Equal(new[] { "2" }, Keys("gNewCodeViols"));
+                Assert.Equal(new[] { "2" }, web.Keys("gNewCodeViols"));
                 web.Click("gNewCodeViols$edit");
                 Assert.Equal("Bedroom 2", web.Value("ebLocation"));
                 web.Click("btnSave", F("ebLocation", "Bedroom 3"));
@@ -120,14 +98,14 @@ namespace Welririx.CDR.Project.Tests
             {
                 OpenGroup("JSMITH", null, "3", "6");
                 web.Click("btnUpdateStatus");
-                Assert.Equal("Select a row in the grid first.", Msg("gInspCodeViols"));
+                Assert.Equal("Select a row in the grid first.", web.Msg("gInspCodeViols"));
                 web.Click("btnUpdateStatus", F("gInspCodeViols$sel", "2\n3"));
                 Assert.EndsWith("/ProjUpdateCodeViolationStatus.aspx", web.Url.AbsolutePath);
                 web.Click("btOK", F("ebStatus", "Q"));
-                Assert.Equal("Unknown violation status Q.", Msg("ebStatus"));
+                Assert.Equal("Unknown violation status Q.", web.Msg("ebStatus"));
                 web.Click("btOK", F("ebStatus", "C", "ebStatusDate", "2025-06-06 10:00", "hcComments", "Fixed."));
                 Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
-                Assert.Empty(Keys("gInspCodeViols"));
+                Assert.Empty(web.Keys("gInspCodeViols"));
                 Assert.Equal("C|2025-06-06 10:00:00|Nail spacing too wide.<br><br>Fixed.", Q("SELECT VIOLSTATUS || '|' || STATUSDTTM || '|' || COMMENTS FROM PROJINSPVIOL WHERE APPROJINSPVIOLKEY = 3"));
                 Assert.Equal("C", Q("SELECT VIOLSTATUS FROM PROJINSPVIOL WHERE APPROJINSPVIOLKEY = 2"));
             });
@@ -160,16 +138,16 @@ namespace Welririx.CDR.Project.Tests
         {
             OpenGroup("JSMITH", null, "3", "6");
             web.Click("nbSave");
-            Assert.Equal("A value is required.", Msg("ebInspResult"));
+            Assert.Equal("A value is required.", web.Msg("ebInspResult"));
             web.Click("nbSave", F("ebInspResult", "PASS", "ebInspBy", "CLERK1"));
-            Assert.Equal("The employee is not an inspector.", Msg("ebInspBy"));
+            Assert.Equal("The employee is not an inspector.", web.Msg("ebInspBy"));
             web.Click("nbSave", F("ebInspBy", "JSMITH", "ckPartial", "on"));
             Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
             web.Click("btnCancel");
             web.Click("nbSave", F("ebInspResult", "COMPLY", "ckPartial", null));
             Assert.EndsWith("/ProjComplianceInfo.aspx", web.Url.AbsolutePath);
             web.Click("btnOk");
-            Assert.Equal("A value is required.", Msg("EBViolationStatus"));
+            Assert.Equal("A value is required.", web.Msg("EBViolationStatus"));
             web.Click("btnCancel");
             Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
             Assert.Equal("", Q("SELECT GROUP_CONCAT(APPROJINSPKEY) FROM PROJINSP WHERE RESULT <> ' ' AND APPROJINSPKEY IN (3, 6)"));

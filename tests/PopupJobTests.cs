@@ -1,7 +1,7 @@
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -12,17 +12,6 @@ namespace Welririx.CDR.Project.Tests
         readonly WebApp web;
 
         public PopupJobTests(WebApp web) { this.web = web; }
-
-        // Row keys of a grid (the values of its select boxes), in page order.
-        List<string> Keys(string grid)
-        {
-            var keys = new List<string>();
-            foreach (Match m in Regex.Matches(web.Html, "name=\"(?:[^\"]*\\$)?" + grid + "\\$sel\" value=\"([^\"]*)\""))
-                keys.Add(m.Groups[1].Value);
-            return keys;
-        }
-
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
 
         void Open(string emp, string applet, string args)
         {
@@ -38,7 +27,7 @@ namespace Welririx.CDR.Project.Tests
         {
             Open("JSMITH", "CreateProjInspectionApplet", "&arg=BP-2024-0001");
             web.Click("ebInspectionType$zoom");
-            Assert.Equal(new[] { "4", "2", "3" }, Keys("gdSearch"));   // FINAL, FOOTING, FRAME: no FIRE (no right), INSUL, FUTURE
+            Assert.Equal(new[] { "4", "2", "3" }, web.Keys("gdSearch"));   // FINAL, FOOTING, FRAME: no FIRE (no right), INSUL, FUTURE
             Assert.DoesNotContain("Application Type", web.Html);
             web.Click("RG$select");
             Assert.Contains("Select a row in the grid first.", web.TextsOfClass("msgbox"));
@@ -61,9 +50,9 @@ namespace Welririx.CDR.Project.Tests
             try
             {
                 Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=4");   // (modal, Plumbing)
-                Assert.Equal(new[] { "10", "901" }, Keys("gdSearch"));
+                Assert.Equal(new[] { "10", "901" }, web.Keys("gdSearch"));
                 web.Click("RG$search", F("ckEffectiveOnly", null, "ebInspType", "Z"));
-                Assert.Equal(new[] { "903", "902", "901" }, Keys("gdSearch"));
+                Assert.Equal(new[] { "903", "902", "901" }, web.Keys("gdSearch"));
             }
             finally { Db.Execute("DELETE FROM PROJINSPTYPE WHERE APPROJINSPTYPEKEY > 900"); }
         }
@@ -75,13 +64,13 @@ namespace Welririx.CDR.Project.Tests
         {
             Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=1");
             Assert.Contains("Application Type", web.Html);
-            Assert.Equal(8, Keys("gdSearch").Count);   // with [None]; not INSUL, FUTURE
+            Assert.Equal(8, web.Keys("gdSearch").Count);   // with [None]; not INSUL, FUTURE
             Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=1&arg=false&arg=true");
-            Assert.Empty(Keys("gdSearch"));
+            Assert.Empty(web.Keys("gdSearch"));
             Open("JSMITH", "ProjInspectionTypePopupApplet", "&arg=true&arg=2&arg=3");
-            Assert.Equal(new[] { "5", "3" }, Keys("gdSearch"));   // FIRE, FRAME: add-on state Framing
+            Assert.Equal(new[] { "5", "3" }, web.Keys("gdSearch"));   // FIRE, FRAME: add-on state Framing
             Open("MJONES", "ProjInspectionTypePopupApplet", "&arg=true&arg=3&arg=true");
-            Assert.Empty(Keys("gdSearch"));   // no Electrical rights
+            Assert.Empty(web.Keys("gdSearch"));   // no Electrical rights
             web.Click("RG$search", F("ebInspType", "NOPE"));
             Assert.Contains("No records.", web.Html);
         }
@@ -95,7 +84,7 @@ namespace Welririx.CDR.Project.Tests
             web.Click("ebSameTripInspNo$zoom");
             Assert.Contains("9 Elm Ct, Shelbyville", web.Html);
             web.Click("RG$search", F("srInspNo$from", "3", "srInspNo$to", "9", "ebStreetName", "Main"));
-            Assert.Equal(new[] { "3", "4", "8", "9" }, Keys("gdSearch"));
+            Assert.Equal(new[] { "3", "4", "8", "9" }, web.Keys("gdSearch"));
             web.Click("RG$select", F("gdSearch$sel", "4"));
             Assert.EndsWith("/CreateProjInspection.aspx", web.Url.AbsolutePath);
             Assert.Equal("4", web.Value("ebSameTripInspNo"));
@@ -118,7 +107,7 @@ namespace Welririx.CDR.Project.Tests
             try
             {
                 OpenDetailTypePopup("JSMITH", "8");
-                Assert.Equal(new[] { "3", "4", "2" }, Keys("InspectionDetailTypeGrid"));   // by description
+                Assert.Equal(new[] { "3", "4", "2" }, web.Keys("InspectionDetailTypeGrid"));   // by description
                 Assert.True(web.IsDisabled("PageNavBar$Select"), "Select enabled without a row");
                 web.Post(null, F("InspectionDetailTypeGrid$sel", "4", "InspectionDetailTypeGrid$evt", "sel"));
                 Assert.False(web.IsDisabled("PageNavBar$Select"), "Select disabled with a row");
@@ -139,7 +128,7 @@ namespace Welririx.CDR.Project.Tests
             try
             {
                 OpenDetailTypePopup("JSMITH", "8");
-                Assert.Equal(new[] { "4", "2" }, Keys("InspectionDetailTypeGrid"));
+                Assert.Equal(new[] { "4", "2" }, web.Keys("InspectionDetailTypeGrid"));
             }
             finally { Db.Execute("INSERT INTO ACCESSRIGHT (EMPLOYEEID, ACCESSID) SELECT 'JSMITH', " + right); }
         }
@@ -176,9 +165,9 @@ namespace Welririx.CDR.Project.Tests
         public void ResultCodePopupFromGroupPageReturnsCode()
         {
             OpenResultCodePopup("3", "7");
-            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, Keys("gInspResult"));
+            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, web.Keys("gInspResult"));
             web.Click("btnSearch", F("ebResultCode", "P*"));
-            Assert.Equal(new[] { "PART", "PASS" }, Keys("gInspResult"));
+            Assert.Equal(new[] { "PART", "PASS" }, web.Keys("gInspResult"));
             web.Click("btnClear");
             Assert.Equal("", web.Value("ebResultCode"));
             web.Click("btnSelect");
@@ -195,12 +184,12 @@ namespace Welririx.CDR.Project.Tests
         {
             OpenResultCodePopup("3", "7");
             web.Click("btnSearch", F("ckEffectiveOnly", null));
-            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "OLD", "PART", "PASS" }, Keys("gInspResult"));
+            Assert.Equal(new[] { "APPR", "COMPLY", "CORR", "FAIL", "OLD", "PART", "PASS" }, web.Keys("gInspResult"));
             OpenResultCodePopup("3", "6");   // FRAME and SERVICE: no narrowing
-            Assert.Equal(new[] { "APPR", "CANC", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, Keys("gInspResult"));
+            Assert.Equal(new[] { "APPR", "CANC", "COMPLY", "CORR", "FAIL", "PART", "PASS" }, web.Keys("gInspResult"));
             web.Click("btnSearch", F("ckEffectiveOnly", null));
-            Assert.Contains("NEWCODE", Keys("gInspResult"));
-            Assert.Contains("OLD", Keys("gInspResult"));
+            Assert.Contains("NEWCODE", web.Keys("gInspResult"));
+            Assert.Contains("OLD", web.Keys("gInspResult"));
         }
 
         // A code no inspection uses is deleted and the list reloads; one in use stays, with the message.
@@ -212,12 +201,12 @@ namespace Welririx.CDR.Project.Tests
             OpenResultCodePopup("3", "6");
             web.Click("gInspResult$del", F("gInspResult$sel", "PASS"));
             Assert.Contains("The result code cannot be deleted because it is currently in use.", web.TextsOfClass("msgbox"));
-            Assert.Contains("PASS", Keys("gInspResult"));
+            Assert.Contains("PASS", web.Keys("gInspResult"));
             Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM PROJINSPRESULT WHERE RESULT = 'PASS'"));
             web.Click("gInspResult$del", F("gInspResult$sel", "ZDEL"));
             Assert.Empty(web.TextsOfClass("msgbox"));
-            Assert.DoesNotContain("ZDEL", Keys("gInspResult"));
-            Assert.Contains("PASS", Keys("gInspResult"));
+            Assert.DoesNotContain("ZDEL", web.Keys("gInspResult"));
+            Assert.Contains("PASS", web.Keys("gInspResult"));
             Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM PROJINSPRESULT WHERE RESULT = 'ZDEL'"));
         }
     }

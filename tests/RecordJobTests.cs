@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -15,22 +13,11 @@ namespace Welririx.CDR.Project.Tests
 
         public RecordJobTests(WebApp web) { this.web = web; }
 
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
-
-        string[] Keys(string grid)
-        {
-            return Regex.Matches(web.Html, "[\"$]" + grid + "\\$sel\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
-        }
-
-        static string Q(string sql) { return Convert.ToString(Db.Scalar(sql)); }
-
         static string Insp(object key, string cols) { return Q("SELECT " + cols + " FROM PROJINSP WHERE APPROJINSPKEY = " + key); }
 
         static string Viols(int key) { return Q("SELECT GROUP_CONCAT(VIOLSTATUS) FROM PROJINSPVIOL WHERE APPROJINSPKEY = " + key); }
 
         string Texts(string cls) { return string.Join("|", web.TextsOfClass(cls)); }
-
-        void Pick(string grid, string key) { web.Post(null, F(grid + "$sel", key, grid + "$evt", "sel")); }
 
         // Runs body, then puts the tables back for the other tests.
         static void Restoring(Action body) => WebApp.Restoring("PROJINSP APPROJ PROJINSPLOG PROJINSPVIOL PROJINSPDTL PROJINSPDTLLOG APPROJDTL PROJINSPRESULT", body);
@@ -38,8 +25,7 @@ namespace Welririx.CDR.Project.Tests
         // JSMITH: home page, record-results link, the inspection ticked, Record Results.
         void OpenFromSearch(int inspection)
         {
-            web.SignIn("JSMITH");
-            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a id=\"lnkRecord\"[^>]*>").Value, "href"));
+            web.SignInAndFollow("JSMITH", "lnkRecord");
             web.Click("button1", F("gProjInspections$sel", inspection.ToString()));
             At("ProjInspectionRecordResult.aspx");
             Assert.Equal(inspection.ToString(), web.Value("ebInspectionNo"));
@@ -58,7 +44,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("BP-2024-0001", web.Value("ebApplicationNumber"));
             Assert.False(web.IsDisabled("btnAssignInspection"));
             web.Click("tpgCodeViolations");
-            Assert.Equal(new[] { "2", "3", "4" }, Keys("gInspCodeViols"));
+            Assert.Equal(new[] { "2", "3", "4" }, web.Keys("gInspCodeViols"));
             web.Click("tpgConditions");
             Assert.Contains("Framing", web.Html);
             web.Click("tpgProblems");
@@ -116,7 +102,7 @@ namespace Welririx.CDR.Project.Tests
                 web.Click("btnAssignInspection", F("ebInspectionResult", "PASS"));
                 Assert.Equal("Invalid Inspection Result", Texts("validation"));
                 web.Click("ebInspectionResult$zoom", F("ebInspectionResult", ""));
-                Assert.Equal(new[] { "APPR", "COMPLY", "FAIL" }, Keys("gFilterCodes"));
+                Assert.Equal(new[] { "APPR", "COMPLY", "FAIL" }, web.Keys("gFilterCodes"));
                 web.Click("nbFilterCodes$Select", F("gFilterCodes$sel", "FAIL"));
                 web.Click("btnAssignInspection", F("ebInspBy", "CLERK1"));
                 Assert.Equal("Invalid Inspector", Texts("validation"));
@@ -186,25 +172,25 @@ namespace Welririx.CDR.Project.Tests
                 for (int i = 0; i < 2; i++)
                 {
                     web.Click("gridInspectionDetails$add");
-                    Pick("InspectionDetailTypeGrid", "3");
+                    web.Tick("InspectionDetailTypeGrid", "3");
                     web.Click("PageNavBar$Select");
                 }
                 Assert.Contains("Nailing schedule", web.Html);
                 Assert.Equal("1", Q("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPKEY = 3 AND APPROJINSPDTLTYPEKEY = 3"));
                 web.Click("tpgApplDetailsPage");
                 web.Click("gridApplicationDetails$add");
-                Pick("ApplicationDetailTypeGrid", "3");
+                web.Tick("ApplicationDetailTypeGrid", "3");
                 web.Click("PageNavBar$Select");
                 string key = Q("SELECT APPROJDTLKEY FROM APPROJDTL WHERE APPROJKEY = 2 AND APDTLTYPEKEY = 3");
-                Assert.Equal(new[] { "2", key }, Keys("gridApplicationDetails"));
+                Assert.Equal(new[] { "2", key }, web.Keys("gridApplicationDetails"));
                 web.Click("btnEditApplicationDetails");
-                Pick("gridDetails", key);
+                web.Tick("gridDetails", key);
                 web.Click("btSaveDetail", F("ebDetailValue", "350000"));
                 web.Click("btClose");
                 Assert.Contains("350000", web.Html);
                 Assert.Equal("350000", Q("SELECT DETAILVALUE FROM APPROJDTL WHERE APPROJDTLKEY = " + key));
                 web.Click("gridApplicationDetails$del", F("gridApplicationDetails$sel", key));
-                Assert.Equal(new[] { "2" }, Keys("gridApplicationDetails"));
+                Assert.Equal(new[] { "2" }, web.Keys("gridApplicationDetails"));
                 Assert.Equal("0", Q("SELECT COUNT(*) FROM APPROJDTL WHERE APPROJDTLKEY = " + key));
             });
         }
@@ -222,7 +208,7 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal("User does not have access to delete Site notes inspection details.", Texts("validation"));
                 web.Click("gridInspectionDetails$del", F("gridInspectionDetails$sel", "2"));
                 Assert.Equal("", Texts("errorbox"));
-                Assert.Equal(new[] { "90" }, Keys("gridInspectionDetails"));
+                Assert.Equal(new[] { "90" }, web.Keys("gridInspectionDetails"));
                 Assert.Equal("90", Q("SELECT GROUP_CONCAT(APPROJINSPDTLKEY) FROM PROJINSPDTL WHERE APPROJINSPKEY = 3"));
             });
         }
@@ -238,7 +224,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Contains("no open code violations", web.Html);
             web.Click("btPrevious");
             Assert.Equal("3", web.Value("ebInspectionNo"));
-            Assert.Equal(new[] { "2", "3", "4" }, Keys("gInspCodeViols"));
+            Assert.Equal(new[] { "2", "3", "4" }, web.Keys("gInspCodeViols"));
             web.Click("button1");
             At("ProjApplicationViewer.aspx");
             Assert.Equal("BP-2024-0001", web.Value("ebApplicationNumber"));

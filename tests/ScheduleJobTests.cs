@@ -1,8 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -14,22 +14,10 @@ namespace Welririx.CDR.Project.Tests
 
         public ScheduleJobTests(WebApp web) { this.web = web; }
 
-        // Row keys of a grid (or the pick boxes of a map), in page order.
-        List<string> Keys(string grid)
-        {
-            var keys = new List<string>();
-            foreach (Match m in Regex.Matches(web.Html, "name=\"(?:[^\"]*\\$)?" + Regex.Escape(grid) + "\" value=\"([^\"]*)\""))
-                keys.Add(m.Groups[1].Value);
-            return keys;
-        }
-
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
-
         // Signs in, follows the home page's schedule link and searches with these criteria.
         void Search(string emp, params string[] criteria)
         {
-            web.SignIn(emp);
-            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a id=\"lnkSchedule\"[^>]*>").Value, "href"));
+            web.SignInAndFollow(emp, "lnkSchedule");
             Assert.True(web.Status == 200, web.Html);
             web.Click("RG$search", F(criteria));
         }
@@ -51,7 +39,7 @@ namespace Welririx.CDR.Project.Tests
         public void SearchFromHomePageWithPopups()
         {
             Search("JSMITH");
-            Assert.Equal(new[] { "4", "11", "3", "5", "6", "8" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "4", "11", "3", "5", "6", "8" }, web.CheckboxValues("gProjInspections$sel"));
             web.Click("ebInspType$zoom");
             web.Click("SearchGridLayout1$select", F("gdSearch$sel", "3"));
             Assert.Equal("FRAME", web.Value("ebInspType"));
@@ -60,7 +48,7 @@ namespace Welririx.CDR.Project.Tests
             web.Click("RG$select", F("gdSearch$sel", "BP-2024-0001"));
             Assert.Equal("BP-2024-0001", web.Value("ebApNumber"));
             web.Click("RG$search");
-            Assert.Equal(new[] { "3" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "3" }, web.CheckboxValues("gProjInspections$sel"));
         }
 
         // The criteria of the view narrow the grid; a date that does not parse is pointed out.
@@ -71,15 +59,15 @@ namespace Welririx.CDR.Project.Tests
             {
                 Db.Execute("UPDATE PROJINSP SET ASSIGNEDTO = @e, ISASSIGNED = 1 WHERE APPROJINSPKEY = 11", "@e", "MJONES");
                 Search("JSMITH", "cbUnscheduledOnly", "on");
-                Assert.Equal(new[] { "4", "11" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "4", "11" }, web.CheckboxValues("gProjInspections$sel"));
                 web.Click("RG$search", F("cbUnassignedOnly", "on"));
-                Assert.Equal(new[] { "4" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "4" }, web.CheckboxValues("gProjInspections$sel"));
                 web.Click("RG$search", F("cbUnscheduledOnly", null, "cbUnassignedOnly", null, "srScheduleDate$from", "2025-06-03", "srScheduleDate$to", "2025-06-04"));
-                Assert.Equal(new[] { "5", "6" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "5", "6" }, web.CheckboxValues("gProjInspections$sel"));
                 web.Click("RG$search", F("srScheduleDate$from", "", "srScheduleDate$to", "", "ebSupervisor", "SUPER1", "ebApplType", "Building"));
-                Assert.Equal(new[] { "3", "8" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
                 web.Click("RG$search", F("ebSupervisor", "", "ebApplType", "", "ebPriority", "High", "ebAssignedTo", "MJONES"));
-                Assert.Equal(new[] { "5" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "5" }, web.CheckboxValues("gProjInspections$sel"));
                 web.Click("RG$search", F("ebPriority", "", "ebAssignedTo", "", "ebAddrArea", "Springfield", "srScheduleDate$from", "June"));
                 Assert.Contains("The value does not fit this field.", web.TextsOfClass("validation"));
             });
@@ -91,7 +79,7 @@ namespace Welririx.CDR.Project.Tests
         public void RowsWithoutScheduleRightAreDropped()
         {
             Search("MJONES");
-            Assert.Equal(new[] { "4", "11", "3", "8" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "4", "11", "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
         }
 
         // The parcel layout when the template setup says the application location is used.
@@ -103,7 +91,7 @@ namespace Welririx.CDR.Project.Tests
                 Db.Execute("UPDATE TEMPLATESETUP SET PROPERTYOPTION = @o", "@o", 1);
                 Search("JSMITH", "ebParcel", "012-345-002");
                 Assert.True(web.HasInput("ebInspResult"), "not the parcel layout");
-                Assert.Equal(new[] { "4" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "4" }, web.CheckboxValues("gProjInspections$sel"));
             });
         }
 
@@ -114,7 +102,7 @@ namespace Welririx.CDR.Project.Tests
             web.SignIn("JSMITH");
             web.Get("Open.aspx?applet=Welririx.CDR.Project.ProjApplicationViewerApplet&arg=2");
             web.Click("btSchedule");
-            Assert.Equal(new[] { "3", "8" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
             web.Click("RG$close");
             Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
         }

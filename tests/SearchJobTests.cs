@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -13,17 +14,6 @@ namespace Welririx.CDR.Project.Tests
         readonly WebApp web;
 
         public SearchJobTests(WebApp web) { this.web = web; }
-
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
-
-        // Row keys of a grid (or map picks) in page order; checked: only the ticked ones.
-        List<string> Keys(string grid, bool checkedOnly = false)
-        {
-            var keys = new List<string>();
-            foreach (Match m in Regex.Matches(web.Html, "<input type=\"checkbox\" name=\"(?:[^\"]*\\$)?" + Regex.Escape(grid) + "\" value=\"([^\"]*)\"[^>]*>"))
-                if (!checkedOnly || m.Value.Contains("checked")) keys.Add(m.Groups[1].Value);
-            return keys;
-        }
 
         static string Result(int key)
         {
@@ -36,8 +26,7 @@ namespace Welririx.CDR.Project.Tests
         // Signs JSMITH in and follows the home page's record-results link.
         void OpenSearch()
         {
-            web.SignIn("JSMITH");
-            web.Get(WebApp.Attr(Regex.Match(web.Html, "<a id=\"lnkRecord\"[^>]*>").Value, "href"));
+            web.SignInAndFollow("JSMITH", "lnkRecord");
             Assert.True(web.Status == 200, web.Html);
         }
 
@@ -49,14 +38,14 @@ namespace Welririx.CDR.Project.Tests
             Restoring(() =>
             {
                 OpenSearch();
-                Assert.Equal(new[] { "10", "7", "3", "6", "8" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "10", "7", "3", "6", "8" }, web.CheckboxValues("gProjInspections$sel"));
                 web.Click("button1", F("gProjInspections$sel", "3"));
                 Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
                 Assert.Equal("3", web.Value("ebInspectionNo"));
                 web.Click("btnSaveClose", F("ebInspectionResult", "PASS", "ebResultDateTime", "2025-06-02 11:00"));
                 Assert.Equal("PASS", Result(3));
                 Assert.EndsWith("/AppletHost.aspx", web.Url.AbsolutePath);
-                Assert.Equal(new[] { "10", "7", "6", "8" }, Keys("gProjInspections$sel"));
+                Assert.Equal(new[] { "10", "7", "6", "8" }, web.CheckboxValues("gProjInspections$sel"));
             });
         }
 
@@ -72,14 +61,14 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Contains("No inspections are selected in the grid.", web.TextsOfClass("msgbox"));
                 web.Click("button1", F("gProjInspections$sel", "6\n8"));
                 Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
-                Assert.Equal(new[] { "6", "8" }, Keys("gInspections$sel"));
+                Assert.Equal(new[] { "6", "8" }, web.CheckboxValues("gInspections$sel"));
                 web.Click("nbCancel");
-                Assert.Equal(new[] { "6", "8" }, Keys("gProjInspections$sel", true));
+                Assert.Equal(new[] { "6", "8" }, web.CheckboxValues("gProjInspections$sel", true));
                 web.Click("button1");
                 web.Click("nbSave", F("ebInspResult", "PASS", "ebInspResultDate", "2025-06-05 12:00"));
                 Assert.Equal("PASS", Result(6));
-                Assert.Equal(new[] { "10", "7", "3", "8" }, Keys("gProjInspections$sel"));
-                Assert.Empty(Keys("gProjInspections$sel", true));
+                Assert.Equal(new[] { "10", "7", "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
+                Assert.Empty(web.CheckboxValues("gProjInspections$sel", true));
             });
         }
 
@@ -91,22 +80,22 @@ namespace Welririx.CDR.Project.Tests
             OpenSearch();
             web.Click("ebGroupName$zoom", F("ebGroupName", "Main"));
             Assert.Equal("Main", web.Value("ebGroupName"));
-            Assert.Equal(new[] { "2" }, Keys("gdSearch$sel"));
+            Assert.Equal(new[] { "2" }, web.CheckboxValues("gdSearch$sel"));
             web.Click("RG$select", F("gdSearch$sel", "2"));
             Assert.Equal("Main Street Subdivision", web.Value("ebGroupName"));
             web.Click("RG$search");
-            Assert.Equal(new[] { "3", "8" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
 
             web.Click("ebApNumber$zoom", F("ebGroupName", ""));
             web.Click("RG$select", F("gdSearch$sel", "PL-2024-0001"));
             Assert.Equal("PL-2024-0001", web.Value("ebApNumber"));
             web.Click("RG$search");
-            Assert.Equal(new[] { "10" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "10" }, web.CheckboxValues("gProjInspections$sel"));
 
             web.Click("RG$search", F("ebApNumber", "", "ebInspector", "MJONES"));
-            Assert.Empty(Keys("gProjInspections$sel"));
+            Assert.Empty(web.CheckboxValues("gProjInspections$sel"));
             web.Click("RG$search", F("ebInspector", "JSMITH"));
-            Assert.Equal(5, Keys("gProjInspections$sel").Count);
+            Assert.Equal(5, web.CheckboxValues("gProjInspections$sel").Count);
         }
 
         // Opened for one application (its viewer's Record Results button): only that application's inspections.
@@ -117,7 +106,7 @@ namespace Welririx.CDR.Project.Tests
             web.Get(WebApp.Attr(Regex.Match(web.Html, "<a class=\"zoom\" href=\"[^\"]*ProjApplicationViewerApplet&amp;arg=2\"").Value, "href"));
             Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
             web.Click("btRecordResults");
-            Assert.Equal(new[] { "3", "8" }, Keys("gProjInspections$sel"));
+            Assert.Equal(new[] { "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
             web.Click("RG$close");
             Assert.EndsWith("/ProjApplicationViewer.aspx", web.Url.AbsolutePath);
         }
@@ -130,17 +119,17 @@ namespace Welririx.CDR.Project.Tests
             Restoring(() =>
             {
                 OpenSearch();
-                Assert.Equal(Keys("gProjInspections$sel"), Keys("MapDrawer1$pick"));
+                Assert.Equal(web.CheckboxValues("gProjInspections$sel"), web.CheckboxValues("MapDrawer1$pick"));
                 web.Click("MapDrawer1$go", F("MapDrawer1$pick", "10\n7"));
                 Assert.EndsWith("/ProjInspectionRecordResultGroup.aspx", web.Url.AbsolutePath);
-                Assert.Equal(new[] { "10", "7" }, Keys("gInspections$sel"));
+                Assert.Equal(new[] { "10", "7" }, web.CheckboxValues("gInspections$sel"));
                 web.Click("nbCancel");
                 web.Click("MapDrawer1$go", F("MapDrawer1$pick", "10"));
                 Assert.EndsWith("/ProjInspectionRecordResult.aspx", web.Url.AbsolutePath);
                 Assert.Equal("10", web.Value("ebInspectionNo"));
                 web.Click("btnSaveClose", F("ebInspectionResult", "PASS", "ebResultDateTime", "2025-06-02 11:00"));
                 Assert.Equal("PASS", Result(10));
-                Assert.Contains("10", Keys("gProjInspections$sel"));
+                Assert.Contains("10", web.CheckboxValues("gProjInspections$sel"));
             });
         }
 
@@ -157,7 +146,7 @@ namespace Welririx.CDR.Project.Tests
             Restoring(() =>
             {
                 web.SignIn("JSMITH");
-                Assert.Equal(new[] { "10", "3", "6", "8" }, Keys(ToDo + "$sel"));
+                Assert.Equal(new[] { "10", "3", "6", "8" }, web.CheckboxValues(ToDo + "$sel"));
                 Assert.Contains("ProjInspectionViewerApplet&amp;arg=3\">3</a>", web.Html);
                 Assert.Contains("ProjApplicationViewerApplet&amp;arg=2\">BP-2024-0001</a>", web.Html);
                 Assert.Contains("<td>12 Main St, Springfield</td>", web.Html);
@@ -167,7 +156,7 @@ namespace Welririx.CDR.Project.Tests
                 web.Click("btnSaveClose", F("ebInspectionResult", "APPR", "ebResultDateTime", "2025-06-05 12:00"));
                 Assert.Equal("APPR", Result(8));
                 Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
-                Assert.Equal(new[] { "10", "3", "6" }, Keys(ToDo + "$sel"));
+                Assert.Equal(new[] { "10", "3", "6" }, web.CheckboxValues(ToDo + "$sel"));
                 HomeClick(ToDo + "$cmd0");
                 Assert.Equal("/Default.aspx", web.Url.AbsolutePath);
             });
@@ -180,15 +169,15 @@ namespace Welririx.CDR.Project.Tests
         {
             web.SignIn("JSMITH");
             HomeClick("ebInspector$zoom");
-            Assert.Contains("MJONES", Keys("gdSearch$sel"));
-            Assert.DoesNotContain("CLERK1", Keys("gdSearch$sel"));
+            Assert.Contains("MJONES", web.CheckboxValues("gdSearch$sel"));
+            Assert.DoesNotContain("CLERK1", web.CheckboxValues("gdSearch$sel"));
             web.Click("RG$select", F("gdSearch$sel", "MJONES"));
             Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
             Assert.Equal("MJONES", web.Value("ebInspector"));
             HomeClick("btnReload");
-            Assert.Equal(new[] { "5" }, Keys(ToDo + "$sel"));
+            Assert.Equal(new[] { "5" }, web.CheckboxValues(ToDo + "$sel"));
             HomeClick("btnReload", F("ebInspector", ""));
-            Assert.Equal(new[] { "10", "3", "6", "8" }, Keys(ToDo + "$sel"));
+            Assert.Equal(new[] { "10", "3", "6", "8" }, web.CheckboxValues(ToDo + "$sel"));
         }
 
         // The list's filters: a recorded result takes an inspection off; an application expiring after today keeps
@@ -203,7 +192,7 @@ namespace Welririx.CDR.Project.Tests
                 Db.Execute("UPDATE APPROJ SET EXPIREDTTM = @d WHERE APPROJKEY = 5", "@d", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"));
                 Db.Execute("UPDATE APPROJ SET EXPIREDTTM = @d WHERE APPROJKEY = 4", "@d", today);
                 web.SignIn("JSMITH");
-                Assert.Equal(new[] { "10", "7", "8" }, Keys(ToDo + "$sel"));
+                Assert.Equal(new[] { "10", "7", "8" }, web.CheckboxValues(ToDo + "$sel"));
             });
         }
     }

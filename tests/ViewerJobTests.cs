@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Welririx.Core.Data;
 using Xunit;
+using static Welririx.CDR.Project.Tests.WebApp;
 
 namespace Welririx.CDR.Project.Tests
 {
@@ -13,11 +14,6 @@ namespace Welririx.CDR.Project.Tests
         readonly WebApp web;
 
         public ViewerJobTests(WebApp web) { this.web = web; }
-
-        static Dictionary<string, string> F(params string[] kv) => WebApp.Fields(kv);
-
-        // Ticks a row of a grid whose selection posts the page.
-        void Tick(string grid, string key) { web.Post(null, F(grid + "$sel", key, grid + "$evt", "sel")); }
 
         // The home page's "View Inspection" form.
         void View(string emp, int inspection)
@@ -33,9 +29,7 @@ namespace Welririx.CDR.Project.Tests
 
         IEnumerable<string> Found(string rx) { return Regex.Matches(web.Html, rx).Cast<Match>().Select(m => m.Groups[1].Value); }
 
-        static string Scalar(string sql) { return System.Convert.ToString(Db.Scalar(sql)); }
-
-        static string Insp(string column, int key) { return Scalar("SELECT " + column + " FROM PROJINSP WHERE APPROJINSPKEY = " + key); }
+        static string Insp(string column, int key) { return Q("SELECT " + column + " FROM PROJINSP WHERE APPROJINSPKEY = " + key); }
 
         void At(string page) { Assert.EndsWith("/" + page + ".aspx", web.Url.AbsolutePath); }
 
@@ -213,27 +207,27 @@ namespace Welririx.CDR.Project.Tests
                 View("JSMITH", 3);
                 web.Click("tpgInspectionDetailsPage");
                 web.Click("gridInspectionDetails$add");
-                Tick("InspectionDetailTypeGrid", "3");
+                web.Tick("InspectionDetailTypeGrid", "3");
                 web.Click("PageNavBar$Select");
                 Assert.Contains("Nailing schedule", web.Html);
-                string key = Scalar("SELECT APPROJINSPDTLKEY FROM PROJINSPDTL WHERE APPROJINSPKEY = 3 AND APPROJINSPDTLTYPEKEY = 3");
+                string key = Q("SELECT APPROJINSPDTLKEY FROM PROJINSPDTL WHERE APPROJINSPKEY = 3 AND APPROJINSPDTLTYPEKEY = 3");
                 web.Click("gridInspectionDetails$del", F("gridInspectionDetails$sel", key));
                 NoError();
-                Assert.Equal("0", Scalar("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPDTLKEY = " + key));
+                Assert.Equal("0", Q("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPDTLKEY = " + key));
                 web.Click("tpgApplicationDetailsPage");
                 web.Click("gridApplicationDetails$add");
-                Tick("ApplicationDetailTypeGrid", "3");
+                web.Tick("ApplicationDetailTypeGrid", "3");
                 web.Click("PageNavBar$Select");
                 Assert.Contains(">Valuation<", web.Html);
-                key = Scalar("SELECT APPROJDTLKEY FROM APPROJDTL WHERE APPROJKEY = 2 AND APDTLTYPEKEY = 3");
+                key = Q("SELECT APPROJDTLKEY FROM APPROJDTL WHERE APPROJKEY = 2 AND APDTLTYPEKEY = 3");
                 web.Click("btnEditApplicationDetails");
-                Tick("gridDetails", key);
+                web.Tick("gridDetails", key);
                 web.Click("btSaveDetail", F("ebDetailValue", "400000"));
                 web.Click("btClose");
                 Assert.Contains(">400000<", web.Html);
                 web.Click("gridApplicationDetails$del", F("gridApplicationDetails$sel", key));
                 NoError();
-                Assert.Equal("0", Scalar("SELECT COUNT(*) FROM APPROJDTL WHERE APPROJDTLKEY = " + key));
+                Assert.Equal("0", Q("SELECT COUNT(*) FROM APPROJDTL WHERE APPROJDTLKEY = " + key));
             });
         }
 
@@ -249,7 +243,7 @@ namespace Welririx.CDR.Project.Tests
                 web.Click("tpgInspectionDetailsPage");
                 web.Click("gridInspectionDetails$del", F("gridInspectionDetails$sel", "90"));
                 Assert.Contains("User does not have access to delete Site notes inspection details.", web.TextsOfClass("validation"));
-                Assert.Equal("1", Scalar("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPDTLKEY = 90"));
+                Assert.Equal("1", Q("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPDTLKEY = 90"));
                 View("CLERK1", 3);
                 web.Click("tpgInspectionDetailsPage");
                 Assert.False(web.HasInput("gridInspectionDetails$del") || web.HasInput("gridInspectionDetails$add"));

@@ -54,27 +54,43 @@ namespace Welririx.CDR.Project.Tests
             try { File.Delete(DbPath); } catch (Exception) { }
         }
 
-        // Form fields from name/value pairs: Fields("a", "1", "b", null).
-        public static Dictionary<string, string> Fields(params string[] kv)
+        // Form fields from name/value pairs: F("a", "1", "b", null).
+        public static Dictionary<string, string> F(params string[] kv)
         {
             var d = new Dictionary<string, string>();
             for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
             return d;
         }
 
+        // The first cell of a query as text ("" for none).
+        public static string Q(string sql, params object[] p) { return Convert.ToString(Db.Scalar(sql, p)); }
+
         // Runs body, then puts these tables (space-separated) back as they were, for the other tests.
         public static void Restoring(string tables, Action body)
         {
-            string[] names = tables.Split(' ');
-            foreach (string t in names) { Db.Execute("DROP TABLE IF EXISTS SNAP_" + t); Db.Execute("CREATE TABLE SNAP_" + t + " AS SELECT * FROM " + t); }
-            try { body(); }
-            finally
+            using (new TableSnapshot(tables)) body();
+        }
+
+        // A copy of these tables (space-separated) taken when made; Dispose puts them back as they were.
+        public sealed class TableSnapshot : IDisposable
+        {
+            static int count;
+            readonly string[] names;
+            readonly string prefix = "SNAP" + ++count + "_";
+
+            public TableSnapshot(string tables)
+            {
+                names = tables.Split(' ');
+                foreach (string t in names) { Db.Execute("DROP TABLE IF EXISTS " + prefix + t); Db.Execute("CREATE TABLE " + prefix + t + " AS SELECT * FROM " + t); }
+            }
+
+            public void Dispose()
             {
                 foreach (string t in names)
                 {
                     Db.Execute("DELETE FROM " + t);
-                    Db.Execute("INSERT INTO " + t + " SELECT * FROM SNAP_" + t);
-                    Db.Execute("DROP TABLE SNAP_" + t);
+                    Db.Execute("INSERT INTO " + t + " SELECT * FROM " + prefix + t);
+                    Db.Execute("DROP TABLE " + prefix + t);
                 }
             }
         }
@@ -87,6 +103,13 @@ namespace Welririx.CDR.Project.Tests
         {
             NewSession();
             return Get("Default.aspx?emp=" + Uri.EscapeDataString(employeeId));
+        }
+
+        // Signs in and follows the home page's link with this id (lnkRecord: record results, lnkSchedule: schedule).
+        public string SignInAndFollow(string employeeId, string link)
+        {
+            SignIn(employeeId);
+            return Get(Attr(Regex.Match(Html, "<a id=\"" + link + "\"[^>]*>").Value, "href"));
         }
 
         public string Get(string url) { return Send("GET", Resolve(url), null); }
@@ -115,6 +138,9 @@ namespace Welririx.CDR.Project.Tests
 
         // Clicks a submit button of the current page's form.
         public string Click(string button, IDictionary<string, string> fields = null) { return Post(null, fields, button); }
+
+        // Ticks a row of a grid whose selection posts the page.
+        public string Tick(string grid, string key) { return Post(null, F(grid + "$sel", key, grid + "$evt", "sel")); }
 
         string Send(string method, Uri url, byte[] body)
         {
@@ -257,6 +283,26 @@ namespace Welririx.CDR.Project.Tests
             foreach (Match m in Regex.Matches(Html, @"<(\w+)\b[^>]*class=""[^""]*\b" + Regex.Escape(cssClass) + @"\b[^""]*""[^>]*>(.*?)</\1>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
                 list.Add(HttpUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "<[^>]*>", "")).Trim());
             return list;
+        }
+
+        // Values of the check boxes with this name (or ending with $name: map picks, grid$sel), in page order;
+        // checkedOnly: only the ticked ones.
+        public List<string> CheckboxValues(string name, bool checkedOnly = false)
+        {
+            var values = new List<string>();
+            foreach (Match m in Regex.Matches(Html, "<input type=\"checkbox\" name=\"(?:[^\"]*\\$)?" + Regex.Escape(name) + "\" value=\"([^\"]*)\"[^>]*>"))
+                if (!checkedOnly || m.Value.Contains("checked")) values.Add(m.Groups[1].Value);
+            return values;
+        }
+
+        // Row keys of a grid (the values of its select boxes), in page order.
+        public List<string> Keys(string grid) { return CheckboxValues(grid + "$sel"); }
+
+        // The validation message shown at a control ("" when none).
+        public string Msg(string control)
+        {
+            Match m = Regex.Match(Html, "class=\"validation\" data-for=\"[^\"]*" + control + "\">([^<]*)<");
+            return m.Success ? m.Groups[1].Value : "";
         }
     }
 }
