@@ -18,21 +18,11 @@ namespace Welririx.CDR.Project
         IAccessItem AccessItem { get; set; }
     }
 
-    // A kind of detail that can be added to inspections of one inspection type.
-    [Table("PROJINSPDTLTYPE")]
-    public class InspectionDetailType : BusinessObject, IInspectionDetailType
+    // What the inspection and application detail types share: description, order, page, class and access item.
+    public abstract class DetailTypeBase : BusinessObject
     {
-        [Column("APPROJINSPDTLTYPEKEY", Key = true)]
-        public int InspectionDetailTypeKey { get; set; }
-
         [Column("DESCRIPTION")]
         public string Description { get; set; } = "";
-
-        [Reference("APPROJINSPTYPEKEY")]
-        public IInspectionType InspectionType { get { return GetRef<IInspectionType>(); } set { SetRef(value); } }
-
-        [Reference("ADDONFORMULAKEY")]
-        public IConditionFormula AddOnConditionFormula { get { return GetRef<IConditionFormula>(); } set { SetRef(value); } }
 
         [Column("DISPLAYORDER")]
         public int DisplayOrder { get; set; }
@@ -47,6 +37,20 @@ namespace Welririx.CDR.Project
         public IAccessItem AccessItem { get { return GetRef<IAccessItem>(); } set { SetRef(value); } }
     }
 
+    // A kind of detail that can be added to inspections of one inspection type.
+    [Table("PROJINSPDTLTYPE")]
+    public class InspectionDetailType : DetailTypeBase, IInspectionDetailType
+    {
+        [Column("APPROJINSPDTLTYPEKEY", Key = true)]
+        public int InspectionDetailTypeKey { get; set; }
+
+        [Reference("APPROJINSPTYPEKEY")]
+        public IInspectionType InspectionType { get { return GetRef<IInspectionType>(); } set { SetRef(value); } }
+
+        [Reference("ADDONFORMULAKEY")]
+        public IConditionFormula AddOnConditionFormula { get { return GetRef<IConditionFormula>(); } set { SetRef(value); } }
+    }
+
     public interface IInspectionDetail : IProjectComponent
     {
         int InspectionDetailKey { get; set; }
@@ -57,9 +61,37 @@ namespace Welririx.CDR.Project
         Result AddInspectionDetail();
     }
 
+    // What inspection and application details share: value, comments and adding one of a type.
+    public abstract class DetailBase : BusinessObject
+    {
+        [Column("DETAILVALUE")]
+        public string DetailValue { get; set; } = "";
+
+        [Column("COMMENTS")]
+        public string Comments { get; set; } = "";
+
+        // Stores a new detail of the type on its owner (an "inspection" or "application", keyed by ownerColumn
+        // in this table); a type the owner already has is refused.
+        protected Result AddDetail(string owner, long noOwner, string ownerColumn, int ownerKey, string typeColumn, IBusinessComponent type, int typeKey)
+        {
+            if (ownerKey <= 1 || typeKey <= 1)
+                return new Result(this, noOwner, ResultSeverity.Error, "An " + owner + " detail needs an " + owner + " and a detail type.");
+            object n = Db.Scalar("SELECT COUNT(*) FROM " + Map.Table + " WHERE " + ownerColumn + " = @owner AND " + typeColumn + " = @type",
+                "@owner", ownerKey, "@type", typeKey);
+            if (Converter.CastToInt(n) > 0)
+                return new Result(this, InspectionErrors.DuplicateDetail, ResultSeverity.Error, "The " + owner + " already has this detail.");
+            KeyValue = 0;
+            Result result = base.Save();
+            // The type was given by its key only: loaded, so the new row shows its description.
+            if (result.IsSuccess)
+                type.LoadByKey();
+            return result;
+        }
+    }
+
     // A detail recorded on an inspection; every change is logged (PROJINSPDTLLOG).
     [Table("PROJINSPDTL")]
-    public class InspectionDetail : BusinessObject, IInspectionDetail
+    public class InspectionDetail : DetailBase, IInspectionDetail
     {
         [Column("APPROJINSPDTLKEY", Key = true)]
         public int InspectionDetailKey { get; set; }
@@ -70,31 +102,14 @@ namespace Welririx.CDR.Project
         [Reference("APPROJINSPDTLTYPEKEY")]
         public IInspectionDetailType InspectionDetailType { get { return GetRef<IInspectionDetailType>(); } set { SetRef(value); } }
 
-        [Column("DETAILVALUE")]
-        public string DetailValue { get; set; } = "";
-
-        [Column("COMMENTS")]
-        public string Comments { get; set; } = "";
-
-        // Stores a new detail of the set type on the set inspection; a type the inspection already has
+        // Stores a new detail of the set type on the set inspection (logged); a type the inspection already has
         // is refused.
         public Result AddInspectionDetail()
         {
-            int insp = Inspection.InspectionKey, type = InspectionDetailType.InspectionDetailTypeKey;
-            if (insp <= 1 || type <= 1)
-                return new Result(this, InspectionErrors.NoInspection, ResultSeverity.Error, "An inspection detail needs an inspection and a detail type.");
-            object n = Db.Scalar("SELECT COUNT(*) FROM PROJINSPDTL WHERE APPROJINSPKEY = @insp AND APPROJINSPDTLTYPEKEY = @type",
-                "@insp", insp, "@type", type);
-            if (Converter.CastToInt(n) > 0)
-                return new Result(this, InspectionErrors.DuplicateDetail, ResultSeverity.Error, "The inspection already has this detail.");
-            InspectionDetailKey = 0;
-            Result result = base.Save();
+            Result result = AddDetail("inspection", InspectionErrors.NoInspection, "APPROJINSPKEY", Inspection.InspectionKey,
+                "APPROJINSPDTLTYPEKEY", InspectionDetailType, InspectionDetailType.InspectionDetailTypeKey);
             if (result.IsSuccess)
-            {
                 InspectionDetailLog.Write(CurrentUser, InspectionDetailKey, "Detail added.");
-                // The type was given by its key only: loaded, so the new row shows its description.
-                InspectionDetailType.LoadByKey();
-            }
             return result;
         }
 
@@ -157,9 +172,19 @@ namespace Welririx.CDR.Project
 
         internal static void Write(IAccessUser user, int detailKey, string text)
         {
-            Db.Execute("INSERT INTO PROJINSPDTLLOG (LOGKEY, APPROJINSPDTLKEY, LOGDTTM, EMPLOYEEID, DESCRIPTION) " +
-                "VALUES ((SELECT IFNULL(MAX(LOGKEY), 1) + 1 FROM PROJINSPDTLLOG), @detail, @when, @emp, @text)",
-                "@detail", detailKey, "@when", Converter.CastToString(ServerApplication.GetDateNow()),
+            LogRow.Write("PROJINSPDTLLOG", "APPROJINSPDTLKEY", user, detailKey, text);
+        }
+    }
+
+    // Writes one row of a log table (LOGKEY, the logged row's key column, LOGDTTM, EMPLOYEEID, DESCRIPTION):
+    // the next log key, now, the user's employee.
+    static class LogRow
+    {
+        internal static void Write(string table, string keyColumn, IAccessUser user, int key, string text)
+        {
+            Db.Execute("INSERT INTO " + table + " (LOGKEY, " + keyColumn + ", LOGDTTM, EMPLOYEEID, DESCRIPTION) " +
+                "VALUES ((SELECT IFNULL(MAX(LOGKEY), 1) + 1 FROM " + table + "), @key, @when, @emp, @text)",
+                "@key", key, "@when", Converter.CastToString(ServerApplication.GetDateNow()),
                 "@emp", user != null && user.Employee != null ? user.Employee.EmployeeID : " ", "@text", text);
         }
     }
@@ -189,28 +214,13 @@ namespace Welririx.CDR.Project
 
     // A kind of detail that can be added to applications of one application type.
     [Table("APDTLTYPE")]
-    public class ApplicationDetailType : BusinessObject, IApplicationDetailType
+    public class ApplicationDetailType : DetailTypeBase, IApplicationDetailType
     {
         [Column("APDTLTYPEKEY", Key = true)]
         public int ApplicationDetailTypeKey { get; set; }
 
-        [Column("DESCRIPTION")]
-        public string Description { get; set; } = "";
-
         [Reference("APTYPEKEY")]
         public IApplicationType ApplicationType { get { return GetRef<IApplicationType>(); } set { SetRef(value); } }
-
-        [Column("DISPLAYORDER")]
-        public int DisplayOrder { get; set; }
-
-        [Column("PAGEPATH")]
-        public string PagePath { get; set; } = "";
-
-        [Column("CLASSNAME")]
-        public string ClassName { get; set; } = "";
-
-        [Reference("ACCESSID")]
-        public IAccessItem AccessItem { get { return GetRef<IAccessItem>(); } set { SetRef(value); } }
     }
 
     public interface IApplicationDetail : IProjectComponent
@@ -225,7 +235,7 @@ namespace Welririx.CDR.Project
 
     // A detail recorded on an application.
     [Table("APPROJDTL")]
-    public class ApplicationDetail : BusinessObject, IApplicationDetail
+    public class ApplicationDetail : DetailBase, IApplicationDetail
     {
         [Column("APPROJDTLKEY", Key = true)]
         public int ApplicationDetailKey { get; set; }
@@ -236,29 +246,12 @@ namespace Welririx.CDR.Project
         [Reference("APDTLTYPEKEY")]
         public IApplicationDetailType ApplicationDetailType { get { return GetRef<IApplicationDetailType>(); } set { SetRef(value); } }
 
-        [Column("DETAILVALUE")]
-        public string DetailValue { get; set; } = "";
-
-        [Column("COMMENTS")]
-        public string Comments { get; set; } = "";
-
         // Stores a new detail of the set type on the set application; a type the application already
         // has is refused.
         public Result AddApplicationDetail()
         {
-            int app = ProjectApplication.ProjectApplicationKey, type = ApplicationDetailType.ApplicationDetailTypeKey;
-            if (app <= 1 || type <= 1)
-                return new Result(this, InspectionErrors.NoApplication, ResultSeverity.Error, "An application detail needs an application and a detail type.");
-            object n = Db.Scalar("SELECT COUNT(*) FROM APPROJDTL WHERE APPROJKEY = @app AND APDTLTYPEKEY = @type",
-                "@app", app, "@type", type);
-            if (Converter.CastToInt(n) > 0)
-                return new Result(this, InspectionErrors.DuplicateDetail, ResultSeverity.Error, "The application already has this detail.");
-            ApplicationDetailKey = 0;
-            Result result = Save();
-            // The type was given by its key only: loaded, so the new row shows its description.
-            if (result.IsSuccess)
-                ApplicationDetailType.LoadByKey();
-            return result;
+            return AddDetail("application", InspectionErrors.NoApplication, "APPROJKEY", ProjectApplication.ProjectApplicationKey,
+                "APDTLTYPEKEY", ApplicationDetailType, ApplicationDetailType.ApplicationDetailTypeKey);
         }
     }
 

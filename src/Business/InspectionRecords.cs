@@ -1,8 +1,6 @@
 using System;
-using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
-using Welririx.Core.Data;
 
 namespace Welririx.CDR.Project
 {
@@ -36,10 +34,7 @@ namespace Welririx.CDR.Project
 
         internal static void Write(IAccessUser user, int inspectionKey, string text)
         {
-            Db.Execute("INSERT INTO PROJINSPLOG (LOGKEY, APPROJINSPKEY, LOGDTTM, EMPLOYEEID, DESCRIPTION) " +
-                "VALUES ((SELECT IFNULL(MAX(LOGKEY), 1) + 1 FROM PROJINSPLOG), @insp, @when, @emp, @text)",
-                "@insp", inspectionKey, "@when", Converter.CastToString(ServerApplication.GetDateNow()),
-                "@emp", user != null && user.Employee != null ? user.Employee.EmployeeID : " ", "@text", text);
+            LogRow.Write("PROJINSPLOG", "APPROJINSPKEY", user, inspectionKey, text);
         }
     }
 
