@@ -206,5 +206,23 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal(new[] { "10", "7", "8" }, Keys(ToDo + "$sel"));
             });
         }
+
+        // After Record Results from another inspector's list, and on a later visit, the list stays that inspector's.
+        [Fact]
+        public void ToDoListOfAnotherInspectorAfterRecordResults()
+        {
+            Restoring(() =>
+            {
+                Db.Execute("UPDATE PROJINSP SET ASSIGNEDTO = @e WHERE APPROJINSPKEY = 11", "@e", "MJONES");
+                web.SignIn("JSMITH");
+                HomeClick("btnReload", F("ebInspector", "MJONES"));
+                HomeClick(ToDo + "$cmd0", F(ToDo + "$sel", "11"));
+                web.Click("btnSaveClose", F("ebInspectionResult", "APPR", "ebResultDateTime", "2025-06-05 12:00"));
+                Assert.Equal("APPR", Result(11));
+                Assert.Equal(new[] { "5" }, Keys(ToDo + "$sel"));
+                web.Get("Default.aspx");
+                Assert.Equal(new[] { "5" }, Keys(ToDo + "$sel"));
+            });
+        }
     }
 }

@@ -17,6 +17,8 @@ namespace Welririx.UI.Web.Controls
         // names with the grid's decorated name (e.g. OnRecordResult(string gridId)). The applet's own controls, when a
         // view ~/<class name without "Applet">.ascx exists, show above the grid: their posted values go into the
         // applet's control values (GetControlValue(ID)) and a clicked button or lookup calls its Method.
+        // Once a command or a control of the applet has run, page loads no longer refresh the list: it is the one the
+        // applet loads (e.g. by its callback when the command's screen closes).
         public static void Render(Control container, string appletClassName)
         {
             HttpContext ctx = HttpContext.Current;
@@ -53,12 +55,13 @@ namespace Welririx.UI.Web.Controls
             GridState gs = grid.State;
             string gridId = grid.DecoratedName;
             bool post = ctx.Request.HttpMethod == "POST";
+            string own = "ToDoListOwn:" + applet.InstanceId;
             if (gs.Columns.Count == 0)
             {
                 todo.SetToDoListGridId(gridId);
                 applet.ShowResult(todo.InitializeToDoListGrid(grid, user, parameters));
             }
-            else if (!post)
+            else if (!post && ctx.Session[own] == null)
                 applet.ShowResult(todo.UpdateToDoListGrid(gridId, gs, user, parameters));
 
             var commands = new MenuCommandCollection();
@@ -88,6 +91,7 @@ namespace Welririx.UI.Web.Controls
             {
                 if (form[grid.UniqueID + "$cmd" + i] == null) continue;
                 applet.VContext.SourceID = gridId;
+                ctx.Session[own] = true;
                 if (todo.OnValidate().IsSuccess)
                     applet.ShowResult(applet.InvokeMethod(commands[i].Method, gridId));
                 Navigate(ctx, container);
@@ -96,6 +100,7 @@ namespace Welririx.UI.Web.Controls
             if (clicked != null)
             {
                 applet.VContext.SourceID = clicked.ID;
+                ctx.Session[own] = true;
                 applet.ShowResult(applet.InvokeEventMethod(clicked.Method, clicked.ID));
                 Navigate(ctx, container);
             }
