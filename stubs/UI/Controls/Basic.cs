@@ -51,7 +51,8 @@ namespace Welririx.UI.Web.Controls
         public override void RaiseEvent(NameValueCollection form)
         {
             var a = Applet;
-            if (a != null && !string.IsNullOrEmpty(Method)) a.ShowResult(a.InvokeEventMethod(Method, ID));
+            // A posted value that did not convert keeps the method from running (its message shows).
+            if (a != null && !string.IsNullOrEmpty(Method) && !a.ConversionFailed) a.ShowResult(a.InvokeEventMethod(Method, ID));
         }
 
         protected virtual string CssClass2 { get { return "wx-button"; } }
