@@ -17,7 +17,7 @@
 <wx:Button ID="btPrevious" runat="server" Text="Previous" Method="OnInfoPrevious" />
 <wx:Button ID="btNext" runat="server" Text="Next" Method="OnInfoNext" />
 <wx:Button ID="btEdit" runat="server" Text="Edit" Method="OnInfoEdit" />
-<wx:Button ID="btUpdate" runat="server" Text="Save" Method="UpdateRule" />
+<wx:Button ID="btUpdate" runat="server" Text="Save" Method="OnInfoUpdate" />
 <wx:Button ID="btClose" runat="server" Text="Close" Method="CloseView" />
 </wx:NavigationBar>
 <wx:NavigationBar ID="btAction" runat="server" Caption="Actions">

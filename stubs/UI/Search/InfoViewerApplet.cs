@@ -11,7 +11,8 @@ namespace Welririx.UI.Web
     // Shows one component (InitInfoViewer(key, componentName)). The buttons of the viewer page call OnInfoPrevious /
     // OnInfoNext, which step through the rows of the opener's grid (the column named by state "LastZoomColumn",
     // else the row keys) and call InfoPreviousButtonClicked / InfoNextButtonClicked with the adjacent key, or
-    // with a string when there is none. OnInfoEdit (or InfoEditButtonClicked) makes the read-only fields editable.
+    // with a string when there is none. OnInfoEdit (or InfoEditButtonClicked) makes the read-only fields editable;
+    // OnInfoUpdate (Save) then calls the applet's UpdateRule.
     public class InfoViewerApplet : ChildVisualApplet
     {
         public const string InitValKey = "InfoViewerInitVal";
@@ -82,6 +83,9 @@ namespace Welririx.UI.Web
         public Result OnInfoPrevious() { return InfoPreviousButtonClicked(Adjacent(-1), false); }
 
         public Result OnInfoEdit() { return InfoEditButtonClicked(VContext.SourceID); }
+
+        // Save runs the applet's UpdateRule, only in edit mode (as Edit opens it).
+        public Result OnInfoUpdate() { return true.Equals(GetStateValue(EditModeKey)) ? InvokeMethod("UpdateRule") : Result.Success; }
 
         // Reads every grid of the current view again.
         public Result UpdateGridStates()
