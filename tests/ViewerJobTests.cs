@@ -294,5 +294,25 @@ namespace Welririx.CDR.Project.Tests
                 Assert.Equal("5", Insp("SAMETRIPINSPKEY", 6));
             });
         }
+
+        // A value that does not convert shows its message and does not run Save.
+        [Fact]
+        public void V3_SaveWithBadValue()
+        {
+            View("JSMITH", 3);
+            web.Click("btEdit");
+            web.Click("btUpdate", F("ebScheduledDateTime", "31/31/2025"));
+            Assert.Contains("Enter a date (yyyy-MM-dd HH:mm).", web.TextsOfClass("validation"));
+            Assert.DoesNotContain("The record was saved.", web.TextsOfClass("msgbox"));
+        }
+
+        // Save without Edit does nothing.
+        [Fact]
+        public void V3_SaveWithoutEdit()
+        {
+            View("CLERK1", 9);
+            web.Click("btUpdate");
+            Assert.DoesNotContain("The record was saved.", web.TextsOfClass("msgbox"));
+        }
     }
 }
