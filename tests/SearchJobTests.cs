@@ -208,9 +208,9 @@ namespace Welririx.CDR.Project.Tests
                 HomeClick(ToDo + "$cmd0", F(ToDo + "$sel", "11"));
                 web.Click("btnSaveClose", F("ebInspectionResult", "APPR", "ebResultDateTime", "2025-06-05 12:00"));
                 Assert.Equal("APPR", Result(11));
-                Assert.Equal(new[] { "5" }, Keys(ToDo + "$sel"));
+                Assert.Equal(new[] { "5" }, web.CheckboxValues(ToDo + "$sel"));
                 web.Get("Default.aspx");
-                Assert.Equal(new[] { "5" }, Keys(ToDo + "$sel"));
+                Assert.Equal(new[] { "5" }, web.CheckboxValues(ToDo + "$sel"));
             });
         }
     }
