@@ -8,8 +8,7 @@
 <table>
 <tr><td><wx:EditBox ID="ebScheduledDateTime" runat="server" Caption="Scheduled On" Bind="ReInspection.ScheduledDateTime" DataType="DateTime" /></td>
     <td><wx:EditBox ID="ebTimePreference" runat="server" Caption="Time Preference" Bind="ReInspection.TimePreference" /></td></tr>
-<tr><td><wx:EditBox ID="EBAssignedTo" runat="server" Caption="Assigned To" Bind="ReInspection.AssignedTo.EmployeeID" /></td>
-    <td><wx:EditBox ID="ebLocation" runat="server" Caption="Location" Bind="ReInspection.Location" /></td></tr>
+<tr><td><wx:EditBox ID="EBAssignedTo" runat="server" Caption="Assigned To" Bind="ReInspection.AssignedTo.EmployeeID" /></td></tr>
 </table>
 <wx:HTMLComments ID="hcComments" runat="server" Caption="Comments" Bind="ReInspection.Comments" />
 </wx:GroupBox>

@@ -208,5 +208,15 @@ namespace Welririx.CDR.Project.Tests
             web.Click("btnCancel");
             Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
         }
+
+        // The re-inspection dialog has no Location field: the re-inspection takes the inspection's own.
+        [Fact]
+        public void C3_ReInspectionDialogHasNoLocation()
+        {
+            Open("JSMITH", "BP-2024-0002");
+            web.Click("btnSave", F("ebInspectionType", "FOOTING", "ebInspectionResult", "FAIL"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            Assert.False(web.HasInput("ebLocation"));
+        }
     }
 }
