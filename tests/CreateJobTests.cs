@@ -218,5 +218,19 @@ namespace Welririx.CDR.Project.Tests
             Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
             Assert.False(web.HasInput("ebLocation"));
         }
+
+        // A save after the negative-hours message updates the inspection: same type number, one creation log.
+        [Fact]
+        public void C2_SaveAfterNegativeHoursKeepsNumberAndLog()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspHrs", "-1.5"));
+            int key = LastInsp();
+            string no = Q("SELECT TYPENO FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", key);
+            web.Click("btnSave", F("ebInspHrs", "1.5"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            Assert.Equal(no + "|1.5", Q("SELECT TYPENO||'|'||INSPHOURS FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
+            Assert.Equal("1", Q("SELECT COUNT(*) FROM PROJINSPLOG WHERE APPROJINSPKEY = @k AND DESCRIPTION = 'Inspection created.'", "@k", key));
+        }
     }
 }

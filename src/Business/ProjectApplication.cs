@@ -149,7 +149,8 @@ namespace Welririx.CDR.Project
 
         // Stores a new inspection under this application. The inspection type must be a valid type of
         // the application's type (else Code 3607003); the inspection gets its type number, its
-        // scheduled/assigned flags, a key and is saved.
+        // scheduled/assigned flags, a key and is saved. One saved before is saved again, with no new
+        // number or creation log.
         public Result AddInspection(IInspection inspection)
         {
             if (inspection == null)
@@ -173,13 +174,17 @@ namespace Welririx.CDR.Project
                     "The inspection type " + type.Code + " does not belong to application type " + ApplicationType.ApplicationType + ".");
 
             inspection.ProjectApplication = this;
-            object count = Db.Scalar("SELECT COUNT(*) FROM PROJINSP WHERE APPROJKEY = @app AND APPROJINSPTYPEKEY = @type",
-                "@app", ProjectApplicationKey, "@type", type.InspectionTypeKey);
-            inspection.InspectionTypeNumber = Converter.CastToInt(count) + 1;
+            bool isNew = inspection.InspectionKey <= 1;
+            if (isNew)
+            {
+                object count = Db.Scalar("SELECT COUNT(*) FROM PROJINSP WHERE APPROJKEY = @app AND APPROJINSPTYPEKEY = @type",
+                    "@app", ProjectApplicationKey, "@type", type.InspectionTypeKey);
+                inspection.InspectionTypeNumber = Converter.CastToInt(count) + 1;
+            }
             ((Inspection)inspection).PrepareForSave(CurrentUser);
 
             result += inspection.Save();
-            if (result.HasFailed)
+            if (result.HasFailed || !isNew)
                 return result;
             InspectionLog.Write(CurrentUser, inspection.InspectionKey, "Inspection created.");
             if (Inspections.IsLoaded)
