@@ -232,5 +232,17 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal(no + "|1.5", Q("SELECT TYPENO||'|'||INSPHOURS FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
             Assert.Equal("1", Q("SELECT COUNT(*) FROM PROJINSPLOG WHERE APPROJINSPKEY = @k AND DESCRIPTION = 'Inspection created.'", "@k", key));
         }
+
+        // The type code typed after a refused save is the one stored (FOOTING, key 2), not the one loaded before.
+        [Fact]
+        public void C2_TypedTypeCodeIsStored()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebAssignedTo", "CLERK1"));
+            Assert.Equal("The assigned employee is not an inspector.", Msg("ebAssignedTo"));
+            web.Click("btnSave", F("ebInspectionType", "FOOTING", "ebAssignedTo", "JSMITH"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            Assert.Equal("2", Q("SELECT APPROJINSPTYPEKEY FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
+        }
     }
 }

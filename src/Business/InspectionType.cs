@@ -28,6 +28,7 @@ namespace Welririx.CDR.Project
     public class InspectionType : BusinessObject, IInspectionType
     {
         int loadedKey;
+        string loadedCode;
 
         [Column("APPROJINSPTYPEKEY", Key = true)]
         public int InspectionTypeKey { get; set; }
@@ -53,10 +54,20 @@ namespace Welririx.CDR.Project
         [Column("EXPDT")]
         public DateTime? ExpireDate { get; set; }
 
+        // A code typed over the one loaded before (or set with a key alone) wins over the key: the
+        // type is then loaded by that code.
         public override Result LoadByKey()
         {
+            string typed = (Code ?? "").Trim(), before = loadedCode;
             loadedKey = InspectionTypeKey;
-            return base.LoadByKey();
+            Result result = base.LoadByKey();
+            loadedCode = (Code ?? "").Trim();
+            if (typed.Length > 0 && typed != before && typed != loadedCode)
+            {
+                Code = typed;
+                return LoadByCode();
+            }
+            return result;
         }
 
         // A type whose key was set after creation (e.g. InspectionType.InspectionTypeKey = 3) loads
