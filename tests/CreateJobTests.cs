@@ -196,5 +196,41 @@ namespace Welririx.CDR.Project.Tests
             web.Click("btnCancel");
             Assert.EndsWith("/Default.aspx", web.Url.AbsolutePath);
         }
+
+        // The re-inspection dialog has no Location field: the re-inspection takes the inspection's own.
+        [Fact]
+        public void C3_ReInspectionDialogHasNoLocation()
+        {
+            Open("JSMITH", "BP-2024-0002");
+            web.Click("btnSave", F("ebInspectionType", "FOOTING", "ebInspectionResult", "FAIL"));
+            Assert.EndsWith("/ProjReInspection.aspx", web.Url.AbsolutePath);
+            Assert.False(web.HasInput("ebLocation"));
+        }
+
+        // A save after the negative-hours message updates the inspection: same type number, one creation log.
+        [Fact]
+        public void C2_SaveAfterNegativeHoursKeepsNumberAndLog()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspHrs", "-1.5"));
+            int key = LastInsp();
+            string no = Q("SELECT TYPENO FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", key);
+            web.Click("btnSave", F("ebInspHrs", "1.5"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            Assert.Equal(no + "|1.5", Q("SELECT TYPENO||'|'||INSPHOURS FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
+            Assert.Equal("1", Q("SELECT COUNT(*) FROM PROJINSPLOG WHERE APPROJINSPKEY = @k AND DESCRIPTION = 'Inspection created.'", "@k", key));
+        }
+
+        // The type code typed after a refused save is the one stored (FOOTING, key 2), not the one loaded before.
+        [Fact]
+        public void C2_TypedTypeCodeIsStored()
+        {
+            Open("JSMITH", "BP-2024-0001");
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebAssignedTo", "CLERK1"));
+            Assert.Equal("The assigned employee is not an inspector.", Msg("ebAssignedTo"));
+            web.Click("btnSave", F("ebInspectionType", "FOOTING", "ebAssignedTo", "JSMITH"));
+            Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
+            Assert.Equal("2", Q("SELECT APPROJINSPTYPEKEY FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
+        }
     }
 }
