@@ -227,7 +227,7 @@ namespace Welririx.CDR.Project.Tests
         {
             Open("JSMITH", "BP-2024-0001");
             web.Click("btnSave", F("ebInspectionType", "FRAME", "ebAssignedTo", "CLERK1"));
-            Assert.Equal("The assigned employee is not an inspector.", Msg("ebAssignedTo"));
+            Assert.Equal("The assigned employee is not an inspector.", web.Msg("ebAssignedTo"));
             web.Click("btnSave", F("ebInspectionType", "FOOTING", "ebAssignedTo", "JSMITH"));
             Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
             Assert.Equal("2", Q("SELECT APPROJINSPTYPEKEY FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
