@@ -23,7 +23,6 @@ namespace Welririx.Core.AccessControl
 
     public class UserInfo
     {
-        public string UserID { get; set; }
         public Provider UsersDefaultProvider { get; set; }
         public IAccessUser User { get; set; }
     }
@@ -62,7 +61,7 @@ namespace Welririx.Core.AccessControl
             Result r = emp.LoadByKey();
             if (r.HasFailed || r.IsNoDataFound || !emp.IsLoaded) return null;
             user.Employee = emp;
-            user.UserInfo = new UserInfo { UserID = emp.EmployeeID, UsersDefaultProvider = user.provider, User = user };
+            user.UserInfo = new UserInfo { UsersDefaultProvider = user.provider, User = user };
             return user;
         }
 

@@ -14,8 +14,6 @@ namespace Welririx.Core.Data
     public static class Db
     {
         static readonly object createLock = new object();
-        static string path;
-        static string appDataFolder;
         static readonly Regex DateText = new Regex(@"^\d{4}-\d{2}-\d{2}( \d{2}:\d{2}(:\d{2})?)?$", RegexOptions.Compiled);
 
         static bool InWebApp { get { return HttpRuntime.AppDomainAppId != null; } }
@@ -33,18 +31,16 @@ namespace Welririx.Core.Data
             return System.IO.Path.GetFullPath(p);
         }
 
-        // Database file: env CDR_DB, else appSettings "Database" (default ~/App_Data/cdr.db), unless set.
+        // Database file: env CDR_DB, else appSettings "Database" (default ~/App_Data/cdr.db).
         public static string Path
         {
             get
             {
-                if (path != null) return path;   // set explicitly; else read each time (tests switch CDR_DB)
                 string p = Environment.GetEnvironmentVariable("CDR_DB");
                 if (string.IsNullOrEmpty(p)) p = ConfigurationManager.AppSettings["Database"];
                 if (string.IsNullOrEmpty(p)) p = "~/App_Data/cdr.db";
                 return MapPath(p);
             }
-            set { lock (createLock) { path = value == null ? null : MapPath(value); } }
         }
 
         // Folder of schema.sql, seed.sql and messages.txt: env CDR_APPDATA, else <app root>/App_Data,
@@ -53,14 +49,12 @@ namespace Welririx.Core.Data
         {
             get
             {
-                if (appDataFolder != null) return appDataFolder;
                 string env = Environment.GetEnvironmentVariable("CDR_APPDATA");
                 if (!string.IsNullOrEmpty(env)) return MapPath(env);
                 string root = System.IO.Path.Combine(AppRoot, "App_Data");
                 if (Directory.Exists(root)) return root;
                 return System.IO.Path.GetDirectoryName(Path);
             }
-            set { appDataFolder = value == null ? null : MapPath(value); }
         }
 
         static string ConnectionString

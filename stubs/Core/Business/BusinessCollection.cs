@@ -29,7 +29,6 @@ namespace Welririx.Core.Business
         Func<object> parentKey;
 
         public ClassMap ItemMap { get { return ClassMap.For(typeof(T)); } }
-        public string LastSql { get; private set; }
 
         public int Count { get { return items.Count; } }
         public T this[int index] { get { return items[index]; } }
@@ -86,7 +85,6 @@ namespace Welririx.Core.Business
                 }
                 if (orderBy != null && orderBy.Count > 0) foreach (DBOperative op in orderBy) q.AddOrderBy(op);
                 else if (im.Key != null) q.AddOrderByColumn(im.Key.Column);
-                LastSql = q.Sql;
                 DataTable dt = q.Run();
                 items.Clear();
                 var seen = new HashSet<string>();

@@ -48,7 +48,6 @@ namespace Welririx.Core.Data
     {
         public CDBSchema Schema { get; private set; }
         public Provider Provider { get; private set; }
-        public string LastSql { get; private set; }
 
         public Result Init(CDBSchema schema, Provider provider)
         {
@@ -69,7 +68,6 @@ namespace Welririx.Core.Data
                 if (select != null) foreach (DBOperative op in select) q.AddSelect(op);
                 q.AddWhere(where);
                 if (orderBy != null) foreach (DBOperative op in orderBy) q.AddOrderBy(op);
-                LastSql = q.Sql;
                 ds = new DataSetPager(DataTablePager.From(q.Run()));
                 return Result.Success;
             }
@@ -96,7 +94,6 @@ namespace Welririx.Core.Data
         public SqlBuilder() { }
         public SqlBuilder(Provider provider) { Provider = provider; }
         public Provider Provider { get; private set; }
-        public string LastSql { get; private set; }
 
         public void InitializeQuery()
         {
@@ -128,7 +125,6 @@ namespace Welririx.Core.Data
                 foreach (DBOperative op in selects) q.AddSelect(op);
                 q.AddWhere(wheres);
                 foreach (DBOperative op in orders) q.AddOrderBy(op);
-                LastSql = q.Sql;
                 ds = new DataSetPager(DataTablePager.From(q.Run()));
                 return Result.Success;
             }

@@ -105,7 +105,6 @@ namespace Welririx.UI.Web.Controls
 
         public string SelectMethod { get; set; }
         public string CloseMethod { get; set; }
-        public string SelectText { get; set; }
         public string CloseText { get; set; }
 
         // Disables a child button or an internal button ("Select", "Close", or the id given to CmdSetInternalButtonDisabled).
@@ -168,7 +167,7 @@ namespace Welririx.UI.Web.Controls
             w.Write("<div class=\"wx-navbar\" id=\"" + ClientID + "\">");
             if (!string.IsNullOrEmpty(Caption)) w.Write("<b>" + WxRender.H(Caption) + "</b> ");
             RenderChildren(w);
-            if (!string.IsNullOrEmpty(SelectMethod)) Internal(w, "Select", SelectText ?? "Select", enabled);
+            if (!string.IsNullOrEmpty(SelectMethod)) Internal(w, "Select", "Select", enabled);
             if (!string.IsNullOrEmpty(CloseMethod)) Internal(w, "Close", CloseText ?? "Close", enabled);
             w.Write("</div>");
         }

@@ -156,9 +156,8 @@ namespace Welririx.UI.Web.Controls
     {
         public CmdSetActionButtonCommandsVisibility(string buttonId, bool unused, string commandId, bool visible)
         {
-            ButtonId = buttonId; CommandId = commandId; Visible = visible;
+            CommandId = commandId; Visible = visible;
         }
-        public string ButtonId { get; private set; }
         public string CommandId { get; private set; }
         public bool Visible { get; private set; }
 

@@ -11,7 +11,7 @@ using Welririx.Core.Data.Paging;
 
 namespace Welririx.UI.Web.Controls
 {
-    // Markup: <wx:Grid ID KeyColumn MultiSelect UseBindForId SortColumn Bind AllowDelete DeleteMethod SelectMethod EditMethod AddMethod Family>
+    // Markup: <wx:Grid ID KeyColumn MultiSelect UseBindForId SortColumn Bind AllowDelete SelectMethod EditMethod AddMethod Family>
     //   <wx:GridColumn ID Header Bind Zoom ZoomColumn HideAlways DataType Width DecimalPlaces SourceMoniker SourceMode />
     // </wx:Grid>
     // Its GridState lives in the applet state and in VContext.ControlValues under the grid's decorated name.
@@ -32,7 +32,6 @@ namespace Welririx.UI.Web.Controls
         public string SortColumn { get; set; }
         public string Family { get; set; }
         public bool AllowDelete { get; set; }
-        public string DeleteMethod { get; set; }
         public string SelectMethod { get; set; }
         // Applet method called with the row's key by the row's Edit button.
         public string EditMethod { get; set; }
@@ -191,7 +190,7 @@ namespace Welririx.UI.Web.Controls
                    || form[UniqueID + "$add"] != null;
         }
 
-        // The delete button calls DeleteMethod (with the GridState when it takes one) or the applet's
+        // The delete button calls the applet's
         // DeleteGridRows(gs) with the ticked keys in DeletedKeys; a changed selection calls SelectMethod; Add calls
         // AddMethod.
         public override void RaiseEvent(NameValueCollection form)
@@ -209,14 +208,7 @@ namespace Welririx.UI.Web.Controls
                 gs.DeletedKeys.Clear();
                 foreach (var row in gs.SelectedRows) gs.DeletedKeys.Add(row.Key);
                 if (gs.DeletedKeys.Count == 0) { applet.OpenMessageBox("Select the rows to delete first."); return; }
-                Result r;
-                if (!string.IsNullOrEmpty(DeleteMethod))
-                {
-                    MethodInfo m; object[] call;
-                    r = applet.FindMethod(DeleteMethod, new object[] { gs }, out m, out call)
-                        ? applet.InvokeMethod(DeleteMethod, gs) : applet.InvokeEventMethod(DeleteMethod, DecoratedName);
-                }
-                else r = applet.CallDeleteGridRows(gs);
+                Result r = applet.CallDeleteGridRows(gs);
                 applet.ShowResult(r);
                 gs.DeletedKeys.Clear();
             }
@@ -236,7 +228,7 @@ namespace Welririx.UI.Web.Controls
             get
             {
                 GridState gs = State;
-                return (AllowDelete || !string.IsNullOrEmpty(DeleteMethod)) && DeleteAccessID >= 0 && gs != null && gs.CanDelete
+                return AllowDelete && DeleteAccessID >= 0 && gs != null && gs.CanDelete
                        && !ReadOnly && IsEnabledHere;
             }
         }

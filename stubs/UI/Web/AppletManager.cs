@@ -30,7 +30,6 @@ namespace Welririx.UI.Web
             public readonly List<PendingMessage> Messages = new List<PendingMessage>();
         }
 
-        static SessionData fallback;    // no web session (tests without HttpContext)
         [ThreadStatic] static List<Action> deferred;
 
         static SessionData Data
@@ -38,7 +37,6 @@ namespace Welririx.UI.Web
             get
             {
                 var ctx = HttpContext.Current;
-                if (ctx == null || ctx.Session == null) return fallback ?? (fallback = new SessionData());
                 var d = ctx.Session[SessionKey] as SessionData;
                 if (d == null) { d = new SessionData(); ctx.Session[SessionKey] = d; }
                 return d;

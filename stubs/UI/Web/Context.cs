@@ -77,8 +77,6 @@ namespace Welririx.UI.Web
         public string Url { get; set; }
         public bool Modal { get; set; }
         public string Title { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
         public bool Loaded { get; set; }
         public OrderedDictionary ControlValues { get; } = new OrderedDictionary();
         // Values set by the applet (SetControlValue) that the next rendering shows.
@@ -102,11 +100,10 @@ namespace Welririx.UI.Web
     {
         public BusObjPageItem(string page, string moniker, string componentId)
         {
-            Page = page; Moniker = moniker; ComponentID = componentId;
+            Page = page; Moniker = moniker;
         }
         public string Page { get; private set; }
         public string Moniker { get; private set; }
-        public string ComponentID { get; private set; }
     }
 
     public class BusObjPageCollection : List<BusObjPageItem> { }

@@ -175,7 +175,7 @@ namespace Welririx.UI.Web
             if (replace) Views.Clear();
             Views.Add(new ViewEntry
             {
-                Serial = AppletManager.NextSerial(), Url = url, Modal = modal, Width = width, Height = height, Title = title
+                Serial = AppletManager.NextSerial(), Url = url, Modal = modal, Title = title
             });
             if (HostKey == null) AppletManager.Active = this;
             return Result.Success;
