@@ -133,31 +133,6 @@ namespace Host
 
         public override void SendResponseFromMemory(byte[] data, int length) { body.Write(data, 0, length); }
 
-        public override void SendResponseFromFile(string filename, long offset, long length)
-        {
-            using (var f = File.OpenRead(filename)) SendFromStream(f, offset, length);
-        }
-
-        public override void SendResponseFromFile(IntPtr handle, long offset, long length)
-        {
-            using (var f = new FileStream(new Microsoft.Win32.SafeHandles.SafeFileHandle(handle, false), FileAccess.Read))
-                SendFromStream(f, offset, length);
-        }
-
-        void SendFromStream(Stream f, long offset, long length)
-        {
-            if (length < 0) length = f.Length - offset;
-            f.Seek(offset, SeekOrigin.Begin);
-            var buf = new byte[8192];
-            while (length > 0)
-            {
-                int n = f.Read(buf, 0, (int)Math.Min(buf.Length, length));
-                if (n <= 0) break;
-                body.Write(buf, 0, n);
-                length -= n;
-            }
-        }
-
         // Mono ends an answer with EndOfRequest, or (error page of a failed start) FlushResponse(true) + CloseConnection.
         public override void FlushResponse(bool finalFlush) { if (finalFlush) EndOfRequest(); }
         public override void CloseConnection() { EndOfRequest(); }
