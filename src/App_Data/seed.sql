@@ -1,12 +1,12 @@
 -- Seed data: enough for every job of the inspection screens.
 
 -- Employees: JSMITH and MJONES inspect, SUPER1 supervises JSMITH (and inspects), CLERK1 and RBROWN are clerks (no inspectors).
-INSERT INTO EMPLOYEE (EMPLOYEEID, NAME, ISINSPECTOR, ISSUPERVISOR, SUPERVISOR) VALUES
-    ('JSMITH', 'John Smith', 1, 0, 'SUPER1'),
-    ('MJONES', 'Mary Jones', 1, 0, ' '),
-    ('SUPER1', 'Sam Parker', 1, 1, ' '),
-    ('CLERK1', 'Carol Clerk', 0, 0, ' '),
-    ('RBROWN', 'Rita Brown', 0, 0, ' ');
+INSERT INTO EMPLOYEE (EMPLOYEEID, NAME, ISINSPECTOR, SUPERVISOR) VALUES
+    ('JSMITH', 'John Smith', 1, 'SUPER1'),
+    ('MJONES', 'Mary Jones', 1, ' '),
+    ('SUPER1', 'Sam Parker', 1, ' '),
+    ('CLERK1', 'Carol Clerk', 0, ' '),
+    ('RBROWN', 'Rita Brown', 0, ' ');
 
 -- Event handlers (schedule condition formulas).
 INSERT INTO EVENTHANDLER (HANDLERKEY, CLASSNAME, METHODNAME, HANDLERDISPLAYNAME) VALUES

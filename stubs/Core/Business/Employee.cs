@@ -8,21 +8,19 @@ namespace Welririx.Core.Business
         string EmployeeID { get; set; }
         string Name { get; set; }
         bool IsInspector { get; set; }
-        bool IsSupervisor { get; set; }
     }
 
-    // Reading Name / IsInspector / IsSupervisor after EmployeeID was set to another id (e.g. by a page bind)
+    // Reading Name / IsInspector after EmployeeID was set to another id (e.g. by a page bind)
     // loads that employee first.
     [Table("EMPLOYEE")]
     public class Employee : BusinessObject, IEmployee
     {
         string name, loadedId;
-        bool isInspector, isSupervisor;
+        bool isInspector;
 
         [Column("EMPLOYEEID", Key = true)] public string EmployeeID { get; set; }
         [Column("NAME")] public string Name { get { Sync(); return name; } set { name = value; } }
         [Column("ISINSPECTOR")] public bool IsInspector { get { Sync(); return isInspector; } set { isInspector = value; } }
-        [Column("ISSUPERVISOR")] public bool IsSupervisor { get { Sync(); return isSupervisor; } set { isSupervisor = value; } }
         [Reference("SUPERVISOR")] public IEmployee Supervisor { get { return GetRef<IEmployee>(); } set { SetRef(value); } }
 
         void Sync()
@@ -30,8 +28,8 @@ namespace Welririx.Core.Business
             string id = (EmployeeID ?? "").Trim();
             if (id == (loadedId ?? "")) return;
             loadedId = id;
-            if (id.Length == 0) { name = ""; isInspector = false; isSupervisor = false; return; }
-            if (LoadByKey().IsNoDataFound) { name = ""; isInspector = false; isSupervisor = false; }
+            if (id.Length == 0) { name = ""; isInspector = false; return; }
+            if (LoadByKey().IsNoDataFound) { name = ""; isInspector = false; }
         }
 
         protected internal override void Fill(DataRow row)
@@ -53,8 +51,4 @@ namespace Welririx.Core.Business
             return base.Save();
         }
     }
-
-    public interface IEmployeeCollection : IBusinessCollection<IEmployee> { }
-
-    public class EmployeeCollection : BusinessCollection<IEmployee>, IEmployeeCollection { }
 }
