@@ -53,11 +53,6 @@ namespace Welririx.CDR.Project
             ClearStateValue("RestrictResults");
         }
 
-        public override Result InitView()
-        {
-            return OpenModalWindow(PageUrl, 625, 296, PopupTitle);
-        }
-
         /// <summary>
         /// key is the application type key (a number or numeric text).
         /// </summary>

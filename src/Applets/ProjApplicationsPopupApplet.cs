@@ -11,11 +11,6 @@ namespace Welririx.CDR.Project
     {
         private const string POPUPTITLE = "Project Applications";
 
-        public override Result InitView()
-        {
-            return InitView(true);
-        }
-
         public Result InitView(bool modal)
         {
             this.DefaultTitle = POPUPTITLE;

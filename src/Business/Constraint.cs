@@ -6,7 +6,6 @@ namespace Welririx.CDR.Project
 {
     public interface IConstraint : IProjectComponent
     {
-        int ConstraintKey { get; set; }
         CDRConstraintControlEnum ConstraintControlType { get; set; }
         IProcessState Milestone { get; set; }
         CDRConstraintsEnum Setting { get; set; }
@@ -28,13 +27,5 @@ namespace Welririx.CDR.Project
         [Column("SETTING")]
         public CDRConstraintsEnum Setting { get; set; }
 
-    }
-
-    public interface IConstraintCollection : IProjectCollection<IConstraint>
-    {
-    }
-
-    public class ConstraintCollection : BusinessCollection<IConstraint>, IConstraintCollection
-    {
     }
 }

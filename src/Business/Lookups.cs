@@ -77,7 +77,6 @@ namespace Welririx.CDR.Project
         int HandlerKey { get; set; }
         string HandlerDisplayName { get; set; }
         string ClassName { get; set; }
-        string MethodName { get; set; }
     }
 
     // An event handler (rule) run through ServerApplication.InvokeSpecificEvent.
@@ -92,15 +91,11 @@ namespace Welririx.CDR.Project
 
         [Column("CLASSNAME")]
         public string ClassName { get; set; }
-
-        [Column("METHODNAME")]
-        public string MethodName { get; set; }
     }
 
     public interface IAccessItem : IProjectComponent
     {
         int AccessId { get; set; }
-        string Path { get; set; }
     }
 
     // A defined access path.
@@ -109,9 +104,6 @@ namespace Welririx.CDR.Project
     {
         [Column("ACCESSID", Key = true)]
         public int AccessId { get; set; }
-
-        [Column("PATH")]
-        public string Path { get; set; }
     }
 
     public interface IViolationStatus : IProjectComponent

@@ -60,7 +60,6 @@ namespace Welririx.CDR
     // How the application's site is given (TEMPLATESETUP.PROPERTYOPTION).
     public enum ApplicationSiteOption
     {
-        eAddressUsed = 0,
         eApplicationLocationUsed = 1
     }
 

@@ -13,7 +13,6 @@ namespace Welririx.Core
         COMPONENT_NOT_FOUND = 1002,
         ACCESS_PATH_NOT_DEFINED = 1003,
         EVENT_HANDLER_NOT_FOUND = 1004,
-        DATABASE_ERROR = 1005,
         MESSAGE_NOT_FOUND = 1006,
     }
 

@@ -12,7 +12,6 @@ namespace Welririx.Core.Business
         Result Load(DBOperativeCollection tables, DBOperativeCollection where);
         Result Load(DBOperativeCollection tables, DBOperativeCollection where, DBOperativeCollection orderBy);
         int Count { get; }
-        T this[int index] { get; }
         Result Add(T item);
         Result Remove(T item);
         Result FindByKey(object key, ref T found);
@@ -31,7 +30,6 @@ namespace Welririx.Core.Business
         public ClassMap ItemMap { get { return ClassMap.For(typeof(T)); } }
 
         public int Count { get { return items.Count; } }
-        public T this[int index] { get { return items[index]; } }
 
         public override object KeyValue { get { return null; } set { } }
 

@@ -30,7 +30,6 @@ namespace Welririx.Core.Business
         Result Save();
         Result Delete();
         Result Clear();
-        Result Validate();
     }
 
     public abstract class BusinessObject : IBusinessObject
@@ -361,8 +360,6 @@ namespace Welririx.Core.Business
             IsLoaded = false;
             return Result.Success;
         }
-
-        public virtual Result Validate() { return Result.Success; }
 
         void ResetColumns()
         {

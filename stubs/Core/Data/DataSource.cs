@@ -18,7 +18,6 @@ namespace Welririx.Core.Data
 
     public class SchemaLoader
     {
-        public SchemaLoader() { }
         public SchemaLoader(Provider provider) { Provider = provider; }
         public Provider Provider { get; private set; }
 
@@ -91,7 +90,6 @@ namespace Welririx.Core.Data
         readonly DBOperativeCollection orders = new DBOperativeCollection();
         DBOperativeCollection wheres = new DBOperativeCollection();
 
-        public SqlBuilder() { }
         public SqlBuilder(Provider provider) { Provider = provider; }
         public Provider Provider { get; private set; }
 
@@ -107,9 +105,7 @@ namespace Welririx.Core.Data
 
         public void AddTableToQuery(string family, string commonId) { tables.Add(new KeyValuePair<string, string>(family, commonId)); }
         public void AddSelectColumn(string family, string commonId) { selects.Add(new IDOperativeByCommonID(family, commonId)); }
-        public void AddSelectColumn(string family, string commonId, string alias) { selects.Add(new IDOperativeByCommonID(family, commonId) { Alias = alias }); }
         public void AddOrderBy(string family, string commonId) { orders.Add(new IDOperativeByCommonID(family, commonId)); }
-        public void AddOrderBy(string family, string commonId, bool descending) { orders.Add(new IDOperativeByCommonID(family, commonId) { Descending = descending }); }
 
         public Result ExecuteSql(out DataSetPager ds)
         {

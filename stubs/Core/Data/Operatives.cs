@@ -18,7 +18,7 @@ namespace Welririx.Core.Data
     }
 
     // How conditions are joined. Nil / eEnd mean "none given".
-    public enum Concatinator { And, Or, AND, OR, Nil, eAnd, eOr, eEnd }
+    public enum Concatinator { And, Or, OR, Nil, eOr, eEnd }
 
     public abstract class DBOperative
     {
@@ -46,7 +46,6 @@ namespace Welririx.Core.Data
         public bool HasOperator { get; set; }
         public override object Value { get; set; }
         public string Alias { get; set; }        // result column name (select); default: the leaf's column name
-        public bool Descending { get; set; }     // order-by direction
         public override string ToString() { return Family + ":" + CommonID + (HasOperator ? " " + Operator + " " + Value : ""); }
     }
 

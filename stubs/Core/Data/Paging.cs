@@ -35,10 +35,6 @@ namespace Welririx.Core.Data.Paging
 
         public int Count { get { return list.Count; } }
         public DataTablePager this[int index] { get { return list[index]; } }
-        public DataTablePager this[string name]
-        {
-            get { foreach (DataTablePager t in list) if (string.Equals(t.TableName, name, StringComparison.OrdinalIgnoreCase)) return t; return null; }
-        }
 
         public void Add(DataTablePager table)
         {
@@ -46,8 +42,6 @@ namespace Welririx.Core.Data.Paging
             list.Add(table);
             ((DataSet)owner).Tables.Add(table);
         }
-
-        public void Clear() { list.Clear(); ((DataSet)owner).Tables.Clear(); }
 
         public IEnumerator<DataTablePager> GetEnumerator() { return list.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }

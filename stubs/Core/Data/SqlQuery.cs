@@ -165,7 +165,7 @@ namespace Welririx.Core.Data
         public void AddOrderBy(DBOperative op)
         {
             var c = op as IDOperativeByCommonID;
-            if (c != null) orders.Add(ColumnOf(c.Family, c.CommonID) + (c.Descending ? " DESC" : ""));
+            if (c != null) orders.Add(ColumnOf(c.Family, c.CommonID));
             else if (op is IDOpFreeForm) orders.Add(((IDOpFreeForm)op).Sql);
             else if (op is IDOpColumn) orders.Add(RootAlias + "." + ((IDOpColumn)op).Column);
         }

@@ -54,19 +54,16 @@ namespace Welririx.UI.Web.Controls
             if (a != null && !string.IsNullOrEmpty(Method)) a.ShowResult(a.InvokeEventMethod(Method, ID));
         }
 
-        protected virtual string CssClass2 { get { return "wx-button"; } }
-
         protected override void Render(HtmlTextWriter w)
         {
             string text = !string.IsNullOrEmpty(Text) ? Text : !string.IsNullOrEmpty(Caption) ? Caption : ID;
-            w.Write("<input type=\"submit\" class=\"" + CssClass2 + "\" name=\"" + WxRender.H(UniqueID) + "\" id=\"" + ClientID
+            w.Write("<input type=\"submit\" class=\"wx-button\" name=\"" + WxRender.H(UniqueID) + "\" id=\"" + ClientID
                 + "\" value=\"" + WxRender.H(text) + "\"" + (IsEnabledHere ? "" : " disabled=\"disabled\"") + " />");
         }
     }
 
     public class TextButton : Button
     {
-        protected override string CssClass2 { get { return "wx-textbutton"; } }
     }
 
     // Read-only text: Text, or the bound value.

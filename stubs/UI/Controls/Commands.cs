@@ -20,16 +20,9 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class CmdShowMessageBox : CommandBase
+    public class CmdShowMessageBox
     {
         public enum MessageBoxType { OkOnly, OkCancel, YesNo, YesNoCancel, Information, Warning, Error, Question }
-
-        public CmdShowMessageBox(string message) : this(message, MessageBoxType.OkOnly) { }
-        public CmdShowMessageBox(string message, MessageBoxType type) { Message = message; Type = type; }
-        public string Message { get; private set; }
-        public MessageBoxType Type { get; private set; }
-
-        public override void Apply(Page page) { AppletManager.AddMessage(Message, Type == MessageBoxType.Error); }
     }
 
     public class CmdSetValidationMsg : CommandBase

@@ -15,7 +15,6 @@ namespace Welririx.UI.Web.Controls
     {
         string ID { get; }
         string UniqueID { get; }
-        string Caption { get; set; }
         string Bind { get; set; }
         bool ReadOnly { get; set; }
         bool Required { get; set; }

@@ -7,7 +7,7 @@ using Welririx.Core.AccessControl;
 namespace Welririx.UI.Web.Controls
 {
     // How a grid column or an edit box shows and parses its value.
-    public enum DataType { String, Integer, Decimal, Date, DateTime, Time, Boolean, Currency }
+    public enum DataType { String, Integer, Decimal, Date, DateTime, Time, Currency }
 
     // A command of a to-do list: a caption and the applet method it calls (with the grid id).
     public class MenuCommand

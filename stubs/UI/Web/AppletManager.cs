@@ -52,15 +52,7 @@ namespace Welririx.UI.Web
             return Data.Applets.TryGetValue(instanceId, out a) ? a : null;
         }
 
-        public static IEnumerable<VisualApplet> All { get { return new List<VisualApplet>(Data.Applets.Values); } }
-
         // Creates the applet by full class name, runs SetDefaultValues and the InitView overload that fits args.
-        public static VisualApplet Open(string className, VisualApplet parent, EventDelegate callback, object[] args)
-        {
-            Result r;
-            return Open(className, parent, callback, args, out r);
-        }
-
         public static VisualApplet Open(string className, VisualApplet parent, EventDelegate callback, object[] args, out Result result)
         {
             var applet = Create(className, parent, callback, out result);
