@@ -12,7 +12,6 @@ namespace Welririx.Core.Business
         Result Load(DBOperativeCollection tables, DBOperativeCollection where);
         Result Load(DBOperativeCollection tables, DBOperativeCollection where, DBOperativeCollection orderBy);
         int Count { get; }
-        T this[int index] { get; }
         Result Add(T item);
         Result Remove(T item);
         Result FindByKey(object key, ref T found);
@@ -29,10 +28,8 @@ namespace Welririx.Core.Business
         Func<object> parentKey;
 
         public ClassMap ItemMap { get { return ClassMap.For(typeof(T)); } }
-        public string LastSql { get; private set; }
 
         public int Count { get { return items.Count; } }
-        public T this[int index] { get { return items[index]; } }
 
         public override object KeyValue { get { return null; } set { } }
 
@@ -86,7 +83,6 @@ namespace Welririx.Core.Business
                 }
                 if (orderBy != null && orderBy.Count > 0) foreach (DBOperative op in orderBy) q.AddOrderBy(op);
                 else if (im.Key != null) q.AddOrderByColumn(im.Key.Column);
-                LastSql = q.Sql;
                 DataTable dt = q.Run();
                 items.Clear();
                 var seen = new HashSet<string>();

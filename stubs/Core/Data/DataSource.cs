@@ -18,7 +18,6 @@ namespace Welririx.Core.Data
 
     public class SchemaLoader
     {
-        public SchemaLoader() { }
         public SchemaLoader(Provider provider) { Provider = provider; }
         public Provider Provider { get; private set; }
 
@@ -48,7 +47,6 @@ namespace Welririx.Core.Data
     {
         public CDBSchema Schema { get; private set; }
         public Provider Provider { get; private set; }
-        public string LastSql { get; private set; }
 
         public Result Init(CDBSchema schema, Provider provider)
         {
@@ -69,7 +67,6 @@ namespace Welririx.Core.Data
                 if (select != null) foreach (DBOperative op in select) q.AddSelect(op);
                 q.AddWhere(where);
                 if (orderBy != null) foreach (DBOperative op in orderBy) q.AddOrderBy(op);
-                LastSql = q.Sql;
                 ds = new DataSetPager(DataTablePager.From(q.Run()));
                 return Result.Success;
             }
@@ -93,10 +90,8 @@ namespace Welririx.Core.Data
         readonly DBOperativeCollection orders = new DBOperativeCollection();
         DBOperativeCollection wheres = new DBOperativeCollection();
 
-        public SqlBuilder() { }
         public SqlBuilder(Provider provider) { Provider = provider; }
         public Provider Provider { get; private set; }
-        public string LastSql { get; private set; }
 
         public void InitializeQuery()
         {
@@ -110,9 +105,7 @@ namespace Welririx.Core.Data
 
         public void AddTableToQuery(string family, string commonId) { tables.Add(new KeyValuePair<string, string>(family, commonId)); }
         public void AddSelectColumn(string family, string commonId) { selects.Add(new IDOperativeByCommonID(family, commonId)); }
-        public void AddSelectColumn(string family, string commonId, string alias) { selects.Add(new IDOperativeByCommonID(family, commonId) { Alias = alias }); }
         public void AddOrderBy(string family, string commonId) { orders.Add(new IDOperativeByCommonID(family, commonId)); }
-        public void AddOrderBy(string family, string commonId, bool descending) { orders.Add(new IDOperativeByCommonID(family, commonId) { Descending = descending }); }
 
         public Result ExecuteSql(out DataSetPager ds)
         {
@@ -128,7 +121,6 @@ namespace Welririx.Core.Data
                 foreach (DBOperative op in selects) q.AddSelect(op);
                 q.AddWhere(wheres);
                 foreach (DBOperative op in orders) q.AddOrderBy(op);
-                LastSql = q.Sql;
                 ds = new DataSetPager(DataTablePager.From(q.Run()));
                 return Result.Success;
             }

@@ -55,19 +55,16 @@ namespace Welririx.UI.Web.Controls
             if (a != null && !string.IsNullOrEmpty(Method) && !a.ConversionFailed) a.ShowResult(a.InvokeEventMethod(Method, ID));
         }
 
-        protected virtual string CssClass2 { get { return "wx-button"; } }
-
         protected override void Render(HtmlTextWriter w)
         {
             string text = !string.IsNullOrEmpty(Text) ? Text : !string.IsNullOrEmpty(Caption) ? Caption : ID;
-            w.Write("<input type=\"submit\" class=\"" + CssClass2 + "\" name=\"" + WxRender.H(UniqueID) + "\" id=\"" + ClientID
+            w.Write("<input type=\"submit\" class=\"wx-button\" name=\"" + WxRender.H(UniqueID) + "\" id=\"" + ClientID
                 + "\" value=\"" + WxRender.H(text) + "\"" + (IsEnabledHere ? "" : " disabled=\"disabled\"") + " />");
         }
     }
 
     public class TextButton : Button
     {
-        protected override string CssClass2 { get { return "wx-textbutton"; } }
     }
 
     // Read-only text: Text, or the bound value.
@@ -106,7 +103,6 @@ namespace Welririx.UI.Web.Controls
 
         public string SelectMethod { get; set; }
         public string CloseMethod { get; set; }
-        public string SelectText { get; set; }
         public string CloseText { get; set; }
 
         // Disables a child button or an internal button ("Select", "Close", or the id given to CmdSetInternalButtonDisabled).
@@ -169,7 +165,7 @@ namespace Welririx.UI.Web.Controls
             w.Write("<div class=\"wx-navbar\" id=\"" + ClientID + "\">");
             if (!string.IsNullOrEmpty(Caption)) w.Write("<b>" + WxRender.H(Caption) + "</b> ");
             RenderChildren(w);
-            if (!string.IsNullOrEmpty(SelectMethod)) Internal(w, "Select", SelectText ?? "Select", enabled);
+            if (!string.IsNullOrEmpty(SelectMethod)) Internal(w, "Select", "Select", enabled);
             if (!string.IsNullOrEmpty(CloseMethod)) Internal(w, "Close", CloseText ?? "Close", enabled);
             w.Write("</div>");
         }

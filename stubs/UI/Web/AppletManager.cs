@@ -30,7 +30,6 @@ namespace Welririx.UI.Web
             public readonly List<PendingMessage> Messages = new List<PendingMessage>();
         }
 
-        static SessionData fallback;    // no web session (tests without HttpContext)
         [ThreadStatic] static List<Action> deferred;
 
         static SessionData Data
@@ -38,7 +37,6 @@ namespace Welririx.UI.Web
             get
             {
                 var ctx = HttpContext.Current;
-                if (ctx == null || ctx.Session == null) return fallback ?? (fallback = new SessionData());
                 var d = ctx.Session[SessionKey] as SessionData;
                 if (d == null) { d = new SessionData(); ctx.Session[SessionKey] = d; }
                 return d;
@@ -54,15 +52,7 @@ namespace Welririx.UI.Web
             return Data.Applets.TryGetValue(instanceId, out a) ? a : null;
         }
 
-        public static IEnumerable<VisualApplet> All { get { return new List<VisualApplet>(Data.Applets.Values); } }
-
         // Creates the applet by full class name, runs SetDefaultValues and the InitView overload that fits args.
-        public static VisualApplet Open(string className, VisualApplet parent, EventDelegate callback, object[] args)
-        {
-            Result r;
-            return Open(className, parent, callback, args, out r);
-        }
-
         public static VisualApplet Open(string className, VisualApplet parent, EventDelegate callback, object[] args, out Result result)
         {
             var applet = Create(className, parent, callback, out result);
