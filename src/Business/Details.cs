@@ -153,13 +153,23 @@ namespace Welririx.CDR.Project
 
     // One change of an inspection detail.
     [Table("PROJINSPDTLLOG")]
-    public class InspectionDetailLog : BusinessObject, IInspectionDetailLog
+    public class InspectionDetailLog : LogRow, IInspectionDetailLog
+    {
+        [Reference("APPROJINSPDTLKEY")]
+        public IInspectionDetail InspectionDetail { get { return GetRef<IInspectionDetail>(); } set { SetRef(value); } }
+
+        internal static void Write(IAccessUser user, int detailKey, string text)
+        {
+            Write("PROJINSPDTLLOG", "APPROJINSPDTLKEY", user, detailKey, text);
+        }
+    }
+
+    // A row of a log table (LOGKEY, the logged row's key column, LOGDTTM, EMPLOYEEID, DESCRIPTION). Write adds one:
+    // the next log key, now, the user's employee.
+    public abstract class LogRow : BusinessObject
     {
         [Column("LOGKEY", Key = true)]
         public int LogKey { get; set; }
-
-        [Reference("APPROJINSPDTLKEY")]
-        public IInspectionDetail InspectionDetail { get { return GetRef<IInspectionDetail>(); } set { SetRef(value); } }
 
         [Column("LOGDTTM")]
         public DateTime LogDateTime { get; set; }
@@ -170,16 +180,6 @@ namespace Welririx.CDR.Project
         [Column("DESCRIPTION")]
         public string Description { get; set; } = "";
 
-        internal static void Write(IAccessUser user, int detailKey, string text)
-        {
-            LogRow.Write("PROJINSPDTLLOG", "APPROJINSPDTLKEY", user, detailKey, text);
-        }
-    }
-
-    // Writes one row of a log table (LOGKEY, the logged row's key column, LOGDTTM, EMPLOYEEID, DESCRIPTION):
-    // the next log key, now, the user's employee.
-    static class LogRow
-    {
         internal static void Write(string table, string keyColumn, IAccessUser user, int key, string text)
         {
             Db.Execute("INSERT INTO " + table + " (LOGKEY, " + keyColumn + ", LOGDTTM, EMPLOYEEID, DESCRIPTION) " +

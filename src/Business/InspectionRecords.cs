@@ -15,26 +15,14 @@ namespace Welririx.CDR.Project
 
     // One event in the life of an inspection (created, result recorded, ...).
     [Table("PROJINSPLOG")]
-    public class InspectionLog : BusinessObject, IInspectionLog
+    public class InspectionLog : LogRow, IInspectionLog
     {
-        [Column("LOGKEY", Key = true)]
-        public int LogKey { get; set; }
-
         [Column("APPROJINSPKEY")]
         public int InspectionKey { get; set; }
 
-        [Column("LOGDTTM")]
-        public DateTime LogDateTime { get; set; }
-
-        [Reference("EMPLOYEEID")]
-        public IEmployee ChangedBy { get { return GetRef<IEmployee>(); } set { SetRef(value); } }
-
-        [Column("DESCRIPTION")]
-        public string Description { get; set; } = "";
-
         internal static void Write(IAccessUser user, int inspectionKey, string text)
         {
-            LogRow.Write("PROJINSPLOG", "APPROJINSPKEY", user, inspectionKey, text);
+            Write("PROJINSPLOG", "APPROJINSPKEY", user, inspectionKey, text);
         }
     }
 
