@@ -95,7 +95,8 @@ namespace Welririx.CDR.Project
 			// Cleared right after use so the lock applies only to the first load.
 			ClearStateValue("InitialAPNo");
 
-			ebInspectionHours = FindControl<EditBox>("ebInspHrs");
+			// The re-inspection dialog has no hours box, so the create page's one stays.
+			ebInspectionHours = FindControl<EditBox>("ebInspHrs") ?? ebInspectionHours;
 			// Kept in state so that later requests can restore the control through
 			// RetrieveStateSettings.
 			SaveStateValue("ebInspectionHours",ebInspectionHours);
@@ -248,6 +249,7 @@ namespace Welririx.CDR.Project
 			string saveFromInspPopup = "";
 			if(GetStateValue("SaveInsp") != null)
 				saveFromInspPopup = (string)GetStateValue("SaveInsp");
+			ClearStateValue("SaveInsp");
 			IInspection objProjInspection = (IInspection)this.CompList.GetByID(m_ProjInspection);
 			IProjectApplication oProj = (IProjectApplication) this.CompList.GetByID("ProjectApplication");
 			if (objProjInspection != null && oProj != null)
@@ -280,9 +282,9 @@ namespace Welririx.CDR.Project
 						else if (coll.Count == 1)
 						{
 							IInspectionType otype = NewComponent<IInspectionType>();
-							// Loads by the typed code, not by the matched row, so a prefix that
-							// matches a single type with a longer code loads using the prefix.
-							otype.Code = insTypeCode;
+							// Loads by the matched row's code, which may be longer than the typed prefix.
+							foreach (IInspectionType matched in coll)
+								otype.Code = matched.Code;
 							otype.ApplicationType.ApplicationTypeKey = objProjInspection.ProjectApplication.ApplicationType.ApplicationTypeKey;
 							otype.Load();
 							result += SetControlValueContaining("ebInspectionDescription", otype.Description);
@@ -315,6 +317,18 @@ namespace Welririx.CDR.Project
 
 					if (result.IsSuccess)
 					{
+						string locInspHr = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
+
+						string negativeHrsMsg = LoadLocalString("NegativeHours");
+
+						// Any "-" in the hours text counts as negative. The message is shown and the
+						// view stays open before anything is saved.
+						if ((locInspHr.Length > 0) && (locInspHr.Contains("-")))
+						{
+							this.Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, negativeHrsMsg));
+							return result;
+						}
+
 						result += oProj.AddInspection(objProjInspection);
 						if (result.HasFailed)
 						{
@@ -341,19 +355,6 @@ namespace Welririx.CDR.Project
 									String apNo = objProjInspection.InspectionKey.ToString();
 									int InspK = objProjInspection.InspectionKey;
 
-									string locInspHr = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
-
-									string negativeHrsMsg = LoadLocalString("NegativeHours");
-
-									// Any "-" in the hours text counts as negative. The message is
-									// shown and the view stays open, although the inspection is
-									// already saved at this point.
-									if ((locInspHr.Length > 0) && (locInspHr.Contains("-")))
-									{
-										this.Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, negativeHrsMsg));
-									}
-
-									else
 									if (ParentDelegate != null)
 										CloseView(false, null, true, true, objKey, "Successfully created Inspection #", apNo, "", "Welririx.CDR.Project.ProjInspectionViewerApplet", InspK);
 										
@@ -572,13 +573,12 @@ namespace Welririx.CDR.Project
 								}
 								else if (cell.Column.Bind.CompareTo("InspectionType.Code") == 0 )
 								{
-									// Code and description both go to the same source control, so
-									// whichever cell comes later in the row wins.
+									// The code goes to the source control, the description to its own box.
 									SetControlValue(sourceId, cell.Value.ToString());
 								}
 								else if (cell.Column.Bind.CompareTo("InspectionType.Description") == 0 )
 								{
-									SetControlValue(sourceId, cell.Value.ToString());
+									SetControlValueContaining("ebInspectionDescription", cell.Value.ToString());
 								}
 							}
 						}

@@ -441,7 +441,7 @@ namespace Welririx.CDR.Project
                 DBOperativeCollection inspDateColl = new DBOperativeCollection();
                 // These two conditions are joined by Or and the group by And with the rest:
                 // still-valid expiry or none at all.
-                inspDateColl.Add<IInspection>(x => x.ProjectApplication.ExpireDateTime > ServerApplication.GetDateToday());
+                inspDateColl.Add<IInspection>(x => x.ProjectApplication.ExpireDateTime >= ServerApplication.GetDateToday());
                 inspDateColl.Add<IInspection>(x => x.ProjectApplication.ExpireDateTime == null);
 
                 dbOpsColl.Add(new IDOpNestCollection(inspDateColl, Concatinator.And, Concatinator.Or));

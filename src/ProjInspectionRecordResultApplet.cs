@@ -1621,9 +1621,9 @@ namespace Welririx.CDR.Project
 				string apType = inspection.ProjectApplication.ApplicationType.ApplicationType;
 				string inspType = inspection.InspectionType.Code;
 
-				// Tab visibility and the save-button state are recomputed only when the
-				// application/inspection type pair changes, so paging between inspections of the
-				// same type skips the access lookups.
+				// Tab visibility is recomputed only when the application/inspection type pair
+				// changes, so paging between inspections of the same type skips those lookups; the
+				// save-button right is checked again for the new inspection's status.
 				if (CurrentInspType == null || CurrentInspType != apType + "/" + inspType)
 				{
 					CurrentInspType = apType + "/" + inspType;
@@ -1640,7 +1640,9 @@ namespace Welririx.CDR.Project
 				}
 				else if (cameFromNextPrevious)
 				{
-					DisableSaveButton(false);
+					DisableSaveButton(!CurrentUser.HaveAccRight(
+						"CDR/Project/Application Types/"+ apType + "/Inspection/" + inspType + "/Record Inspection Results/Record Inspection Results", 
+						"CDR/Project/Status Codes/Inspection/Record Inspection Results/View/Status/"+ inspection.ProjectApplication.ProjectApplicationStatus.Code));
 				}
 			}
 
@@ -1758,7 +1760,7 @@ namespace Welririx.CDR.Project
 			{
 				IApplicationDetail applDetail;
 
-				foreach(int deletedKey in gs.DeletedKeys)
+				foreach(int deletedKey in gs.DeletedKeys.ToArray())
 				{
 					applDetail = (IApplicationDetail) NewComponent(ApplicationDetailMoniker);
 
@@ -1792,6 +1794,8 @@ namespace Welririx.CDR.Project
 								// status-code delete right for the application's current status.
 								if (CurrentUser.HaveAccRight(path + "/Delete", "CDR/Project/Status Codes/Application Detail/Delete/Status/" + applDetail.ProjectApplication.ProjectApplicationStatus.Code))
 								{
+									gs.DeletedKeys.Clear();
+									gs.DeletedKeys.Add(deletedKey);
 									result += base.DeleteGridRows(gs);
 								}
 								else
@@ -1818,7 +1822,7 @@ namespace Welririx.CDR.Project
 			{
 				IInspectionDetail iDetail;
 
-				foreach(int deletedKey in gs.DeletedKeys)
+				foreach(int deletedKey in gs.DeletedKeys.ToArray())
 				{
 					iDetail = (IInspectionDetail) NewComponent(InspectionDetailMoniker);
 
@@ -1845,6 +1849,8 @@ namespace Welririx.CDR.Project
 								if (CurrentUser.HaveAccRight(path + "/Delete", "CDR/Project/Status Codes/Inspection/Inspection Detail/Delete/Status/" + 
 									iDetail.Inspection.ProjectApplication.ProjectApplicationStatus.Code))
 								{
+									gs.DeletedKeys.Clear();
+									gs.DeletedKeys.Add(deletedKey);
 									result += base.DeleteGridRows(gs);
 								}
 								else

@@ -172,9 +172,8 @@ namespace Welririx.CDR.Project
                         {
                             Insp.InspectionKey = InspectionKeys[ii];
                             result = Insp.LoadByKey();
-                            // A failed load or a missing record stops the loop. The result is then
-                            // not a success, so the page is not opened and nothing is registered
-                            // under Inspection or Inspections.
+                            // A failed load or a missing record stops the loop. The page is then
+                            // not opened and nothing is registered under Inspection or Inspections.
                             if (!result.IsSuccess || result.IsNoDataFound)
                             {
                                 OpenMessageBox(LOADFAILEDMSG + InspectionKeys[ii].ToString());
@@ -196,7 +195,7 @@ namespace Welririx.CDR.Project
                             inspections.Add(Insp);
                         }
                     }
-                    if (result.IsSuccess)
+                    if (result.IsSuccess && !result.IsNoDataFound)
                     {
                         if (result.IsSuccess)
                         {

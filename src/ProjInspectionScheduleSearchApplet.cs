@@ -108,7 +108,7 @@ namespace Welririx.CDR.Project
 
                 if (oSetup.PropertyOption == ApplicationSiteOption.eApplicationLocationUsed)
                 {
-                    result = InitView(bOpenInWindow, true,  PagePath + "/ProjInspectionScheduleSearch.ascx", oWheres);
+                    result = InitView(bOpenInWindow, true,  PagePath + "/ProjInspectionScheduleSearchParcel.ascx", oWheres);
                 }
                 else
                 {

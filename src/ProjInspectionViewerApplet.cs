@@ -534,7 +534,7 @@ namespace Welririx.CDR.Project
             {
                 // Each deleted key is reloaded and checked on its own. A row the user may not
                 // delete gets a validation message, and the other rows still go through.
-                foreach(int apAppDetailKey in gs.DeletedKeys)
+                foreach(int apAppDetailKey in gs.DeletedKeys.ToArray())
                 {
                     IApplicationDetail oApplicationDetail = (IApplicationDetail)NewComponent(ApplicationDetailMoniker);
                     oApplicationDetail.ApplicationDetailKey = apAppDetailKey;
@@ -558,6 +558,8 @@ namespace Welririx.CDR.Project
 								if(CurrentUser.HaveAccRight(accessPath+"/Delete","CDR/Project/Status Codes/Application Detail/Delete/Status/"+
 									oApplicationDetail.ProjectApplication.ProjectApplicationStatus.Code))
 			                    {
+			                    	gs.DeletedKeys.Clear();
+			                    	gs.DeletedKeys.Add(apAppDetailKey);
 			                    	result += base.DeleteGridRows(gs);
 			                    }
 			                    else
@@ -582,7 +584,7 @@ namespace Welririx.CDR.Project
             }
             else if(gs.ID.IndexOf("gridInspectionDetails") != -1)
             {
-                foreach(int insDetailKey in gs.DeletedKeys)
+                foreach(int insDetailKey in gs.DeletedKeys.ToArray())
                 {
                     IInspectionDetail oInspectionDetail = (IInspectionDetail)NewComponent(InspectionDetailMoniker);
                     oInspectionDetail.InspectionDetailKey = insDetailKey;
@@ -603,6 +605,8 @@ namespace Welririx.CDR.Project
 								if(CurrentUser.HaveAccRight(accessPath+"/Delete","CDR/Project/Status Codes/Inspection/Inspection Detail/Delete/Status/"+
 									oInspectionDetail.Inspection.ProjectApplication.ProjectApplicationStatus.Code))
                                 {
+                                    gs.DeletedKeys.Clear();
+                                    gs.DeletedKeys.Add(insDetailKey);
                                     result += base.DeleteGridRows(gs);
                                 }
                                 else
@@ -2093,14 +2097,14 @@ namespace Welririx.CDR.Project
 					{
 						// This version runs on Next/Previous, when the controls live only on the
 						// client. It therefore sends attribute commands. Every field is set both
-						// ways, so a field hidden for the previous inspection shows again for this
-						// one.
+						// ways (shown when the milestone has no row for it), so a field hidden for
+						// the previous inspection shows again for this one.
 						DBOperativeCollection oDBOperativeCollection = new DBOperativeCollection();
 
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_CalcVal));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2121,7 +2125,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_DecVal));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2140,7 +2144,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Size));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2163,7 +2167,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_SizeDesc));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2182,7 +2186,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Label));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2201,7 +2205,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Number));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2220,7 +2224,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Subdivision));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2239,7 +2243,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_WorkType));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2262,7 +2266,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Projects));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2281,7 +2285,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Pages));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2300,7 +2304,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Priority));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2323,7 +2327,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_OccupType));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2346,7 +2350,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.Inspection_Comments));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{
@@ -2365,7 +2369,7 @@ namespace Welririx.CDR.Project
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.ConstraintControlType",ComparisonOperator.Equal,CDRConstraintControlEnum.SiteTab));
 						oDBOperativeCollection.Add(new IDOperativeByCommonID("CDR.Project","Constraint.Milestone.ProcessStateKey",ComparisonOperator.Equal,oInspection.ProjectApplication.ProcessState.ProcessStateKey));
 						oResult = oConstraint.Load(oDBOperativeCollection);
-						if(oResult.IsSuccess&&!oResult.IsNoDataFound)
+						if(oResult.IsSuccess)
 						{
 							if(oConstraint.Setting == CDRConstraintsEnum.Hide)
 							{

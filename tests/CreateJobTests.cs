@@ -104,7 +104,7 @@ namespace Welririx.CDR.Project.Tests
         }
 
         // The type's schedule condition (FRAME: weekdays only) refuses a Saturday; negative hours are shown
-        // on the form although the inspection is saved.
+        // on the form and nothing is saved.
         [Fact]
         public void C2_ScheduleConditionAndNegativeHours()
         {
@@ -115,7 +115,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal(before, LastInsp());
             web.Click("btnSave", F("ebScheduledDateTime", "", "ebInspHrs", "-2"));
             Assert.Equal("The inspection hours cannot be negative.", web.Msg("ebInspHrs"));
-            Assert.Equal(before + 1, LastInsp());
+            Assert.Equal(before, LastInsp());
         }
 
         // A result moves the application to its next milestone only when every inspection of the milestone
@@ -184,6 +184,7 @@ namespace Welririx.CDR.Project.Tests
             web.Click("ebInspectionType$zoom");
             web.Click("view$RG$select", F("view$gdSearch$sel", "3"));   // FRAME
             Assert.Equal("FRAME", web.Value("ebInspectionType"));
+            Assert.Equal("Framing inspection", web.Value("ebInspectionDescription"));
             web.Click("ebInspectionResult$zoom");
             var codes = new List<string>();
             foreach (Match m in Regex.Matches(web.Html, "name=\"gFilterCodes\\$sel\" value=\"([^\"]*)\"")) codes.Add(m.Groups[1].Value);
@@ -207,18 +208,24 @@ namespace Welririx.CDR.Project.Tests
             Assert.False(web.HasInput("ebLocation"));
         }
 
-        // A save after the negative-hours message updates the inspection: same type number, one creation log.
+        // Negative hours stop the save after the re-inspection dialog too, with nothing stored; the next save is
+        // checked again (a non-inspector is refused) and stores the inspection and its re-inspection once.
         [Fact]
-        public void C2_SaveAfterNegativeHoursKeepsNumberAndLog()
+        public void C2_NegativeHoursAfterReInspectionDialogStoreNothing()
         {
+            int before = LastInsp();
             Open("JSMITH", "BP-2024-0001");
-            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspHrs", "-1.5"));
-            int key = LastInsp();
-            string no = Q("SELECT TYPENO FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", key);
-            web.Click("btnSave", F("ebInspHrs", "1.5"));
+            web.Click("btnSave", F("ebInspectionType", "FRAME", "ebInspectionResult", "FAIL", "ebInspHrs", "-1.5"));
+            web.Click("btnOk", F("EBAssignedTo", "JSMITH"));
+            Assert.Equal("The inspection hours cannot be negative.", web.Msg("ebInspHrs"));
+            Assert.Equal(before, LastInsp());
+            web.Click("btnSave", F("ebInspHrs", "1.5", "ebAssignedTo", "CLERK1"));
+            Assert.Equal("The assigned employee is not an inspector.", web.Msg("ebAssignedTo"));
+            Assert.Equal(before, LastInsp());
+            web.Click("btnSave", F("ebAssignedTo", "JSMITH"));
+            web.Click("btnOk", F("EBAssignedTo", "JSMITH"));
             Assert.EndsWith("/ProjectApplicationStatus.aspx", web.Url.AbsolutePath);
-            Assert.Equal(no + "|1.5", Q("SELECT TYPENO||'|'||INSPHOURS FROM PROJINSP WHERE APPROJINSPKEY = @k", "@k", LastInsp()));
-            Assert.Equal("1", Q("SELECT COUNT(*) FROM PROJINSPLOG WHERE APPROJINSPKEY = @k AND DESCRIPTION = 'Inspection created.'", "@k", key));
+            Assert.Equal("FAIL/1.5, /0.0", Q("SELECT GROUP_CONCAT(RESULT||'/'||INSPHOURS) FROM PROJINSP WHERE APPROJINSPKEY > @k", "@k", before));
         }
 
         // The type code typed after a refused save is the one stored (FOOTING, key 2), not the one loaded before.

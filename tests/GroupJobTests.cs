@@ -1,4 +1,5 @@
 using System;
+using Welririx.Core.Data;
 using Xunit;
 using static Welririx.CDR.Project.Tests.WebApp;
 
@@ -25,7 +26,7 @@ namespace Welririx.CDR.Project.Tests
         }
 
         // G1: the open violations of the group's inspections fill the swapped panel (not 4: complied);
-        // without any, the panel says so.
+        // without any, the panel says so. An inspection gone meanwhile keeps the group closed.
         [Fact]
         public void G1_OpenGroupWithItsOpenViolations()
         {
@@ -36,6 +37,14 @@ namespace Welririx.CDR.Project.Tests
             OpenGroup("JSMITH", null, "6", "8");
             Assert.Empty(web.Keys("gInspCodeViols"));
             Assert.Contains("The selected inspections have no open code violations.", web.Html);
+            web.SignInAndFollow("JSMITH", "lnkRecord");
+            Restoring(() =>
+            {
+                Db.Execute("DELETE FROM PROJINSP WHERE APPROJINSPKEY = 6");
+                web.Click("button1", F("gProjInspections$sel", "3\n6"));
+                Assert.Contains("Could not load Inspection: 6", web.TextsOfClass("msgbox"));
+                Assert.DoesNotContain("RecordResultGroup", web.Url.AbsolutePath);
+            });
         }
 
         // G2: a re-inspection result asks for the re-inspection (an assignee who is no inspector is refused), then

@@ -58,7 +58,7 @@ namespace Welririx.CDR.Project.Tests
         }
 
         // The to-do list and Open.aspx (numeric argument) open it too; on an expired application Save is
-        // disabled and tabs without rights are hidden.
+        // disabled (also when paged to from one of the same types) and tabs without rights are hidden.
         [Fact]
         public void R1_OtherEntriesAndRights()
         {
@@ -69,6 +69,10 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal("7", web.Value("ebInspectionNo"));
             Assert.True(web.IsDisabled("btnAssignInspection") && web.IsDisabled("btnSaveClose"));
             Assert.False(web.HasInput("tpgCodeViolations"));
+            OpenFromSearch(3);
+            web.Click("btPrevious");
+            Assert.Equal("7", web.Value("ebInspectionNo"));
+            Assert.True(web.IsDisabled("btnAssignInspection") && web.IsDisabled("btnSaveClose"));
         }
 
         // R2: FAIL: the re-inspection dialog proposes the inspector; OK records the result and creates the

@@ -82,7 +82,7 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal(new[] { "4", "11", "3", "8" }, web.CheckboxValues("gProjInspections$sel"));
         }
 
-        // The parcel layout when the template setup says the application location is used.
+        // The parcel layout when the template setup says the application location is used, also for one application.
         [Fact]
         public void ParcelLayoutFromTemplateSetup()
         {
@@ -92,6 +92,9 @@ namespace Welririx.CDR.Project.Tests
                 Search("JSMITH", "ebParcel", "012-345-002");
                 Assert.True(web.HasInput("ebInspResult"), "not the parcel layout");
                 Assert.Equal(new[] { "4" }, web.CheckboxValues("gProjInspections$sel"));
+                web.Get("Open.aspx?applet=Welririx.CDR.Project.ProjApplicationViewerApplet&arg=2");
+                web.Click("btSchedule");
+                Assert.True(web.HasInput("ebInspResult"), "not the parcel layout for one application");
             });
         }
 

@@ -180,8 +180,8 @@ namespace Welririx.CDR.Project.Tests
             Assert.Equal(new[] { "10", "3", "6", "8" }, web.CheckboxValues(ToDo + "$sel"));
         }
 
-        // The list's filters: a recorded result takes an inspection off; an application expiring after today keeps
-        // it on, one expiring today takes it off.
+        // The list's filters: a recorded result takes an inspection off; an application expiring today or after
+        // keeps it on.
         [Fact]
         public void ToDoListResultAndExpiryFilters()
         {
@@ -192,7 +192,7 @@ namespace Welririx.CDR.Project.Tests
                 Db.Execute("UPDATE APPROJ SET EXPIREDTTM = @d WHERE APPROJKEY = 5", "@d", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"));
                 Db.Execute("UPDATE APPROJ SET EXPIREDTTM = @d WHERE APPROJKEY = 4", "@d", today);
                 web.SignIn("JSMITH");
-                Assert.Equal(new[] { "10", "7", "8" }, web.CheckboxValues(ToDo + "$sel"));
+                Assert.Equal(new[] { "10", "7", "6", "8" }, web.CheckboxValues(ToDo + "$sel"));
             });
         }
 

@@ -163,6 +163,18 @@ namespace Welririx.CDR.Project.Tests
             Shows(rows[at + 1]);
             Assert.Equal(10, Tabs().Count);
             Assert.True(web.HasInput("mcInspRecordResults"));
+            // Next from 11 (Final: priority hidden) to 3 (Framing: no priority constraint) shows the priority again.
+            WebApp.Restoring("PROJINSP", () =>
+            {
+                Db.Execute("UPDATE PROJINSP SET ASSIGNEDTO = 'JSMITH', ISASSIGNED = 1 WHERE APPROJINSPKEY = 11");
+                web.SignIn("JSMITH");
+                ZoomFromToDo(11);
+                web.Click("tabPage2");
+                Assert.False(web.HasInput("ebPriority"));
+                web.Click("btNext");
+                Shows(3);
+                Assert.True(web.HasInput("ebPriority"));
+            });
         }
 
         // V5: the action menu's Record Results; after Save & Close the viewer shows the new result.
