@@ -1624,12 +1624,16 @@ namespace Welririx.CDR.Project
 				// Tab visibility is recomputed only when the application/inspection type pair
 				// changes, so paging between inspections of the same type skips those lookups; the
 				// save-button right is checked again for the new inspection's status.
-				if (CurrentInspType == null || CurrentInspType != apType + "/" + inspType)
+				bool typeChanged = CurrentInspType == null || CurrentInspType != apType + "/" + inspType;
+				if (typeChanged)
 				{
 					CurrentInspType = apType + "/" + inspType;
 
 					// only show tab if access right
 					result += SetAccessOnTabPanes(apType, inspType,inspection.ProjectApplication.ProjectApplicationStatus.Code);
+				}
+				if (typeChanged || cameFromNextPrevious)
+				{
 					bool hasAccess = true;
 					// get the actual access path
 					hasAccess = !CurrentUser.HaveAccRight(
@@ -1637,12 +1641,6 @@ namespace Welririx.CDR.Project
 						"CDR/Project/Status Codes/Inspection/Record Inspection Results/View/Status/"+ inspection.ProjectApplication.ProjectApplicationStatus.Code);
 
 					DisableSaveButton(hasAccess);
-				}
-				else if (cameFromNextPrevious)
-				{
-					DisableSaveButton(!CurrentUser.HaveAccRight(
-						"CDR/Project/Application Types/"+ apType + "/Inspection/" + inspType + "/Record Inspection Results/Record Inspection Results", 
-						"CDR/Project/Status Codes/Inspection/Record Inspection Results/View/Status/"+ inspection.ProjectApplication.ProjectApplicationStatus.Code));
 				}
 			}
 
