@@ -421,9 +421,9 @@
 							{
 								IInspectionResult objResult = (IInspectionResult)this.NewComponent("Welririx.CDR.Project.InspectionResult", this.CurrentUser);
 								objResult.Code = objInsResLink.InspectionResult.Code;
-								result += objResult.LoadByKey();
+								Result codeResult = objResult.LoadByKey();
 								// Only codes whose full record loads are listed.
-								if (result.IsSuccess && !result.IsNoDataFound)
+								if (codeResult.IsSuccess && !codeResult.IsNoDataFound)
 								{
 									IInspectionResult curInspResult = null;
 									objInsResults.FindByKey(objResult.Code, ref curInspResult);
