@@ -175,9 +175,8 @@ namespace Welririx.CDR.Project
                                 }
                                 else if (cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
                                 {
-                                    // The name goes to the control that opened the popup, which
-                                    // VContext.SourceID identifies.
-                                    this.SetControlValue(this.VContext.SourceID, cell.Value.ToString());
+                                    // The name goes to the group name box that opened the popup.
+                                    this.SetControlValueContaining("ebGroupName", cell.Value.ToString());
                                 }
                             }
                         }
