@@ -266,7 +266,7 @@ namespace Welririx.CDR.Project
 					objProjInspection.InspectionType.ApplicationType.ApplicationTypeKey = objProjInspection.ProjectApplication.ApplicationType.ApplicationTypeKey;
 					// An empty description means the user typed only a code prefix. More than one
 					// type matching that prefix opens the picker and stops the save. Exactly one
-					// match fills in its description. Zero matches fall through to validation.
+					// match fills in its code and description. Zero matches fall through to validation.
 					if (insDesc == "") //Autoloading inspection type
 					{
 						IInspectionTypeCollection coll = NewComponent<IInspectionTypeCollection>();
@@ -282,11 +282,14 @@ namespace Welririx.CDR.Project
 						else if (coll.Count == 1)
 						{
 							IInspectionType otype = NewComponent<IInspectionType>();
-							// Loads by the matched row's code, which may be longer than the typed prefix.
+							// Loads by the matched row's code, which may be longer than the typed prefix,
+							// and saves the inspection with that code.
 							foreach (IInspectionType matched in coll)
 								otype.Code = matched.Code;
 							otype.ApplicationType.ApplicationTypeKey = objProjInspection.ProjectApplication.ApplicationType.ApplicationTypeKey;
 							otype.Load();
+							objProjInspection.InspectionType.Code = otype.Code;
+							result += SetControlValueContaining("ebInspectionType", otype.Code);
 							result += SetControlValueContaining("ebInspectionDescription", otype.Description);
 						}
 					}
